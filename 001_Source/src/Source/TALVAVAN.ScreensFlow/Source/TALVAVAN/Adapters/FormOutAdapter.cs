@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using Android.App;
+using Android.Text;
+using Android.Views;
+using Android.Widget;
+using TALVAVAN.Utilities;
+using TALVAVAN.ProtoBuffers;
+
+namespace TALVAVAN.Adapters
+{
+	public class FormOutAdapter : BaseAdapter<FormDefinitionBuf>
+	{
+		IList<FormDefinitionBuf> _form_def_list;
+		readonly Activity _activity;
+        ListView _list_view;
+
+		public FormOutAdapter(Activity activity, ListView list_view, IList<FormDefinitionBuf> form_def_list)
+		{
+			_form_def_list = form_def_list;
+			_activity = activity;
+			_list_view = list_view;			
+		}
+
+		public override long GetItemId(int index)
+		{
+			return index;
+		}
+
+		public override FormDefinitionBuf this[int index]
+		{
+			get {
+				return _form_def_list [index];
+			}
+		}
+
+		public override int Count
+		{
+			get 
+			{
+				int count_res = -1;
+
+				try
+				{
+					count_res = _form_def_list.Count;
+				}
+				catch (Exception ex)
+				{				
+					count_res = 0;
+					Utility.Log ("Count(FormOutAdapter): " + ex.ToString());
+				}
+
+				return count_res;
+			}
+		}
+
+		public override View GetView(int index, View convert_view, ViewGroup parent)
+		{
+			View view = convert_view;
+
+			if (view == null)
+			{   	
+				view = _activity.LayoutInflater.Inflate(Android.Resource.Layout.SimpleListItem1, null);				
+			}
+					
+			view.FindViewById<TextView>(Android.Resource.Id.Text1).TextFormatted = GetFormatedText(index);
+
+            return view; 
+			
+		}
+
+		private ISpanned GetFormatedText(int index)
+		{		
+			System.Text.StringBuilder text = new System.Text.StringBuilder();
+			text.Append ("<b><font color=#0F243E>");
+			text.Append (_form_def_list [index].FormName);
+            text.Append ("</font></b><br><small><i><font color=#36454F>");
+            text.Append(Application.Context.GetString(Resource.String.form_list_item_row, _form_def_list[index].FormDate));
+			text.Append ("</font></i></small>");			
+			return Android.Text.Html.FromHtml (text.ToString ());
+		}
+	}
+}

@@ -1,0 +1,4 @@
+namespace TALVAVAN.Utilities
+{
+	public delegate void ViewPagerEventHandler(object source, ViewPagerEventArgs e);
+}

@@ -1,0 +1,8 @@
+namespace FormScreenEngine
+{
+    public class FormWidgetType
+    {
+        public string Name { get; set; }
+        public string ID { get; set; }
+    }
+}
