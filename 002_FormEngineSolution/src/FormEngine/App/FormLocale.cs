@@ -1,4 +1,3 @@
-using FormDataEngine;
 using ProtoBuf;
 
 namespace FormScreenEngine

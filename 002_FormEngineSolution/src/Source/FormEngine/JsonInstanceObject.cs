@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
 using JsonUtilities;
-using FormEngineConstants;
 
 namespace JsonEngine
 {

@@ -73,7 +73,7 @@ namespace JsonEngine
             //get the schema attribute first.
             //if charset is not provided then an empty string will be return which is JSON Version 1.  
             //else, get the appropriate JSON Version.
-            if (_version == JSON_VERSION.VERSION_1)
+            if (_version == JSON_VERSION.INVALID)
             {
                 _attribute_holder_object = GetSchemaAttribute(string.Empty, json_schema);
             }
@@ -270,7 +270,7 @@ namespace JsonEngine
             {
                 if (do_name_escape)
                 {
-                    sb.Append(Environment.NewLine).Append("\"" + JsonUtilities.JsonUtility.DoTokenEscape(json_schema_object.ObjectName) + "\": {");
+                    sb.Append(Environment.NewLine).Append("\"" + JsonUtilities.JsonUtility.DoTokenEscape(json_schema_object.ObjectName, true) + "\": {");
                 }
                 else
                 {
@@ -279,7 +279,7 @@ namespace JsonEngine
 
             }
 
-            if (json_schema_object.Version != JSON_VERSION.VERSION_1)
+            if (json_schema_object.Version != JSON_VERSION.INVALID)
             {
                 _schema_version = JsonUtilities.JsonUtility.GetVersionString(json_schema_object.Version);
                 _version = json_schema_object.Version;
@@ -288,17 +288,17 @@ namespace JsonEngine
 
             if (!string.IsNullOrEmpty(json_schema_object.ObjectID))
             {
-                sb.Append(Environment.NewLine).Append("\"id\": \"" + JsonUtilities.JsonUtility.DoTokenEscape(json_schema_object.ObjectID) + "\",");
+                sb.Append(Environment.NewLine).Append("\"id\": \"" + JsonUtilities.JsonUtility.DoTokenEscape(json_schema_object.ObjectID, true) + "\",");
             }
 
             if (!string.IsNullOrEmpty(json_schema_object.Title))
             {
-                sb.Append(Environment.NewLine).Append("\"title\": \"" + JsonUtilities.JsonUtility.DoTokenEscape(json_schema_object.Title) + "\",");
+                sb.Append(Environment.NewLine).Append("\"title\": \"" + JsonUtilities.JsonUtility.DoTokenEscape(json_schema_object.Title, true) + "\",");
             }
 
             if (!string.IsNullOrEmpty(json_schema_object.Description))
             {
-                sb.Append(Environment.NewLine).Append("\"description\": \"" + JsonUtilities.JsonUtility.DoTokenEscape(json_schema_object.Description) + "\",");
+                sb.Append(Environment.NewLine).Append("\"description\": \"" + JsonUtilities.JsonUtility.DoTokenEscape(json_schema_object.Description, true) + "\",");
             }
 
             switch (json_schema_object.ObjectType)
