@@ -11,10 +11,7 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using Android.Support.V4.View;
 using TALVAVAN.Adapters;
-using TALVAVAN.Models;
 using TALVAVAN.Utilities;
-using TALVAVAN.Common;
-using TALVAVAN.Util;
 using TALVAVAN.Managers;
 using TALVAVAN.ProtoBuffers;
 

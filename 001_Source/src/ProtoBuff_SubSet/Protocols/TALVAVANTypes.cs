@@ -1,4 +1,3 @@
-using PCLStorage;
 using ProtoBuf;
 
 namespace TALVAVAN.Utilities

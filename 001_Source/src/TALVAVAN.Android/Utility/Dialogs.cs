@@ -5,7 +5,6 @@ using FormScreenEngine;
 
 using TALVAVAN.ProtoBuffers;
 using TALVAVAN.Managers;
-using TALVAVAN.Services;
 
 using Android.App;
 using Android.Content;

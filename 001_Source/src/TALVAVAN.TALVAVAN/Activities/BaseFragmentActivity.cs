@@ -5,7 +5,6 @@ using Android.Support.V4.App;
 using Android.Support.V4.View;
 
 using TALVAVAN.Utilities;
-using TALVAVAN.Forms;
 
 namespace TALVAVAN.Activities
 {

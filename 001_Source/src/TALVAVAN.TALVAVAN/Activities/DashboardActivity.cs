@@ -12,12 +12,9 @@ using Android.Graphics.Drawables;
 using Android.Content.Res;
 
 using TALVAVAN.Utilities;
-using TALVAVAN.Http;
-using TALVAVAN.Forms;
 using TALVAVAN.Managers;
 using TALVAVAN.Adapters;
 
-using TALVAVAN.CodeParser;
 
 namespace TALVAVAN.Activities
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using ProtoBuf;
 
-using DataHolders;
 using TALVAVAN.Utilities;
 
 namespace TALVAVAN.ProtoBuffers

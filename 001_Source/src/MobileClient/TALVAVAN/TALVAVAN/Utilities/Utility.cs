@@ -22,7 +22,6 @@ using Android.Util;
 
 using TALVAVAN.Managers;
 using TALVAVAN.Fragments;
-using TALVAVAN.WSHandlers;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Engines;
 using Org.BouncyCastle.Crypto.Modes;
@@ -46,13 +45,11 @@ using Org.BouncyCastle.Asn1.Cms;
 using Org.BouncyCastle.Security.Certificates;
 using Org.BouncyCastle.Cms;
 
-using DataHolders;
 using TALVAVAN.DBUtilities;
 using FormEngine;
 using ZXing.Mobile;
 using ZXing;
 using Android.Support.V4.View;
-using PCLCrypto;
 using TALVAVAN.ProtoBuffers;
 
 namespace TALVAVAN.Utilities

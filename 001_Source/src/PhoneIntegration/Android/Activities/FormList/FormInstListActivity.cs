@@ -6,7 +6,6 @@ using Android.Content.PM;
 using Android.Views;
 using Android.Widget;
 using Android.OS;
-using TALVAVAN.Util;
 using TALVAVAN.Managers;
 using TALVAVAN.Adapters;
 using TALVAVAN.Utilities;

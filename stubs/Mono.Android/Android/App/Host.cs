@@ -1,0 +1,24 @@
+// Stand-in of the Android host: the phone's side of the process (services, looper, screens).
+// The launcher (stubs/Launcher) and the tests drive the app through this class.
+using System;
+using System.Collections.Generic;
+
+namespace Android.App
+{
+	public static partial class Host
+	{
+		static readonly Dictionary<string, Func<Android.Content.Context, Java.Lang.Object>> _services = new Dictionary<string, Func<Android.Content.Context, Java.Lang.Object>>();
+
+		/// <summary>Registers the factory of a system service (location, phone, layout_inflater ...).</summary>
+		public static void RegisterService(string name, Func<Android.Content.Context, Java.Lang.Object> factory)
+		{
+			_services[name] = factory;
+		}
+
+		public static Java.Lang.Object GetService(Android.Content.Context context, string name)
+		{
+			Func<Android.Content.Context, Java.Lang.Object> factory;
+			return _services.TryGetValue(name, out factory) ? factory(context) : null;
+		}
+	}
+}
