@@ -537,8 +537,27 @@ namespace FormEngine
             /// <returns></returns>
             public static string MakeDescrypted(byte[] form_key, string instance_public_key_64, string encrypted_data, string instance_signature)
             {
-                return string.Empty;
-            }
+                string decrypted = null;
+                try
+                {
+                    byte[] encrypted_bytes = Convert.FromBase64String(encrypted_data);
+                    if (!SHA256GetHash(encrypted_bytes).SequenceEqual(Convert.FromBase64String(instance_signature)))
+                    {
+                        throw new ArgumentException("MakeDescrypted: The signature does not match the encrypted data");
+                    }
+                    DHKeyPair form_pair = new DHKeyPair(1);
+                    form_pair.SetPrivateKey(MakeFormKey(ConvertToString(form_key))); // decode key file data
+                    byte[] key_buffer = MakeKeyBuffer(ComputeSecretKey(form_pair, MakeFormKey(instance_public_key_64)));
+
+                    decrypted = ConvertToString(AESGetDecrypt(key_buffer, encrypted_bytes, SecConstants.IV));
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine(e.ToString());
+                    decrypted = null;
+                }
+                return decrypted;
+            } // MakeDescrypted
         } //class
     } // namespace
 
