@@ -140,7 +140,7 @@ namespace TALVAVAN.Activities
             DialogUtils.ShowChoiceDialog(
                 this, this.GetString(Resource.String.button_delete_instances), this.GetString(Resource.String.act_form_ins_del_msg),
                 this.GetString(Resource.String.button_dialog_ok), this.GetString(Resource.String.button_dialog_cancel),
-                this.DeleteFormInst);
+                this.DeleteFormInst, null);
         }
         //-----------------------------------------------------------------
         private void DeleteFormInst()

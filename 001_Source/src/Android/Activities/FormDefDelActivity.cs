@@ -120,7 +120,7 @@ namespace TALVAVAN.Activities
             DialogUtils.ShowChoiceDialog(
                 this, this.GetString(Resource.String.button_delete_form), this.GetString(Resource.String.act_form_def_del_msg), 
                 this.GetString(Resource.String.button_dialog_ok), this.GetString(Resource.String.button_dialog_cancel),
-                this.DeleteForms);
+                this.DeleteForms, null);
         }
         
         

@@ -36,11 +36,11 @@ namespace TALVAVAN.Activities
 
             this._intent_out = this.Intent.GetIntExtra("out_activity", -1);
 
-            if (this._intent_out == (int)eINTENT_OUT.Share)
+            if (this._intent_out == Utility.IS_UPLOAD)
             {
                 this._txt_view_title.Text = this.GetString(Resource.String.out_activity_title_share);
             }
-            else if (this._intent_out == (int)eINTENT_OUT.Export)
+            else if (this._intent_out == Utility.IS_BACKUP)
             {
                 this._txt_view_title.Text = this.GetString(Resource.String.out_activity_title_export);
             }

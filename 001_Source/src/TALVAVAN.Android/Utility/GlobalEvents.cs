@@ -141,7 +141,7 @@ namespace TALVAVAN.Utilities
 		/// <param name="error_hint">Error hint.</param>
 		public TALVAVANEventArgs(ERROR_CODE error_code, ERROR_HINT error_hint = ERROR_HINT.INVALID)
 		{
-			if (error_code == ERROR_CODE.NONE)
+			if (error_code == ERROR_CODE.INVALID)
 			{
 				throw new ArgumentException ("AuthenticationEventArgs: Invalid ");
 			}

@@ -120,7 +120,7 @@ namespace TALVAVAN.Activities
         {
 			Intent intent = new Intent(this, typeof(FormDefOutActivity));
 
-            intent.PutExtra("out_activity", (int)Forms.FormOutAction.BACKUP_DEFS);
+            intent.PutExtra("out_activity", Utility.IS_BACKUP);
 
 			StartActivity(intent);
 
@@ -132,7 +132,7 @@ namespace TALVAVAN.Activities
 		{
 			Intent intent = new Intent(this, typeof(FormDefOutActivity));
 
-            intent.PutExtra("out_activity", (int)Forms.FormOutAction.UPLOAD_DEF);
+            intent.PutExtra("out_activity", Utility.IS_UPLOAD);
 
 			StartActivity(intent);
 

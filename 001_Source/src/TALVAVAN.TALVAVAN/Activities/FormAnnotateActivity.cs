@@ -7,8 +7,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Android.Graphics;
-using Android.Hardware;
-using Android.Media;
 using Android.Provider;
 using Android.Content.PM;
 

@@ -641,9 +641,9 @@ namespace TALVAVAN.Utilities
 			bool is_return = false;
 
 			try {
-				if (_widget_schema.ObjectType == JSON_TYPE.JSON_NUMBER) {
+				if (_widget_schema.ObjectType == JSON_TYPE.NUMBER) {
 					_widget_instance = new JsonInstanceObject (_widget_schema, System.Convert.ToDouble(input_text));
-				} else if (_widget_schema.ObjectType == JSON_TYPE.JSON_INTEGER) {
+				} else if (_widget_schema.ObjectType == JSON_TYPE.INTEGER) {
 					_widget_instance = new JsonInstanceObject (_widget_schema, (long?)System.Convert.ToInt32(input_text));
 				} else {
 					_widget_instance = new JsonInstanceObject (_widget_schema, WebUtility.HtmlEncode(input_text));
@@ -670,7 +670,7 @@ namespace TALVAVAN.Utilities
 
 			string return_string = string.Empty;
 			try {
-				if (_widget_schema.ObjectType == JSON_TYPE.JSON_STRING) {
+				if (_widget_schema.ObjectType == JSON_TYPE.STRING) {
 					return_string = WebUtility.HtmlDecode (_widget_instance.ObjectStringValue);
 				} else {
 					return_string = Convert.ToString (_widget_instance.ObjectValue);
@@ -964,7 +964,7 @@ namespace TALVAVAN.Utilities
 
 			string temp_option_value;
 			foreach (var json_instance_object in _widget_instance.ObjectList) {
-				if (json_instance_object.ObjectType == JSON_TYPE.JSON_STRING) {
+				if (json_instance_object.ObjectType == JSON_TYPE.STRING) {
 					temp_option_value = json_instance_object.ObjectStringValue;
 				} else {
 					temp_option_value = Convert.ToString (json_instance_object.ObjectValue);
@@ -1061,14 +1061,14 @@ namespace TALVAVAN.Utilities
 			try {
 				string temp_option = string.Empty;
 				JSON_TYPE temp_type;
-				if (_widget_schema.ObjectType == JSON_TYPE.JSON_ARRAY) {
+				if (_widget_schema.ObjectType == JSON_TYPE.ARRAY) {
 					temp_type = _widget_schema.ObjectList [0].ObjectType;
 				} else {
 					temp_type = _widget_schema.ObjectType;
 				}
 
 				foreach (var json_instance_object in temp_object.ObjectList) {
-					if (temp_type == JSON_TYPE.JSON_STRING) {
+					if (temp_type == JSON_TYPE.STRING) {
 						temp_option = json_instance_object.ObjectStringValue;
 					} else {
 						temp_option = Convert.ToString (json_instance_object.ObjectValue);
@@ -1092,7 +1092,7 @@ namespace TALVAVAN.Utilities
 			try {
 				string temp_option = string.Empty;
 				foreach (var json_instance_object in temp_object.ObjectList) {
-					if (_widget_schema.ObjectType == JSON_TYPE.JSON_STRING) {
+					if (_widget_schema.ObjectType == JSON_TYPE.STRING) {
 						temp_option = json_instance_object.ObjectStringValue;
 					} else {
 						temp_option = Convert.ToString (json_instance_object.ObjectValue);
@@ -1261,7 +1261,7 @@ namespace TALVAVAN.Utilities
 			try {
 				string temp_option = string.Empty;
 				foreach (var json_instance_object in temp_instance_object.ObjectList) {
-					if (_widget_schema.ObjectType == JSON_TYPE.JSON_STRING) {
+					if (_widget_schema.ObjectType == JSON_TYPE.STRING) {
 						temp_option = json_instance_object.ObjectStringValue;
 					} else {
 						temp_option = Convert.ToString (json_instance_object.ObjectValue);
@@ -1490,11 +1490,11 @@ namespace TALVAVAN.Utilities
 				return is_return;
 			}
 
-			if (this.WidgetInstance.ObjectType == JSON_TYPE.JSON_INTEGER) {
+			if (this.WidgetInstance.ObjectType == JSON_TYPE.INTEGER) {
 				return this.IsIntegerEqual (bind_value_list, bind_opt);
-			} else if (this.WidgetInstance.ObjectType == JSON_TYPE.JSON_NUMBER) {
+			} else if (this.WidgetInstance.ObjectType == JSON_TYPE.NUMBER) {
 				return this.IsNumberEqual (bind_value_list, bind_opt);
-			} else if (this.WidgetInstance.ObjectType == JSON_TYPE.JSON_STRING) {
+			} else if (this.WidgetInstance.ObjectType == JSON_TYPE.STRING) {
 				return this.IsStringEqual (bind_value_list, bind_opt);
 			} else if (WidgetType.Equals ("date")) {
 				return IsDateEqual (bind_value_list, bind_opt);
@@ -1897,13 +1897,13 @@ namespace TALVAVAN.Utilities
 			//
 			// Set the value
 			//
-			if (selected_schema.ObjectType == JSON_TYPE.JSON_BOOLEAN) {
+			if (selected_schema.ObjectType == JSON_TYPE.BOOLEAN) {
 				temp_instance = new JsonInstanceObject (selected_schema, Convert.ToBoolean (option_value));
-			} else if (selected_schema.ObjectType == JSON_TYPE.JSON_INTEGER) {
+			} else if (selected_schema.ObjectType == JSON_TYPE.INTEGER) {
 				temp_instance = new JsonInstanceObject (selected_schema, (long?)Convert.ToInt32 (option_value));
-			} else if (selected_schema.ObjectType == JSON_TYPE.JSON_NUMBER) {
+			} else if (selected_schema.ObjectType == JSON_TYPE.NUMBER) {
 				temp_instance = new JsonInstanceObject (selected_schema, Convert.ToDouble (option_value));
-			} else if (selected_schema.ObjectType == JSON_TYPE.JSON_STRING) {
+			} else if (selected_schema.ObjectType == JSON_TYPE.STRING) {
 				temp_instance = new JsonInstanceObject (selected_schema, WebUtility.HtmlEncode(option_value));
 			}
 			_single_list_holder.Add (option_name, temp_instance);
@@ -1935,13 +1935,13 @@ namespace TALVAVAN.Utilities
 			// Set the value
 			//
 			JsonInstanceObject temp_instance = null;
-			if (selected_schema.ObjectType == JSON_TYPE.JSON_BOOLEAN) {
+			if (selected_schema.ObjectType == JSON_TYPE.BOOLEAN) {
 				temp_instance = new JsonInstanceObject (selected_schema, Convert.ToBoolean (option_label));
-			} else if (selected_schema.ObjectType == JSON_TYPE.JSON_INTEGER) {
+			} else if (selected_schema.ObjectType == JSON_TYPE.INTEGER) {
 				temp_instance = new JsonInstanceObject (selected_schema, (long?)Convert.ToInt32 (option_label));
-			} else if (selected_schema.ObjectType == JSON_TYPE.JSON_NUMBER) {
+			} else if (selected_schema.ObjectType == JSON_TYPE.NUMBER) {
 				temp_instance = new JsonInstanceObject (selected_schema, Convert.ToDouble (option_label));
-			} else if (selected_schema.ObjectType == JSON_TYPE.JSON_STRING) {
+			} else if (selected_schema.ObjectType == JSON_TYPE.STRING) {
 				temp_instance = new JsonInstanceObject (selected_schema, option_label);
 			}
 
@@ -2001,13 +2001,13 @@ namespace TALVAVAN.Utilities
 			else if(is_checked && exists == false) {
 				var schema_object = JsonSchemaObject.FindSchemaObjectByName (option_name, _widget_schema).ObjectList [0];
 				JsonInstanceObject temp_instance = null;
-				if (schema_object.ObjectType == JSON_TYPE.JSON_BOOLEAN) {
+				if (schema_object.ObjectType == JSON_TYPE.BOOLEAN) {
 					temp_instance = new JsonInstanceObject (schema_object, Convert.ToBoolean (option_label));
-				} else if (schema_object.ObjectType == JSON_TYPE.JSON_INTEGER) {
+				} else if (schema_object.ObjectType == JSON_TYPE.INTEGER) {
 					temp_instance = new JsonInstanceObject (schema_object, (long?)Convert.ToInt32 (option_label));
-				} else if (schema_object.ObjectType == JSON_TYPE.JSON_NUMBER) {
+				} else if (schema_object.ObjectType == JSON_TYPE.NUMBER) {
 					temp_instance = new JsonInstanceObject (schema_object, Convert.ToDouble (option_label));
-				} else if (schema_object.ObjectType == JSON_TYPE.JSON_STRING) {
+				} else if (schema_object.ObjectType == JSON_TYPE.STRING) {
 					temp_instance = new JsonInstanceObject (schema_object, option_label);
 				}
 
@@ -2057,7 +2057,7 @@ namespace TALVAVAN.Utilities
 			foreach (var json_instance_object in _widget_instance.ObjectList) {
 				temp_dictionary = new Dictionary<string, JsonInstanceObject> ();
 				foreach (var json_inner_instance_object in json_instance_object.ObjectList) {
-					if (json_inner_instance_object.ObjectType != JSON_TYPE.JSON_STRING) {
+					if (json_inner_instance_object.ObjectType != JSON_TYPE.STRING) {
 						temp_string = json_inner_instance_object.ObjectValue.ToString ();
 					} else {
 						temp_string = json_inner_instance_object.ObjectStringValue;
@@ -2075,13 +2075,13 @@ namespace TALVAVAN.Utilities
 				return string.Empty;
 			} 
 
-			if (json_instance_object.ObjectType == JSON_TYPE.JSON_NUMBER) {
+			if (json_instance_object.ObjectType == JSON_TYPE.NUMBER) {
 				return json_instance_object.ObjectDoubleValue.ToString ();
-			} else if (json_instance_object.ObjectType == JSON_TYPE.JSON_INTEGER) {
+			} else if (json_instance_object.ObjectType == JSON_TYPE.INTEGER) {
 				return json_instance_object.ObjectIntegerValue.ToString ();
-			} else if (json_instance_object.ObjectType == JSON_TYPE.JSON_BOOLEAN) {
+			} else if (json_instance_object.ObjectType == JSON_TYPE.BOOLEAN) {
 				return json_instance_object.ObjectBooleanValue.ToString ();
-			} else if (json_instance_object.ObjectType == JSON_TYPE.JSON_STRING) {
+			} else if (json_instance_object.ObjectType == JSON_TYPE.STRING) {
 				return WebUtility.HtmlDecode (json_instance_object.ObjectStringValue);
 			}
 
@@ -2095,18 +2095,18 @@ namespace TALVAVAN.Utilities
 			}
 			JsonInstanceObject temp_object = null;
 
-			JSON_TYPE temp_guess = JSON_TYPE.JSON_UNKNOW;
-			if (schema_object.ObjectConstraint != JSON_CONSTRAINT_TYPE.JSON_CONSTRAINT_NONE) {
+			JSON_TYPE temp_guess = JSON_TYPE.INVALID;
+			if (schema_object.ObjectConstraint != JSON_CONSTRAINT_TYPE.INVALID) {
 				temp_guess = GuessJsonType (input_text);
 			}
 
-			if (schema_object.ObjectType == JSON_TYPE.JSON_NUMBER || temp_guess == JSON_TYPE.JSON_NUMBER) {
+			if (schema_object.ObjectType == JSON_TYPE.NUMBER || temp_guess == JSON_TYPE.NUMBER) {
 				temp_object = new JsonInstanceObject (schema_object, System.Convert.ToDouble (input_text));
-			} else if (schema_object.ObjectType == JSON_TYPE.JSON_INTEGER || temp_guess == JSON_TYPE.JSON_INTEGER) {
+			} else if (schema_object.ObjectType == JSON_TYPE.INTEGER || temp_guess == JSON_TYPE.INTEGER) {
 				temp_object = new JsonInstanceObject (schema_object, (long?)System.Convert.ToInt32 (input_text));
-			} else if (schema_object.ObjectType == JSON_TYPE.JSON_BOOLEAN || temp_guess == JSON_TYPE.JSON_BOOLEAN) {
+			} else if (schema_object.ObjectType == JSON_TYPE.BOOLEAN || temp_guess == JSON_TYPE.BOOLEAN) {
 				temp_object = new JsonInstanceObject (schema_object, System.Convert.ToBoolean (input_text));
-			} else if (schema_object.ObjectType == JSON_TYPE.JSON_STRING || temp_guess == JSON_TYPE.JSON_STRING) {
+			} else if (schema_object.ObjectType == JSON_TYPE.STRING || temp_guess == JSON_TYPE.STRING) {
 				temp_object = new JsonInstanceObject (schema_object, WebUtility.HtmlDecode (input_text));
 			}
 
@@ -2369,18 +2369,18 @@ namespace TALVAVAN.Utilities
 			int temp_int = 0;
 			if (!string.IsNullOrEmpty (input_text)) {
 				if (input_text.Trim ().Equals ("true") || input_text.Trim ().Equals ("false")) {
-					return JSON_TYPE.JSON_BOOLEAN;
+					return JSON_TYPE.BOOLEAN;
 				} else if (input_text.Trim ().Equals ("null")) {
-					return JSON_TYPE.JSON_NULL;
+					return JSON_TYPE.NULL;
 				} else if (Int32.TryParse (input_text, out temp_int)) {
-					return JSON_TYPE.JSON_INTEGER;
+					return JSON_TYPE.INTEGER;
 				} else if (Double.TryParse (input_text, out temp_double)) {
-					return JSON_TYPE.JSON_NUMBER;
+					return JSON_TYPE.NUMBER;
 				} else {
-					return JSON_TYPE.JSON_STRING;
+					return JSON_TYPE.STRING;
 				}
 			}
-			return JSON_TYPE.JSON_UNKNOW;
+			return JSON_TYPE.INVALID;
 		}
 	}
 }

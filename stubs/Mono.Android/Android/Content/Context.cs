@@ -8,6 +8,7 @@ namespace Android.Content
 		public const string LocationService = "location";
 		public const string TelephonyService = "phone";
 		public const string LayoutInflaterService = "layout_inflater";
+		public const string InputMethodService = "input_method";
 
 		protected Context()
 		{

@@ -15,6 +15,19 @@ namespace Java.Lang
 
 		public IntPtr Handle { get { return IntPtr.Zero; } }
 
+		/// <summary>A C# value handed to Java (format arguments, extras).</summary>
+		internal object Value;
+
+		public override string ToString()
+		{
+			return Value != null ? Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture) : base.ToString();
+		}
+
+		public static implicit operator Object(string value) { return value == null ? null : new Object { Value = value }; }
+		public static implicit operator Object(int value) { return new Object { Value = value }; }
+		public static implicit operator Object(long value) { return new Object { Value = value }; }
+		public static implicit operator Object(double value) { return new Object { Value = value }; }
+
 		public void Dispose()
 		{
 			Dispose(true);
@@ -38,6 +51,24 @@ namespace Java.Lang
 		}
 
 		public static implicit operator bool(Boolean value)
+		{
+			return value._value;
+		}
+	}
+}
+
+namespace Java.Lang
+{
+	public sealed class Integer : Object
+	{
+		readonly int _value;
+
+		public Integer(int value)
+		{
+			_value = value;
+		}
+
+		public static implicit operator int(Integer value)
 		{
 			return value._value;
 		}

@@ -17,7 +17,6 @@ using Android.Runtime;
 using Android.Preferences;
 using Android.Views;
 using Android.Widget;
-using Android.Webkit;
 using Android.Util;
 
 using TALVAVAN.Managers;
@@ -693,15 +692,15 @@ namespace TALVAVAN.Utilities
 			return System.Text.Encoding.UTF8.GetString(buffer);
 		}
 
-		public static List<ServiceMessage> CopyServiceMessage(List<ServiceMessageBuf> service_message_buf_list)
+		public static List<ServiceMessageBuf> CopyServiceMessage(List<ServiceMessageBuf> service_message_buf_list)
 		{
 
 			if (service_message_buf_list == null || service_message_buf_list.Count < 0) return null;
-			List<ServiceMessage> service_message_list = new List<ServiceMessage>();
-			ServiceMessage service_message = null;
+			List<ServiceMessageBuf> service_message_list = new List<ServiceMessageBuf>();
+			ServiceMessageBuf service_message = null;
 			foreach (ServiceMessageBuf service_message_buf in service_message_buf_list)
 			{
-				service_message = new ServiceMessage(service_message_buf.MessageText, service_message_buf.MessageEntryDate, service_message_buf.MessageExpiryDate);
+				service_message = new ServiceMessageBuf(service_message_buf.MessageText, service_message_buf.MessageEntryDate, service_message_buf.MessageExpiryDate);
 				service_message_list.Add(service_message);
 			}
 

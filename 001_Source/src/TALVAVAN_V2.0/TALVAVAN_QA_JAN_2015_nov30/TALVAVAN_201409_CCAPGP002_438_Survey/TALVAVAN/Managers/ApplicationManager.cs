@@ -9,7 +9,6 @@ using Android.Views;
 using Android.Util;
 using Android.Text;
 using Android.Widget;
-using Android.Webkit;
 using Android.Graphics;
 
 using TALVAVAN.DBUtilities;
