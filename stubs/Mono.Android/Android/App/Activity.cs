@@ -137,6 +137,12 @@ namespace Android.App
 			ContentView = view;
 		}
 
+		public void SetContentView(View view, ViewGroup.LayoutParams layout_params)
+		{
+			view.LayoutParameters = layout_params;
+			ContentView = view;
+		}
+
 		public T FindViewById<T>(int id) where T : View
 		{
 			return ContentView == null ? null : ContentView.FindViewById<T>(id);

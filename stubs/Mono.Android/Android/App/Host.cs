@@ -20,10 +20,18 @@ namespace Android.App
 			_services[name] = factory;
 		}
 
+		/// <summary>A registered factory's service; else the stand-in's own devices (location, phone); else null.</summary>
 		public static Java.Lang.Object GetService(Context context, string name)
 		{
 			Func<Context, Java.Lang.Object> factory;
-			return _services.TryGetValue(name, out factory) ? factory(context) : null;
+			if (_services.TryGetValue(name, out factory))
+				return factory(context);
+			switch (name)
+			{
+				case Context.LocationService: return Android.Locations.LocationManager.Service;
+				case Context.TelephonyService: return Android.Telephony.TelephonyManager.Service;
+				default: return null;
+			}
 		}
 
 		//----------------------------------------------------------------------------------------

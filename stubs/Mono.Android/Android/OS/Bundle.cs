@@ -14,6 +14,8 @@ namespace Android.OS
 		public int GetInt(string key) { object v; return _values.TryGetValue(key, out v) ? (int)v : 0; }
 		public int GetInt(string key, int default_value) { object v; return _values.TryGetValue(key, out v) ? (int)v : default_value; }
 		public bool GetBoolean(string key) { object v; return _values.TryGetValue(key, out v) && (bool)v; }
+		public bool GetBoolean(string key, bool default_value) { object v; return _values.TryGetValue(key, out v) ? (bool)v : default_value; }
 		public string GetString(string key) { object v; return _values.TryGetValue(key, out v) ? (string)v : null; }
+		public string GetString(string key, string default_value) { object v; return _values.TryGetValue(key, out v) ? (string)v : default_value; }
 	}
 }

@@ -25,6 +25,16 @@ namespace Android.Util
 		}
 	}
 
+	/// <summary>The system log: written to the standard error stream.</summary>
+	public static class Log
+	{
+		public static int Info(string tag, string message)
+		{
+			System.Console.Error.WriteLine("I/" + tag + ": " + message);
+			return 0;
+		}
+	}
+
 	/// <summary>The phone's screen: a 720x1280 portrait display.</summary>
 	public class DisplayMetrics : Java.Lang.Object
 	{

@@ -99,6 +99,7 @@ namespace Android.Views
 		public void SetBackgroundResource(int resid) { }
 		public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable drawable) { }
 		public void Invalidate() { }
+		public void DestroyDrawingCache() { }
 
 		public bool Post(Action action)
 		{

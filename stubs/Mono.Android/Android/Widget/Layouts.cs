@@ -73,6 +73,10 @@ namespace Android.Widget
 			{
 			}
 
+			public LayoutParams(ViewGroup.LayoutParams source) : base(source.Width, source.Height)
+			{
+			}
+
 			public void AddRule(LayoutRules verb) { }
 			public void AddRule(LayoutRules verb, int anchor) { }
 		}

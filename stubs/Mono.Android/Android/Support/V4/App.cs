@@ -30,6 +30,7 @@ namespace Android.Support.V4.App
 				OnCreate(null);
 			}
 			View = OnCreateView(LayoutInflater.From(activity), container, null);
+			OnStart();
 			OnResume();
 			return View;
 		}
@@ -37,14 +38,19 @@ namespace Android.Support.V4.App
 		internal void Detach()
 		{
 			OnPause();
+			OnSaveInstanceState(new Bundle());
+			OnStop();
 			OnDestroyView();
 			View = null;
 		}
 
 		public virtual void OnCreate(Bundle saved_instance_state) { }
 		public virtual Android.Views.View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle saved_instance_state) { return null; }
+		public virtual void OnStart() { }
 		public virtual void OnResume() { }
 		public virtual void OnPause() { }
+		public virtual void OnStop() { }
+		public virtual void OnSaveInstanceState(Bundle out_state) { }
 		public virtual void OnDestroyView() { }
 		public virtual void OnDestroy() { }
 		public virtual void SetMenuVisibility(bool menu_visible) { }
