@@ -15,10 +15,18 @@ namespace Android.App
 			_services[name] = factory;
 		}
 
+		/// <summary>A registered factory's service; else the stand-in's own devices (location, phone); else null.</summary>
 		public static Java.Lang.Object GetService(Android.Content.Context context, string name)
 		{
 			Func<Android.Content.Context, Java.Lang.Object> factory;
-			return _services.TryGetValue(name, out factory) ? factory(context) : null;
+			if (_services.TryGetValue(name, out factory))
+				return factory(context);
+			switch (name)
+			{
+				case Android.Content.Context.LocationService: return Android.Locations.LocationManager.Service;
+				case Android.Content.Context.TelephonyService: return Android.Telephony.TelephonyManager.Service;
+				default: return null;
+			}
 		}
 	}
 }
