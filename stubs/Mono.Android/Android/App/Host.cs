@@ -45,7 +45,7 @@ namespace Android.App
 		/// <summary>True once the app went to the home screen (Intent MAIN + HOME).</summary>
 		public static bool IsHome { get; private set; }
 
-		internal static void Print(string line)
+		public static void Print(string line)
 		{
 			Output.WriteLine(line);
 		}
@@ -58,6 +58,7 @@ namespace Android.App
 			RegisterService(Context.LayoutInflaterService, c => Android.Views.LayoutInflater.From(c));
 			RegisterService(Context.InputMethodService, c => new Android.Views.InputMethods.InputMethodManager());
 			Looper = new LooperContext();
+			_baseline_busy = BusyPoolThreads();
 			SynchronizationContext.SetSynchronizationContext(Looper);
 			Type app_type = app_assembly.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ApplicationAttribute>() != null);
 			App = app_type != null ? (Application)Activator.CreateInstance(app_type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer }, null) : new Application(IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer);
@@ -83,6 +84,8 @@ namespace Android.App
 		// the main thread's looper
 		//----------------------------------------------------------------------------------------
 		public static LooperContext Looper { get; private set; }
+		/// <summary>Pool threads busy before the app started (a test runner's own): not the app's work.</summary>
+		static int _baseline_busy;
 
 		/// <summary>Runs posted callbacks until none is queued and no thread-pool thread is busy.</summary>
 		public static void RunUntilIdle(int timeout_ms = 30000)
@@ -96,7 +99,7 @@ namespace Android.App
 					idle_rounds = 0;
 					continue;
 				}
-				if (BusyPoolThreads() == 0 && ThreadPool.PendingWorkItemCount == 0 && ++idle_rounds > 2)
+				if (BusyPoolThreads() <= _baseline_busy && ThreadPool.PendingWorkItemCount == 0 && ++idle_rounds > 2)
 					return;
 				Looper.Wait(5);
 			}
