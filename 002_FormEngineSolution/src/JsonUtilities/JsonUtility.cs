@@ -170,7 +170,7 @@ namespace JsonUtilities
                                 }
                             }
                         }
-                        else if (json_schema_object.ObjectList.Count > 1)
+                        else
                         {
                             // This is a heterogeneous list so parse individual members of the list with the corresponding index
                             // using the same index value.
@@ -178,7 +178,7 @@ namespace JsonUtilities
                             // if the instance in the JSON instance is empty as well. If it is not empty then a condition must
                             // be triggered that reports this error.
                             object_list = new List<JsonInstanceObject>();
-                            for (int i = 0; i < json_schema_object.ObjectList.Count; i++)
+                            for (int i = 0; i < json_schema_object.ObjectList.Count && i < attribute_object.ObjectList.Count; i++)
                             {
                                 temp_instance_object = ConvertToObjects(json_schema_object.ObjectList[i],
                                     attribute_object.ObjectList[i]);
@@ -213,7 +213,7 @@ namespace JsonUtilities
                                         additional_items_offset = i - json_schema_object.ObjectList.Count;
                                         try
                                         {
-                                            temp_schema_object = json_schema_object.AdditionalItemsList[additional_items_offset];
+                                            temp_schema_object = json_schema_object.AdditionalItemsList[0];
                                             if (temp_schema_object == null) // We should never create a null schema. If this is triggered then it is a bug.
                                             {
                                                 temp_schema_object = json_schema_object.AdditionalItemsList[0]; // Use the fact the schema is homogeneous to fall back to default.

@@ -1061,7 +1061,7 @@ namespace JsonEngine
             //now go in each one of the json object in the list and validate it
             // Recursion is used here to validate single — specific objects vs. schema
 
-            for (int i = 0; i < json_schema_object.ObjectList.Count; i++)
+            for (int i = 0; i < json_schema_object.ObjectList.Count && i < json_instance_object_list.Count; i++)
             {
                 //validate individual elements with their schema counterparts
                 if (json_schema_object.ObjectList[i].ObjectType == JSON_TYPE.ARRAY)
@@ -1625,7 +1625,7 @@ namespace JsonEngine
             }
 
             List<JsonSchemaObject> arr_json_schema_obj_properties = new List<JsonSchemaObject>();
-            for (int i = 0; i < json_schema_object.ObjectList.Count; i++)
+            for (int i = 0; i < json_schema_object.ObjectList.Count && i < json_instance_object_list.Count; i++)
             {
                 if (json_schema_object.ObjectList[i] == null)
                 {
@@ -1719,8 +1719,7 @@ namespace JsonEngine
                 for (int i = json_schema_object.ObjectList.Count; i < json_instance_object_list.Count; i++)
                 {
                     index = i - json_schema_object.ObjectList.Count;
-                    if (index > json_schema_object.AdditionalItemsList.Count - 1 ||
-                        !this.IsValidJsonType(json_schema_object.AdditionalItemsList[index], json_instance_object_list[i].ObjectType, json_instance_object_list))
+                    if (!this.IsValidJsonType(json_schema_object.AdditionalItemsList[0], json_instance_object_list[i].ObjectType, json_instance_object_list))
                     {
                         _exception_string = "";
                         if (!String.IsNullOrEmpty(json_schema_object.ObjectName))

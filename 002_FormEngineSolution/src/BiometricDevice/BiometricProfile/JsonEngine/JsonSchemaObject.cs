@@ -606,7 +606,7 @@ namespace JsonEngine
 				throw new ArgumentException("JsonSchemaObject:The maximum value parameter cannot be less than the minimum value parameter");
 			}
 			
-			if(_multiple_of_value!=null && (_multiple_of_value <= 0))
+			if(multiple_of_value!=null && (multiple_of_value <= 0))
 			{
 				throw new ArgumentException("JsonSchemaObject:The multiple of value must be greater than zero");
 			}
