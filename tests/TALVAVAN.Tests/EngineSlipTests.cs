@@ -18,6 +18,17 @@ namespace TALVAVAN.Tests
 			return read == null ? null : Norm(new JsonInstanceEngine().Serialize(read));
 		}
 
+		// expected == null: the instance must be rejected with the engine's ArgumentException.
+		static void Check(string schema, string instance, string expected)
+		{
+			if (expected == null)
+				Assert.Throws<ArgumentException>(() => ReadBack(schema, instance));
+			else
+				Assert.Equal(Norm(expected), ReadBack(schema, instance));
+		}
+
+		const string TWO_STRINGS = """{"type":"object","properties":{"a":{"type":"string"},"b":{"type":"string"}}""";
+
 		[Theory]
 		[InlineData(-1.0)]
 		[InlineData(0.0)]
@@ -26,14 +37,40 @@ namespace TALVAVAN.Tests
 
 		[Fact]
 		public void S02_AdditionalItemsSchemaCoversEveryExtraItem() =>
-			Assert.Equal(Norm("""{"t":["a","b",3,4]}"""), ReadBack("""{"type":"object","properties":{"t":{"type":"array","items":[{"type":"string"},{"type":"string"}],"additionalItems":{"type":"integer"}}}}""", """{"t":["a","b",3,4]}"""));
+			Check("""{"type":"object","properties":{"t":{"type":"array","items":[{"type":"string"},{"type":"string"}],"additionalItems":{"type":"integer"}}}}""", """{"t":["a","b",3,4]}""", """{"t":["a","b",3,4]}""");
 
 		[Fact]
 		public void S03_ArrayWithoutItemsTakesAnyItems() =>
-			Assert.Equal(Norm("""{"t":[1,2]}"""), ReadBack("""{"type":"object","properties":{"t":{"type":"array"}}}""", """{"t":[1,2]}"""));
+			Check("""{"type":"object","properties":{"t":{"type":"array"}}}""", """{"t":[1,2]}""", """{"t":[1,2]}""");
 
 		[Fact]
 		public void S04_InstanceShorterThanTupleIsRead() =>
-			Assert.Equal(Norm("""{"t":["x"]}"""), ReadBack("""{"type":"object","properties":{"t":{"type":"array","items":[{"type":"string"},{"type":"integer"}]}}}""", """{"t":["x"]}"""));
+			Check("""{"type":"object","properties":{"t":{"type":"array","items":[{"type":"string"},{"type":"integer"}]}}}""", """{"t":["x"]}""", """{"t":["x"]}""");
+	
+
+		[Theory]
+		[InlineData(TWO_STRINGS + "}", """{"x":1,"a":"s","b":"t"}""", """{"a":"s","b":"t","x":1}""")]
+		[InlineData(TWO_STRINGS + ""","additionalProperties":{"type":"integer"}}""", """{"x":1,"a":"s"}""", """{"a":"s","x":1}""")]
+		[InlineData(TWO_STRINGS + ""","additionalProperties":false}""", """{"a":"s","x":1}""", null)]
+		public void S05_ExtraPropertiesAreFoundByName(string schema, string instance, string expected) =>
+			Check(schema, instance, expected);
+
+		[Theory]
+		[InlineData("""{"type":"object","properties":{"o":{"type":"object","properties":{"a":{"type":"string"}},"required":["a"]},"b":{"type":"string"}}}""", """{"o":{},"b":"x"}""")]
+		[InlineData("""{"type":"object","properties":{"a":{"type":"string"}},"required":["a"]}""", "{}")]
+		public void S14_ObjectWithoutItsRequiredPropertiesIsRejected(string schema, string instance) =>
+			Check(schema, instance, null);
+
+		[Fact]
+		public void S15_AdditionalItemsIsCheckedForSameTypeTuples()
+		{
+			var tuple = Schema("""{"type":"array","items":[{"type":"string"},{"type":"string"}],"additionalItems":false}""");
+			var item = new JsonSchemaObject("", JSON_TYPE.STRING, "", false);
+			var three = new List<JsonInstanceObject> { new JsonInstanceObject(item, "a"), new JsonInstanceObject(item, "b"), new JsonInstanceObject(item, "c") };
+			Assert.Throws<ArgumentException>(() => new JsonInstanceObject(tuple, three));
+			Check("""{"type":"object","properties":{"t":{"type":"array","items":[{"type":"string"},{"type":"string"}],"additionalItems":false}}}""", """{"t":["a","b","c"]}""", null);
+			// a list (items as one schema) takes any number of items whatever additionalItems says
+			Check("""{"type":"object","properties":{"t":{"type":"array","items":{"type":"string"},"additionalItems":false}}}""", """{"t":["a","b","c"]}""", """{"t":["a","b","c"]}""");
+		}
 	}
 }

@@ -231,7 +231,7 @@ namespace JsonUtilities
                                         }
                                     }
                                 }
-                                else if (json_schema_object.AdditionalItemsBool == true)
+                                else
                                 {
                                     JSON_TYPE additional_json_type = JSON_TYPE.INVALID;
                                     JsonSchemaObject temp_schema_object = null;
@@ -281,7 +281,8 @@ namespace JsonUtilities
                             }
                         }
 
-                        if (attribute_object.ObjectList.Count > json_schema_object.ObjectList.Count)
+                        List<AttributeObject> additional_list = attribute_object.ObjectList.FindAll(ao => json_schema_object.ObjectList.Find(so => DoTokenEscape(so.ObjectName, false).Equals(ao.Name)) == null);
+                        if (additional_list.Count > 0)
                         {
                             if(json_schema_object.AdditionalPropertiesList != null && json_schema_object.AdditionalPropertiesList.Count > 0)
                             {
@@ -289,16 +290,16 @@ namespace JsonUtilities
                                 int additional_props_offset = 0; // Specifically you need to instance a schema for each additional
                                                                  // object property in the associated attribute object list to 
                                                                  // then call this function.
-                                if(test_count > attribute_object.ObjectList.Count)
+                                if(test_count > json_schema_object.ObjectList.Count + additional_list.Count)
                                 {
                                     throw new ArgumentException("ConvertToObjects: The number of additional properties in the JSON OBJECT " +
                                         "instance list is less than the number permitted in the associated schema.");
                                 }
 
                                 JsonSchemaObject additional_props = null;
-                                for (int i = json_schema_object.ObjectList.Count; i < attribute_object.ObjectList.Count; i++)
+                                for (int i = 0; i < additional_list.Count; i++)
                                 {
-                                    additional_props_offset = i - json_schema_object.ObjectList.Count;
+                                    additional_props_offset = i;
                                     try
                                     {
                                         if(json_schema_object.AdditionalPropertiesList.Count > 1)
@@ -312,10 +313,10 @@ namespace JsonUtilities
                                                 json_schema_object.AdditionalPropertiesList[0]);
                                         }
 
-                                        JsonSchemaObject.ReplaceObjectName(attribute_object.ObjectList[i].Name, additional_props); // must do this to find it later!!
+                                        JsonSchemaObject.ReplaceObjectName(additional_list[i].Name, additional_props); // must do this to find it later!!
 
                                         temp_instance_object = ConvertToObjects(additional_props,
-                                            attribute_object.ObjectList[i]);
+                                            additional_list[i]);
                                         if(temp_instance_object != null)
                                         {
                                             object_list.Add(temp_instance_object);
@@ -327,37 +328,37 @@ namespace JsonUtilities
                                     }
                                 }
                             }
-                            else if (json_schema_object.AdditionalPropertiesBool == true)
+                            else
                             {
                                 JSON_TYPE additional_json_type = JSON_TYPE.INVALID;
                                 JsonSchemaObject temp_schema_object = null;
 
-                                for (int i = json_schema_object.ObjectList.Count; i < attribute_object.ObjectList.Count; i++)
+                                for (int i = 0; i < additional_list.Count; i++)
                                 {
                                     temp_schema_object = null;
-                                    additional_json_type = GuessJsonType(attribute_object.ObjectList[i]);
-                                    temp_schema_object = GetPatternProp(attribute_object.ObjectList[i], json_schema_object);
+                                    additional_json_type = GuessJsonType(additional_list[i]);
+                                    temp_schema_object = GetPatternProp(additional_list[i], json_schema_object);
                                     if (temp_schema_object == null)
                                     {
-                                        temp_schema_object = new JsonSchemaObject(attribute_object.ObjectList[i].Name,
+                                        temp_schema_object = new JsonSchemaObject(additional_list[i].Name,
                                             additional_json_type, string.Empty, false);
                                         if (temp_schema_object.ObjectType == JsonEngine.JSON_TYPE.ARRAY ||
                                             temp_schema_object.ObjectType == JsonEngine.JSON_TYPE.OBJECT)
                                         {
                                             temp_schema_object.AddObjects(
                                                 GuessInnerSchema(temp_schema_object.ObjectType,
-                                                attribute_object.ObjectList[i].ObjectList)
+                                                additional_list[i].ObjectList)
                                                 );
                                         }
                                     }
                                     else
                                     {
                                         // We must do this to successfully process this attribute in the next call.
-                                        JsonSchemaObject.ReplaceObjectName(attribute_object.ObjectList[i].Name, temp_schema_object);
+                                        JsonSchemaObject.ReplaceObjectName(additional_list[i].Name, temp_schema_object);
                                     }
 
                                     temp_instance_object = ConvertToObjects(temp_schema_object,
-                                        attribute_object.ObjectList[i]);
+                                        additional_list[i]);
                                     if(temp_instance_object != null)
                                     {
                                         object_list.Add(temp_instance_object);
@@ -365,7 +366,7 @@ namespace JsonUtilities
                                 }
                             }
                         }
-                        if (object_list.Count > 0)
+                        if (object_list.Count > 0 || json_schema_object.ObjectList.Exists(so => so.IsRequired))
                         {
                             json_instance_object = new JsonInstanceObject(json_schema_object, object_list);
                         }

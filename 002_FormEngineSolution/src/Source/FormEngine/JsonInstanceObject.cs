@@ -943,9 +943,10 @@ namespace JsonEngine
                 }
             }
 
-            if (json_instance_object_list.Count > json_schema_object.ObjectList.Count)
+            List<JsonInstanceObject> additional_list = json_instance_object_list.FindAll(jio => json_schema_object.ObjectList.Find(jso => jso.ObjectName.Equals(jio.ObjectName)) == null);
+            if (additional_list.Count > 0)
             {
-                ValidateAdditionalProperties(json_schema_object, json_instance_object_list);
+                ValidateAdditionalProperties(json_schema_object, additional_list);
             }
 
             if (required_list != null && required_list.Count > json_instance_object_list.Count)
@@ -1021,7 +1022,7 @@ namespace JsonEngine
             }
 
             // check for additional items if any
-            if (!this.IsItemTypesUnique(json_instance_object_list) && json_instance_object_list.Count > json_schema_object.ObjectList.Count)
+            if ((json_schema_object.ObjectList.Count > 1 || !this.IsItemTypesUnique(json_instance_object_list)) && json_instance_object_list.Count > json_schema_object.ObjectList.Count)
             {
                 this.ValidateAdditionalItems(json_schema_object, json_instance_object_list);
             }
@@ -1437,9 +1438,9 @@ namespace JsonEngine
                 int index = -1;
 
                 //check the additional properties in the array
-                for (int i = json_schema_object.ObjectList.Count; i < json_instance_object_list.Count; i++)
+                for (int i = 0; i < json_instance_object_list.Count; i++)
                 {
-                    index = i - json_schema_object.ObjectList.Count;
+                    index = i;
                     JsonSchemaObject jso = null;
 
                     if (index > json_schema_object.AdditionalPropertiesList.Count - 1)
@@ -1493,7 +1494,7 @@ namespace JsonEngine
 
             JsonSchemaObject jso_temp = null;
             //check the additional properties in the array
-            for (int i = json_schema_object.ObjectList.Count; i < json_instance_object_list.Count; i++)
+            for (int i = 0; i < json_instance_object_list.Count; i++)
             {
                 jso_temp = GetMatchingPattern(json_schema_object, json_instance_object_list[i].ObjectName);
                 
