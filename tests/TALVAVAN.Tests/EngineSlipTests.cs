@@ -72,5 +72,41 @@ namespace TALVAVAN.Tests
 			// a list (items as one schema) takes any number of items whatever additionalItems says
 			Check("""{"type":"object","properties":{"t":{"type":"array","items":{"type":"string"},"additionalItems":false}}}""", """{"t":["a","b","c"]}""", """{"t":["a","b","c"]}""");
 		}
+	
+
+		[Fact]
+		public void S06_RootKeepsAdditionalPropertiesAndPropertyCounts()
+		{
+			var root = Schema("""{"$schema":"http://json-schema.org/draft-04/schema#","title":"T","type":"object","additionalProperties":false,"minProperties":1,"maxProperties":2,"properties":{"a":{"type":"string"}}}""");
+			Assert.Equal((false, (long?)1, (long?)2), (root.AdditionalPropertiesBool, root.MinimumProperties, root.MaximumProperties));
+			var verbose = FormScreenEngine.FormScreenUtility.FormSchemaDef.ObjectVerbose;
+			Assert.Equal((false, (long?)1), (verbose.AdditionalPropertiesBool, verbose.MinimumProperties));
+		}
+
+		[Fact]
+		public void S07_RefFindsDraft4Anchor() =>
+			Assert.Equal(JSON_TYPE.STRING, JsonSchemaObject.FindSchemaObjectByName("a", Schema("""{"type":"object","properties":{"a":{"$ref":"#addr"}},"definitions":{"address":{"id":"#addr","type":"string"}}}""")).ObjectType);
+
+		[Theory]
+		[InlineData("""{"type":"object","properties":{"a":{"type":"string"}},"definitions":{"d":{"type":"string"}}}""")]
+		[InlineData("""{"type":"object","properties":{"a":{"type":"string"},"b":{"type":"string"}},"dependencies":{"a":["b"]}}""")]
+		[InlineData("""{"type":"object","properties":{"a":{"type":"string"},"b":{"type":"string"}},"dependencies":{"a":{"properties":{"b":{"type":"string"}}}}}""")]
+		[InlineData("""{"type":"object","properties":{"a":{"type":"null"}}}""")]
+		public void S08_WrittenSchemaIsJson(string schema) =>
+			Assert.DoesNotContain("\"type\":null", Norm(new JsonSchemaEngine().Serialize(Schema(schema))));
+
+		[Fact]
+		public void S12_NotInItsDraft4ObjectForm()
+		{
+			const string schema = """{"type":"object","properties":{"a":{"not":{"type":"string"}}}}""";
+			Check(schema, """{"a":1}""", """{"a":1}""");
+			Check(schema, """{"a":"x"}""", null);
+		}
+
+		[Theory]
+		[InlineData("""{"type":"object","properties":{"t":{"type":"array","items":[{"type":"string"}],"additionalItems":{}}}}""", "t")]
+		[InlineData("""{"type":"object","properties":{"o":{"type":"object","additionalProperties":{}}}}""", "o")]
+		public void S16_EmptyAdditionalSchemaKeepsItsProperty(string schema, string name) =>
+			Assert.NotNull(JsonSchemaObject.FindSchemaObjectByName(name, Schema(schema)));
 	}
 }

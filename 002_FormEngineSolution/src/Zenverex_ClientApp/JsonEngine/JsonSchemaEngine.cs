@@ -385,7 +385,7 @@ namespace JsonEngine
                     break;
 
                   case JSON_TYPE.NULL:
-                    sb.Append(Environment.NewLine).Append("\"type\": null");
+                    sb.Append(Environment.NewLine).Append("\"type\": \"null\"");
                     break;
 
                   case JSON_TYPE.OBJECT:
@@ -595,11 +595,11 @@ namespace JsonEngine
                     //definition
                     if (sb.ToString().Length > 1)
                     {
-                        sb.Append("," + Environment.NewLine).Append("definitions: {");
+                        sb.Append("," + Environment.NewLine).Append("\"definitions\": {");
                     }
                     else
                     {
-                        sb.Append(Environment.NewLine).Append("definitions: {");
+                        sb.Append(Environment.NewLine).Append("\"definitions\": {");
                     }
 
                     //adding items
@@ -646,11 +646,11 @@ namespace JsonEngine
                 {
                     if (i > 0)
                     {
-                        sb.Append("," + Environment.NewLine).Append(json_dependencies_object.ObjectList[i].ObjectName + ": [");
+                        sb.Append("," + Environment.NewLine).Append("\"" + json_dependencies_object.ObjectList[i].ObjectName + "\": [");
                     }
                     else
                     {
-                        sb.Append(Environment.NewLine).Append(json_dependencies_object.ObjectList[i].ObjectName + ": [");
+                        sb.Append(Environment.NewLine).Append("\"" + json_dependencies_object.ObjectList[i].ObjectName + "\": [");
                     }
 
                     for (int j = 0; j < json_dependencies_object.ObjectList[i].ObjectList.Count; ++j)
@@ -659,7 +659,7 @@ namespace JsonEngine
                         {
                             sb.Append(", ");
                         }
-                        sb.Append(json_dependencies_object.ObjectList[i].ObjectList[j].ObjectName);
+                        sb.Append("\"" + json_dependencies_object.ObjectList[i].ObjectList[j].ObjectName + "\"");
 
                     }
 
@@ -675,11 +675,11 @@ namespace JsonEngine
                 {
                     if (i > 0)
                     {
-                        sb.Append("," + Environment.NewLine).Append(json_dependencies_object.ObjectList[i].ObjectName + ": {");
+                        sb.Append("," + Environment.NewLine).Append("\"" + json_dependencies_object.ObjectList[i].ObjectName + "\": {");
                     }
                     else
                     {
-                        sb.Append(Environment.NewLine).Append(json_dependencies_object.ObjectList[i].ObjectName + ": {");
+                        sb.Append(Environment.NewLine).Append("\"" + json_dependencies_object.ObjectList[i].ObjectName + "\": {");
                     }
                     sb.Append(DoProperty(json_dependencies_object.ObjectList[i],false));
                     sb.Append(Environment.NewLine).Append("}"); 
@@ -1433,7 +1433,7 @@ namespace JsonEngine
                     JsonUtilities.AttributeObject additional_items_attribute = JsonUtilities.AttributeObject.GetAttributeObject("additionalItems", attribute_object.ObjectList);
                     if (additional_items_attribute != null)
                     {
-                        if (additional_items_attribute.ObjectList != null && additional_items_attribute.ObjectList.Count > 0)
+                        if (additional_items_attribute.ObjectList != null && string.IsNullOrEmpty(additional_items_attribute.Value))
                         {
                             List<JsonSchemaObject> additional_items_list = new List<JsonSchemaObject>();
                             if (JsonUtilities.AttributeObject.IsAttributeExist("type", additional_items_attribute.ObjectList) || JsonUtilities.JsonUtility.IsConstraintExist(additional_items_attribute) || JsonUtilities.AttributeObject.IsAttributeExist("$ref", additional_items_attribute.ObjectList))
@@ -1542,7 +1542,9 @@ namespace JsonEngine
                 case JSON_TYPE.OBJECT:
                     if (object_name.Equals("TopLevel"))
                     {
-                        schema_object = new JsonSchemaObject(JsonUtilities.JsonUtility.GetJsonVersion(JsonUtilities.AttributeObject.GetAttributeValue("$schema", attribute_object.ObjectList)), title, description, object_id, true, (Nullable<long>)null, (Nullable<long>)null);
+                        schema_object = new JsonSchemaObject(JsonUtilities.JsonUtility.GetJsonVersion(JsonUtilities.AttributeObject.GetAttributeValue("$schema", attribute_object.ObjectList)), title, description, object_id, !JsonUtilities.AttributeObject.GetAttributeValue("additionalProperties", attribute_object.ObjectList).Trim().Equals("false"),
+                            long.TryParse(JsonUtilities.AttributeObject.GetAttributeValue("minProperties", attribute_object.ObjectList), out long_value) ? (Nullable<long>)long_value : null,
+                            long.TryParse(JsonUtilities.AttributeObject.GetAttributeValue("maxProperties", attribute_object.ObjectList), out long_value) ? (Nullable<long>)long_value : null);
                     }
                     else
                     {
@@ -1554,7 +1556,7 @@ namespace JsonEngine
                         JsonUtilities.AttributeObject additional_properties_attribute = JsonUtilities.AttributeObject.GetAttributeObject("additionalProperties", attribute_object.ObjectList);
                         if (additional_properties_attribute != null)
                         {
-                            if (additional_properties_attribute.ObjectList != null && additional_properties_attribute.ObjectList.Count > 0)
+                            if (additional_properties_attribute.ObjectList != null && string.IsNullOrEmpty(additional_properties_attribute.Value))
                             {
                                 List<JsonSchemaObject> additional_properties_list = new List<JsonSchemaObject>();
                                 if (JsonUtilities.AttributeObject.IsAttributeExist("type", additional_properties_attribute.ObjectList) || JsonUtilities.JsonUtility.IsConstraintExist(additional_properties_attribute) || JsonUtilities.AttributeObject.IsAttributeExist("$ref", additional_properties_attribute.ObjectList))
@@ -1782,7 +1784,7 @@ namespace JsonEngine
             }
 
             List<JsonUtilities.AttributeObject> constraint_list = null;
-            if (!string.IsNullOrEmpty(constraint_attribute.ObjectList[0].Name) && constraint_attribute.ObjectList[0].Name.Equals("type"))
+            if (!string.IsNullOrEmpty(constraint_attribute.ObjectList[0].Name) && constraint_attribute.ObjectList[0].Name.Equals("type") && constraint_attribute.ObjectList[0].ObjectList.Count > 0)
             {
                 //a list of types becomes one schema per type
                 JsonUtilities.AttributeObject type_holder = null;
@@ -1800,7 +1802,7 @@ namespace JsonEngine
             }
             else
             {
-                constraint_list = constraint_attribute.ObjectList;
+                constraint_list = string.IsNullOrEmpty(constraint_attribute.ObjectList[0].Name) ? constraint_attribute.ObjectList : new List<JsonUtilities.AttributeObject> { constraint_attribute };
             }
 
             JsonSchemaObject child_schema_object = null;
@@ -1844,7 +1846,7 @@ namespace JsonEngine
 
             if (pointer_type == JSON_POINTER_TYPE.INTERNAL)
             {
-                string local_id = ref_object.SchemaReferenceUri.Substring(1);
+                string local_id = ref_object.SchemaReferenceUri;
                 JsonUtilities.AttributeObject local_object = JsonUtilities.AttributeObject.GetAttributeObjectByID(local_id, _attribute_holder_object);
                 if (local_object == null)
                 {
