@@ -1,4 +1,5 @@
 using System.Text.Json;
+using FormScreenEngine;
 using JsonEngine;
 using Xunit;
 
@@ -46,7 +47,6 @@ namespace TALVAVAN.Tests
 		[Fact]
 		public void S04_InstanceShorterThanTupleIsRead() =>
 			Check("""{"type":"object","properties":{"t":{"type":"array","items":[{"type":"string"},{"type":"integer"}]}}}""", """{"t":["x"]}""", """{"t":["x"]}""");
-	
 
 		[Theory]
 		[InlineData(TWO_STRINGS + "}", """{"x":1,"a":"s","b":"t"}""", """{"a":"s","b":"t","x":1}""")]
@@ -54,6 +54,68 @@ namespace TALVAVAN.Tests
 		[InlineData(TWO_STRINGS + ""","additionalProperties":false}""", """{"a":"s","x":1}""", null)]
 		public void S05_ExtraPropertiesAreFoundByName(string schema, string instance, string expected) =>
 			Check(schema, instance, expected);
+
+		[Fact]
+		public void S06_RootKeepsAdditionalPropertiesAndPropertyCounts()
+		{
+			var root = Schema("""{"$schema":"http://json-schema.org/draft-04/schema#","title":"T","type":"object","additionalProperties":false,"minProperties":1,"maxProperties":2,"properties":{"a":{"type":"string"}}}""");
+			Assert.Equal((false, (long?)1, (long?)2), (root.AdditionalPropertiesBool, root.MinimumProperties, root.MaximumProperties));
+			var verbose = FormScreenUtility.FormSchemaDef.ObjectVerbose;
+			Assert.Equal((false, (long?)1), (verbose.AdditionalPropertiesBool, verbose.MinimumProperties));
+		}
+
+		[Fact]
+		public void S07_RefFindsDraft4Anchor() =>
+			Assert.Equal(JSON_TYPE.STRING, JsonSchemaObject.FindSchemaObjectByName("a", Schema("""{"type":"object","properties":{"a":{"$ref":"#addr"}},"definitions":{"address":{"id":"#addr","type":"string"}}}""")).ObjectType);
+
+		[Theory]
+		[InlineData("""{"type":"object","properties":{"a":{"type":"string"}},"definitions":{"d":{"type":"string"}}}""")]
+		[InlineData("""{"type":"object","properties":{"a":{"type":"string"},"b":{"type":"string"}},"dependencies":{"a":["b"]}}""")]
+		[InlineData("""{"type":"object","properties":{"a":{"type":"string"},"b":{"type":"string"}},"dependencies":{"a":{"properties":{"b":{"type":"string"}}}}}""")]
+		[InlineData("""{"type":"object","properties":{"a":{"type":"null"}}}""")]
+		public void S08_WrittenSchemaIsJson(string schema) =>
+			Assert.DoesNotContain("\"type\":null", Norm(new JsonSchemaEngine().Serialize(Schema(schema))));
+
+		[Theory]
+		[InlineData("""{"t":"say \"hi\""}""")]
+		[InlineData("""{"t":"'quoted'"}""")]
+		public void S09_StringValueLosesOnlyItsEnclosingQuotes(string instance) =>
+			Check("""{"type":"object","properties":{"t":{"type":"string"}}}""", instance, instance);
+
+		[Theory]
+		[InlineData("""{"type":"array","items":{"type":"integer"}}""", "[1,2]")]
+		[InlineData("""{"type":"array","items":[{"type":"string"},{"type":"integer"}]}""", """["a",1]""")]
+		public void S10_InstanceWhoseRootIsAnArray(string schema, string instance) =>
+			Check(schema, instance, instance);
+
+		[Fact]
+		public void S11_StringEndingInEscapedBackslash()
+		{
+			Check("""{"type":"object","properties":{"t":{"type":"string"},"u":{"type":"string"}}}""", """{"t":"a\\","u":"b"}""", """{"t":"a\\","u":"b"}""");
+			Assert.NotNull(JsonSchemaObject.FindSchemaObjectByName("u", Schema("""{"type":"object","properties":{"t":{"type":"string","description":"a\\"},"u":{"type":"string"}}}""")));
+		}
+
+		[Fact]
+		public void S12_NotInItsDraft4ObjectForm()
+		{
+			const string schema = """{"type":"object","properties":{"a":{"not":{"type":"string"}}}}""";
+			Check(schema, """{"a":1}""", """{"a":1}""");
+			Check(schema, """{"a":"x"}""", null);
+		}
+
+		[Fact]
+		public void S13_FormDefinitionWithBackslashDollarPatternReadsBack()
+		{
+			var form = FormScreenUtility.FormSchemaDef;
+			var root = form.ObjectVerbose;
+			var widget = new FormWidgetParameters("textInput") { screenID = "s1", pattern = @"\$[0-9]+", screenDisplayObject = new List<DisplayObject> { new DisplayObject { DisplayCode = "en", DisplayLabel = "Amount" } } };
+			var definition = new JsonInstanceObject(root, new List<JsonInstanceObject> {
+				new JsonInstanceObject(JsonSchemaObject.FindSchemaObjectByName("formName", root), "F"),
+				new JsonInstanceObject(JsonSchemaObject.FindSchemaObjectByName("formID", root), "f1"),
+				new JsonInstanceObject(JsonSchemaObject.FindSchemaObjectByName("formScreens", root), new List<JsonInstanceObject> { new FormScreenInstance(form).MakeScreenObject(widget) }) });
+			var text = new JsonInstanceEngine().Serialize(definition);
+			Assert.Equal(text, new JsonInstanceEngine().Serialize(new JsonInstanceEngine().Deserialize(root, text)));
+		}
 
 		[Theory]
 		[InlineData("""{"type":"object","properties":{"o":{"type":"object","properties":{"a":{"type":"string"}},"required":["a"]},"b":{"type":"string"}}}""", """{"o":{},"b":"x"}""")]
@@ -71,36 +133,6 @@ namespace TALVAVAN.Tests
 			Check("""{"type":"object","properties":{"t":{"type":"array","items":[{"type":"string"},{"type":"string"}],"additionalItems":false}}}""", """{"t":["a","b","c"]}""", null);
 			// a list (items as one schema) takes any number of items whatever additionalItems says
 			Check("""{"type":"object","properties":{"t":{"type":"array","items":{"type":"string"},"additionalItems":false}}}""", """{"t":["a","b","c"]}""", """{"t":["a","b","c"]}""");
-		}
-	
-
-		[Fact]
-		public void S06_RootKeepsAdditionalPropertiesAndPropertyCounts()
-		{
-			var root = Schema("""{"$schema":"http://json-schema.org/draft-04/schema#","title":"T","type":"object","additionalProperties":false,"minProperties":1,"maxProperties":2,"properties":{"a":{"type":"string"}}}""");
-			Assert.Equal((false, (long?)1, (long?)2), (root.AdditionalPropertiesBool, root.MinimumProperties, root.MaximumProperties));
-			var verbose = FormScreenEngine.FormScreenUtility.FormSchemaDef.ObjectVerbose;
-			Assert.Equal((false, (long?)1), (verbose.AdditionalPropertiesBool, verbose.MinimumProperties));
-		}
-
-		[Fact]
-		public void S07_RefFindsDraft4Anchor() =>
-			Assert.Equal(JSON_TYPE.STRING, JsonSchemaObject.FindSchemaObjectByName("a", Schema("""{"type":"object","properties":{"a":{"$ref":"#addr"}},"definitions":{"address":{"id":"#addr","type":"string"}}}""")).ObjectType);
-
-		[Theory]
-		[InlineData("""{"type":"object","properties":{"a":{"type":"string"}},"definitions":{"d":{"type":"string"}}}""")]
-		[InlineData("""{"type":"object","properties":{"a":{"type":"string"},"b":{"type":"string"}},"dependencies":{"a":["b"]}}""")]
-		[InlineData("""{"type":"object","properties":{"a":{"type":"string"},"b":{"type":"string"}},"dependencies":{"a":{"properties":{"b":{"type":"string"}}}}}""")]
-		[InlineData("""{"type":"object","properties":{"a":{"type":"null"}}}""")]
-		public void S08_WrittenSchemaIsJson(string schema) =>
-			Assert.DoesNotContain("\"type\":null", Norm(new JsonSchemaEngine().Serialize(Schema(schema))));
-
-		[Fact]
-		public void S12_NotInItsDraft4ObjectForm()
-		{
-			const string schema = """{"type":"object","properties":{"a":{"not":{"type":"string"}}}}""";
-			Check(schema, """{"a":1}""", """{"a":1}""");
-			Check(schema, """{"a":"x"}""", null);
 		}
 
 		[Theory]

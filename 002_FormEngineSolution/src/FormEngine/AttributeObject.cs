@@ -199,7 +199,7 @@ namespace JsonUtilities
             { 
                 attribute = new AttributeObject();
                 attribute.IsString = IsEnclosed('"', nv_pair[0].Trim());
-                attribute.Value = nv_pair[0].Trim().Trim(new char[] {'"'}).Trim(new char[] { '\'' });
+                attribute.Value = attribute.IsString ? nv_pair[0].Trim().Substring(1, nv_pair[0].Trim().Length - 2) : nv_pair[0].Trim().Trim(new char[] {'"'}).Trim(new char[] { '\'' });
 
                 return attribute;
                
@@ -211,7 +211,7 @@ namespace JsonUtilities
             if(nv_pair.Length > 1)
             {
                 attribute.IsString = IsEnclosed('"', nv_pair[1].Trim());
-                attribute.Value = nv_pair[1].Trim().Trim(new char[] {'"'}).Trim(new char[] { '\'' });
+                attribute.Value = attribute.IsString ? nv_pair[1].Trim().Substring(1, nv_pair[1].Trim().Length - 2) : nv_pair[1].Trim().Trim(new char[] {'"'}).Trim(new char[] { '\'' });
             }
 
             return attribute;

@@ -1050,7 +1050,7 @@ namespace JsonUtilities
         // There may be other token escapes that I am not aware of that need checking.
         public static bool IsOldEscapeUsed(string escaped_text_string)
         {
-            if (string.IsNullOrEmpty(escaped_text_string))
+            if (string.IsNullOrEmpty(escaped_text_string) || escaped_text_string.Contains(@"\" + TOKEN_QUOTE))
             {
                 return false;
             }

@@ -1371,7 +1371,7 @@ namespace JsonEngine
                     default:
                         break;
                 }
-                previous_real = json_schema[index];
+                previous_real = (previous_real == '\\' && json_schema[index] == '\\') ? '\0' : json_schema[index];
             }
 
             if (stack_holder.Count > 0)

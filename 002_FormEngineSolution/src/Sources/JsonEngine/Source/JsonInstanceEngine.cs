@@ -465,7 +465,7 @@ namespace JsonEngine
 							}
 							
 							top_container = new AttributeObject ();
-							attribute_name = AttributeObject.GetAttributeString (json_schema_instance, start_index + 1, index - start_index - 1);
+							attribute_name = prev_char == '\0' ? top_level_name : AttributeObject.GetAttributeString (json_schema_instance, start_index + 1, index - start_index - 1);
 							if (!string.IsNullOrEmpty (attribute_name)) 
 							{
 								attribute_name = attribute_name.Trim (Environment.NewLine.ToCharArray ());
@@ -522,7 +522,7 @@ namespace JsonEngine
 						break;
 				}
            			
-				prev_char_old = json_schema_instance[index];
+				prev_char_old = (prev_char_old == '\\' && json_schema_instance[index] == '\\') ? '\0' : json_schema_instance[index];
     		}
        			
     		if (attribute_stack.Count > 0) 
