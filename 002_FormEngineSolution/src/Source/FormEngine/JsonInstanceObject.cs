@@ -943,9 +943,10 @@ namespace JsonEngine
                 }
             }
 
-            if (json_instance_object_list.Count > json_schema_object.ObjectList.Count)
+            List<JsonInstanceObject> additional_list = json_instance_object_list.FindAll(jio => json_schema_object.ObjectList.Find(jso => jso.ObjectName.Equals(jio.ObjectName)) == null);
+            if (additional_list.Count > 0)
             {
-                ValidateAdditionalProperties(json_schema_object, json_instance_object_list);
+                ValidateAdditionalProperties(json_schema_object, additional_list);
             }
 
             if (required_list != null && required_list.Count > json_instance_object_list.Count)
@@ -1021,7 +1022,7 @@ namespace JsonEngine
             }
 
             // check for additional items if any
-            if (!this.IsItemTypesUnique(json_instance_object_list) && json_instance_object_list.Count > json_schema_object.ObjectList.Count)
+            if ((json_schema_object.ObjectList.Count > 1 || !this.IsItemTypesUnique(json_instance_object_list)) && json_instance_object_list.Count > json_schema_object.ObjectList.Count)
             {
                 this.ValidateAdditionalItems(json_schema_object, json_instance_object_list);
             }
@@ -1061,7 +1062,7 @@ namespace JsonEngine
             //now go in each one of the json object in the list and validate it
             // Recursion is used here to validate single — specific objects vs. schema
 
-            for (int i = 0; i < json_schema_object.ObjectList.Count; i++)
+            for (int i = 0; i < json_schema_object.ObjectList.Count && i < json_instance_object_list.Count; i++)
             {
                 //validate individual elements with their schema counterparts
                 if (json_schema_object.ObjectList[i].ObjectType == JSON_TYPE.ARRAY)
@@ -1437,9 +1438,9 @@ namespace JsonEngine
                 int index = -1;
 
                 //check the additional properties in the array
-                for (int i = json_schema_object.ObjectList.Count; i < json_instance_object_list.Count; i++)
+                for (int i = 0; i < json_instance_object_list.Count; i++)
                 {
-                    index = i - json_schema_object.ObjectList.Count;
+                    index = i;
                     JsonSchemaObject jso = null;
 
                     if (index > json_schema_object.AdditionalPropertiesList.Count - 1)
@@ -1493,7 +1494,7 @@ namespace JsonEngine
 
             JsonSchemaObject jso_temp = null;
             //check the additional properties in the array
-            for (int i = json_schema_object.ObjectList.Count; i < json_instance_object_list.Count; i++)
+            for (int i = 0; i < json_instance_object_list.Count; i++)
             {
                 jso_temp = GetMatchingPattern(json_schema_object, json_instance_object_list[i].ObjectName);
                 
@@ -1625,7 +1626,7 @@ namespace JsonEngine
             }
 
             List<JsonSchemaObject> arr_json_schema_obj_properties = new List<JsonSchemaObject>();
-            for (int i = 0; i < json_schema_object.ObjectList.Count; i++)
+            for (int i = 0; i < json_schema_object.ObjectList.Count && i < json_instance_object_list.Count; i++)
             {
                 if (json_schema_object.ObjectList[i] == null)
                 {
@@ -1719,8 +1720,7 @@ namespace JsonEngine
                 for (int i = json_schema_object.ObjectList.Count; i < json_instance_object_list.Count; i++)
                 {
                     index = i - json_schema_object.ObjectList.Count;
-                    if (index > json_schema_object.AdditionalItemsList.Count - 1 ||
-                        !this.IsValidJsonType(json_schema_object.AdditionalItemsList[index], json_instance_object_list[i].ObjectType, json_instance_object_list))
+                    if (!this.IsValidJsonType(json_schema_object.AdditionalItemsList[0], json_instance_object_list[i].ObjectType, json_instance_object_list))
                     {
                         _exception_string = "";
                         if (!String.IsNullOrEmpty(json_schema_object.ObjectName))
