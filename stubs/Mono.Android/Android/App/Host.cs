@@ -142,7 +142,10 @@ namespace Android.App
 			if (attribute != null && attribute.LaunchMode == Android.Content.PM.LaunchMode.SingleTask && running != null)
 			{
 				while (Top != running)
+				{
 					Top.DoDestroy();
+					Stack.RemoveAt(Stack.Count - 1);
+				}
 				running.Intent = intent;
 				running.DoNewIntent(intent);
 				running.DoResume();

@@ -13,6 +13,7 @@ namespace Android.Support.V4.App
 		internal FragmentActivity Host;
 		internal string Tag;
 		bool _created;
+		bool _resumed;
 
 		public Bundle Arguments { get; set; }
 		public Android.Views.View View { get; private set; }
@@ -31,13 +32,31 @@ namespace Android.Support.V4.App
 			}
 			View = OnCreateView(LayoutInflater.From(activity), container, null);
 			OnStart();
-			OnResume();
+			if (activity.IsResumed)
+				Resume();
 			return View;
+		}
+
+		/// <summary>An attached fragment resumes and pauses with its activity, once each.</summary>
+		internal void Resume()
+		{
+			if (_resumed || View == null)
+				return;
+			_resumed = true;
+			OnResume();
+		}
+
+		internal void Pause()
+		{
+			if (!_resumed)
+				return;
+			_resumed = false;
+			OnPause();
 		}
 
 		internal void Detach()
 		{
-			OnPause();
+			Pause();
 			OnSaveInstanceState(new Bundle());
 			OnStop();
 			OnDestroyView();
@@ -85,6 +104,20 @@ namespace Android.Support.V4.App
 		public FragmentActivity()
 		{
 			SupportFragmentManager = new FragmentManager(this);
+		}
+
+		protected override void OnResume()
+		{
+			base.OnResume();
+			foreach (Fragment fragment in new List<Fragment>(SupportFragmentManager.Fragments.Values))
+				fragment.Resume();
+		}
+
+		protected override void OnPause()
+		{
+			base.OnPause();
+			foreach (Fragment fragment in new List<Fragment>(SupportFragmentManager.Fragments.Values))
+				fragment.Pause();
 		}
 
 		protected override void OnDestroy()
