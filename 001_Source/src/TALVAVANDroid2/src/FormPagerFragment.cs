@@ -1489,6 +1489,7 @@ namespace TALVAVAN.Fragments
       {
          if (_list_view != null)
          {
+            ((BaseAdapter)_list_view.Adapter).NotifyDataSetChanged();
             _list_view.DestroyDrawingCache();
             _list_view.Visibility = ViewStates.Invisible;
             _list_view.Visibility = ViewStates.Visible;
