@@ -185,7 +185,8 @@ namespace JsonUtilities
                 return null;
             }
 
-            string[] nv_pair = attribute_string.Split(new char[] {':'}, 2);
+            int name_end = attribute_string.TrimStart().StartsWith("\"") ? attribute_string.IndexOf('"', attribute_string.IndexOf('"') + 1) + 1 : 0;
+            string[] nv_pair = attribute_string.IndexOf(':', name_end) < 0 ? new string[] { attribute_string } : new string[] { attribute_string.Substring(0, attribute_string.IndexOf(':', name_end)), attribute_string.Substring(attribute_string.IndexOf(':', name_end) + 1) };
 
             if(nv_pair == null || nv_pair.Length < 1)
             { 
