@@ -185,14 +185,11 @@ namespace TALVAVAN.Fragments
                fragment_view = GetEndScreen(inflater, container);
                break;
             case "draw":
-               break;
             case "date-time":
-               break;
             case "audio":
-               break;
             case "video":
-               break;
             case "null":
+               fragment_view = GetNotImplementedScreen(inflater, container);
                break;
             case "metaData":
                break;

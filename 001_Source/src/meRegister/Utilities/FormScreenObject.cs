@@ -916,6 +916,7 @@ namespace TALVAVAN.Utilities
 		public bool IsMultiChoiceSet (long[] checked_indices)
 		{
 			if (checked_indices == null || checked_indices.Length < 1) {
+				_widget_instance = null;
 				return false;
 			}
 
@@ -1129,10 +1130,9 @@ namespace TALVAVAN.Utilities
 			BindWidgetValues = temp_inst_obj.ObjectList;
 
 			temp_inst_obj = JsonInstanceObject.FindInstanceObjectByName ("bindScreenOperator", temp_object);
-			if (temp_inst_obj == null) {
-				return;
+			if (temp_inst_obj != null) {
+				_bind_operator = temp_inst_obj.ObjectStringValue;
 			}
-			_bind_operator = temp_inst_obj.ObjectStringValue;
 
 			temp_inst_obj = JsonInstanceObject.FindInstanceObjectByName ("widgetName", temp_object);
 			if (temp_inst_obj == null) {
@@ -1646,7 +1646,7 @@ namespace TALVAVAN.Utilities
 			long?[] temp_time_array = null;
 			foreach (var json_value_object in bind_value_list) {
 				if (json_value_object != null) {
-					temp_time_array = Utility.SplitString (json_value_object.ObjectStringValue, '?');
+					temp_time_array = Utility.SplitString (json_value_object.ObjectStringValue, ':');
 					if (temp_time_array != null && temp_time_array.Length >= 3) {
 						bind_time_int = Utility.GetTimeInt (temp_time_array [0], temp_time_array [1], temp_time_array [2]);
 						if (bind_opt.Equals ("=")) {
@@ -2164,7 +2164,7 @@ namespace TALVAVAN.Utilities
 					temp_screen._screen_label = temp_screen.ScreenLabel + " #" + (i + 1);
 
 					if (FormScreenUtility.IsRepeatableScreen (temp_screen.WidgetType)) {
-						if (_widget_instance != null) {
+						if (_widget_instance != null && i < _widget_instance.ObjectList.Count) {
 							temp_instance = JsonInstanceObject.FindInstanceObjectByName(temp_screen.WidgetSchema.ObjectName, _widget_instance.ObjectList[i]);
 							temp_screen.SetWidgetValue (temp_instance, is_readonly);
 						}

@@ -353,6 +353,7 @@ namespace TALVAVAN.Managers
                     else
                     {
                         json_schema_object = JsonSchemaObject.CopyObject(JsonSchemaObject.FindSchemaObjectByName(form_screen_object.WidgetSchema.ObjectName, _original_input_schema));
+                        _input_schema.ObjectList[FindObjectIndex(json_schema_object.ObjectName, _input_schema.ObjectList)] = json_schema_object;
                     }
                 }
             }
@@ -657,6 +658,7 @@ namespace TALVAVAN.Managers
             IsReadOnly = null;
             _attachement_list = null;
             _pry_key_id = -1;
+            _is_start_meta_data_set = false;
 
             if (_form_screen_list == null || _form_screen_list.Count < 3)
             {
@@ -687,7 +689,7 @@ namespace TALVAVAN.Managers
                 {
                     input_object_list.Add(_form_screen_list[i].WidgetInstance);
                     DoAttachmentList(_form_screen_list[i]);
-                    if (_form_screen_list[i].WidgetType.Equals("repeat"))
+                    if (_form_screen_list[i].WidgetType.Equals("repeat") && _form_screen_list[i].FormManagerScreen != null)
                     {
                         //a repeat screen
                         foreach (FormScreenObject inner_screen_obj in _form_screen_list[i].FormManagerScreen._form_screen_list)

@@ -509,8 +509,8 @@ namespace TALVAVAN.Utilities
 
 		public static long? GetDateInt(long? year, long? month, long? day)
 		{
-			long? year_int = 100 * year;
-			long? month_int = 10 * month;
+			long? year_int = 10000 * year;
+			long? month_int = 100 * month;
 			long? year_month_int;
 			if (year_int.HasValue && month_int.HasValue)
 			{
@@ -532,8 +532,8 @@ namespace TALVAVAN.Utilities
 
 		public static long? GetTimeInt(long? hour, long? minutes, long? seconds)
 		{
-			long? hour_int = 100 * hour;
-			long? minutes_int = 10 * minutes;
+			long? hour_int = 10000 * hour;
+			long? minutes_int = 100 * minutes;
 			long? hour_minutes_int;
 			if (hour_int.HasValue && minutes_int.HasValue)
 			{
