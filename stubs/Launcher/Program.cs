@@ -1,4 +1,4 @@
-// The launcher: starts the app as Android would, then runs one typed command a line from standard input.
+// Stand-in of the phone's launcher: starts the app as Android would, then runs one typed command a line from standard input.
 using System;
 
 namespace Launcher
