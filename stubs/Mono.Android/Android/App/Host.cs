@@ -142,7 +142,11 @@ namespace Android.App
 			if (attribute != null && attribute.LaunchMode == Android.Content.PM.LaunchMode.SingleTask && running != null)
 			{
 				while (Top != running)
-					Top.DoDestroy();
+				{
+					Activity above = Top;
+					above.DoDestroy();
+					Stack.Remove(above);
+				}
 				running.Intent = intent;
 				running.DoNewIntent(intent);
 				running.DoResume();
