@@ -254,7 +254,7 @@ namespace TALVAVAN.Activities
             string uri_string = data.Data.ToString();
             string [] uri_tokens = uri_string.Replace("%20", " ").Split(':');
             
-            if (uri_tokens == null && uri_tokens.Length < 2)
+            if (uri_tokens == null || uri_tokens.Length < 2)
             {
                 Utility.ToastLong("Invalid file path");
                 return;

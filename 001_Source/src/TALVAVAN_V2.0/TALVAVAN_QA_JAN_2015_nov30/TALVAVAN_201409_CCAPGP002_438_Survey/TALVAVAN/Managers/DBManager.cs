@@ -222,17 +222,19 @@ namespace TALVAVAN.Managers
 
 			try {
 				ContentValues cv = null;
+				ret_val = true;
 				for (int i = 0; i < form_def_list.Count; i++) {
 					cv = new ContentValues ();
 					cv.Put ("FormID", form_def_list [i].FormID);
 					cv.Put ("FormName", form_def_list [i].FormName);
 					cv.Put ("FormDate", form_def_list [i].FormDate);
 					cv.Put ("FormDef", form_def_list [i].String64Buffer);
-					Utility.DBhelper.WritableDatabase.Insert (
+					if (Utility.DBhelper.WritableDatabase.Insert (
 						"FormDefinition", null, cv
-					);
+					) < 0) {
+						ret_val = false;
+					}
 				}
-				ret_val = true;
 
 			} catch (Exception except) {
 				Utility.Log ("InsertFormDef: " + except.ToString ());
@@ -260,10 +262,9 @@ namespace TALVAVAN.Managers
 				cv.Put ("FormName", form_def_buf.FormName);
 				cv.Put ("FormDate", form_def_buf.FormDate);
 				cv.Put ("FormDef", form_def_buf.String64Buffer);
-				Utility.DBhelper.WritableDatabase.Insert (
+				ret_val = Utility.DBhelper.WritableDatabase.Insert (
 					"FormDefinition", null, cv
-				);
-				ret_val = true;
+				) > -1;
 
 			} catch (Exception except) {
 				Utility.Log ("InsertFormDef: " + except.ToString ());
@@ -305,10 +306,9 @@ namespace TALVAVAN.Managers
 					cv.Put ("FormAttachement", form_instance_buf.Attachments);
 				}
 
-				Utility.DBhelper.WritableDatabase.Insert (
+				ret_val = Utility.DBhelper.WritableDatabase.Insert (
 					"FormInstance", null, cv
-				);
-				ret_val = true;
+				) > -1;
 
 			} catch (Exception except) {
 				Utility.Log ("InsertFormInstance: " + except.ToString ());
