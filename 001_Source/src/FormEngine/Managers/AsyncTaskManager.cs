@@ -128,7 +128,6 @@ namespace TALVAVAN.Managers
             try
             {
                 good = DBManager.DeleteFormDefs(delete_list);
-                good = true;
             }
             catch (Exception e)
             {
