@@ -123,7 +123,8 @@ namespace Launcher
 			}
 			catch (Android.Content.Res.Resources.NotFoundException)
 			{
-				return id.ToString();
+				System.Reflection.FieldInfo android_id = typeof(Android.Resource.Id).GetFields().FirstOrDefault(f => (int)f.GetValue(null) == id);
+				return android_id != null ? "android:" + android_id.Name : id.ToString();
 			}
 		}
 
