@@ -14,6 +14,7 @@ namespace Android.App
 		internal Result ResultCode = Result.Canceled;
 		internal Intent ResultData;
 		internal bool IsResumed;
+		internal bool IsStopped;
 		internal View ContextMenuView;
 
 		public Intent Intent { get; set; }
@@ -40,8 +41,14 @@ namespace Android.App
 		{
 			if (IsResumed)
 				return;
+			if (IsStopped)
+			{
+				IsStopped = false;
+				OnStart();
+			}
 			IsResumed = true;
 			OnResume();
+			OnPostResume();
 		}
 
 		internal void DoPause()
@@ -53,6 +60,16 @@ namespace Android.App
 			OnSaveInstanceState(new Bundle());
 		}
 
+		/// <summary>Another full-screen activity covers it: paused, then stopped.</summary>
+		internal void DoStop()
+		{
+			DoPause();
+			if (IsStopped)
+				return;
+			IsStopped = true;
+			OnStop();
+		}
+
 		internal void DoNewIntent(Intent intent)
 		{
 			OnNewIntent(intent);
@@ -60,8 +77,7 @@ namespace Android.App
 
 		internal void DoDestroy()
 		{
-			DoPause();
-			OnStop();
+			DoStop();
 			OnDestroy();
 			Host.Dialogs.RemoveAll(d => d.Context == this);
 		}
@@ -69,6 +85,7 @@ namespace Android.App
 		protected virtual void OnCreate(Bundle saved_instance_state) { }
 		protected virtual void OnStart() { }
 		protected virtual void OnResume() { }
+		protected virtual void OnPostResume() { }
 		protected virtual void OnPause() { }
 		protected virtual void OnStop() { }
 		protected virtual void OnDestroy() { }
@@ -86,12 +103,13 @@ namespace Android.App
 			Finish();
 		}
 
+		/// <summary>As on Android, the activity goes (and the one below resumes) after the current callback returns.</summary>
 		public virtual void Finish()
 		{
 			if (IsFinishing)
 				return;
 			IsFinishing = true;
-			Host.Finished(this);
+			Host.Looper.Post(_ => Host.Finished(this), null);
 		}
 
 		public void SetResult(Result result_code)

@@ -77,6 +77,7 @@ namespace Android.App
 			Dialogs.Clear();
 			Toasts.Clear();
 			PendingRequest = null;
+			SystemScreen = null;
 			IsHome = false;
 		}
 
@@ -84,7 +85,8 @@ namespace Android.App
 		// the main thread's looper
 		//----------------------------------------------------------------------------------------
 		public static LooperContext Looper { get; private set; }
-		/// <summary>Pool threads busy before the app started (a test runner's own): not the app's work.</summary>
+		/// <summary>Pool threads busy before the app started (a test runner's own): not the app's work. Lowered when
+		/// fewer are seen, so that a runner thread busy only at the start does not hide the app's work.</summary>
 		static int _baseline_busy;
 
 		/// <summary>Runs posted callbacks until none is queued and no thread-pool thread is busy.</summary>
@@ -99,6 +101,7 @@ namespace Android.App
 					idle_rounds = 0;
 					continue;
 				}
+				_baseline_busy = Math.Min(_baseline_busy, BusyPoolThreads());
 				if (BusyPoolThreads() <= _baseline_busy && ThreadPool.PendingWorkItemCount == 0 && ++idle_rounds > 2)
 					return;
 				Looper.Wait(5);
@@ -151,7 +154,7 @@ namespace Android.App
 			}
 			Activity previous = Top;
 			if (previous != null)
-				previous.DoPause();
+				previous.DoStop();
 			Activity activity = (Activity)Activator.CreateInstance(type);
 			activity.Intent = intent;
 			activity.Caller = deliver;
@@ -173,12 +176,20 @@ namespace Android.App
 			}
 			if (request_code >= 0)
 			{
+				if (Top != null)
+					Top.DoStop();
 				PendingRequest = new Request { Intent = intent, RequestCode = request_code, Deliver = deliver };
 				Print("system request: " + intent.Action + (intent.Type != null ? " " + intent.Type : ""));
 				return;
 			}
+			if (Top != null)
+				Top.DoStop();
+			SystemScreen = intent.Action;
 			Print("system screen: " + intent.Action);
 		}
+
+		/// <summary>The system screen (settings ...) the app opened over itself; Back returns to the app.</summary>
+		public static string SystemScreen { get; private set; }
 
 		/// <summary>Answers the pending system request: a picked file (its file URI in Data) or a camera
 		/// picture (copied to the request's EXTRA_OUTPUT); null cancels.</summary>
@@ -189,10 +200,16 @@ namespace Android.App
 				throw new InvalidOperationException("no system request is open");
 			PendingRequest = null;
 			if (path == null)
-			{
 				request.Deliver(request.RequestCode, Result.Canceled, null);
-				return;
-			}
+			else
+				request.Deliver(request.RequestCode, Result.Ok, Answer(request, path));
+			if (Top != null && !IsHome)
+				Top.DoResume();
+		}
+
+		/// <summary>The picked file's URI as the result's Data, or the camera's picture copied to EXTRA_OUTPUT.</summary>
+		static Intent Answer(Request request, string path)
+		{
 			path = System.IO.Path.GetFullPath(path);
 			Android.Net.Uri output = request.Intent.GetParcelableExtra("output") as Android.Net.Uri;
 			Intent data = new Intent();
@@ -200,7 +217,7 @@ namespace Android.App
 				File.Copy(path, output.Path, true);
 			else
 				data.SetData(Android.Net.Uri.FromFile(new Java.IO.File(path)));
-			request.Deliver(request.RequestCode, Result.Ok, output != null ? null : data);
+			return output != null ? null : data;
 		}
 
 		internal static void Finished(Activity activity)
@@ -220,6 +237,13 @@ namespace Android.App
 		/// <summary>The Back key: the top dialog if it can be cancelled, else the top activity.</summary>
 		public static void Back()
 		{
+			if (SystemScreen != null)
+			{
+				SystemScreen = null;
+				Print("screen: " + Top.GetType().Name);
+				Top.DoResume();
+				return;
+			}
 			Dialog dialog = TopDialog;
 			if (dialog != null)
 			{

@@ -2,6 +2,7 @@
 // manager, and the pager adapter that keeps one fragment per page (detached, not dropped, off screen).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.OS;
 using Android.Views;
@@ -13,6 +14,8 @@ namespace Android.Support.V4.App
 		internal FragmentActivity Host;
 		internal string Tag;
 		bool _created;
+		bool _started;
+		bool _resumed;
 
 		public Bundle Arguments { get; set; }
 		public Android.Views.View View { get; private set; }
@@ -30,16 +33,53 @@ namespace Android.Support.V4.App
 				OnCreate(null);
 			}
 			View = OnCreateView(LayoutInflater.From(activity), container, null);
-			OnStart();
-			OnResume();
+			Start();
+			Resume();
 			return View;
+		}
+
+		/// <summary>Starts, resumes, pauses and stops with its activity (once each way).</summary>
+		internal void Start()
+		{
+			if (!_started)
+			{
+				_started = true;
+				OnStart();
+			}
+		}
+
+		internal void Resume()
+		{
+			if (!_resumed)
+			{
+				_resumed = true;
+				OnResume();
+			}
+		}
+
+		internal void Pause()
+		{
+			if (_resumed)
+			{
+				_resumed = false;
+				OnPause();
+			}
+		}
+
+		internal void Stop()
+		{
+			if (_started)
+			{
+				_started = false;
+				OnStop();
+			}
 		}
 
 		internal void Detach()
 		{
-			OnPause();
+			Pause();
 			OnSaveInstanceState(new Bundle());
-			OnStop();
+			Stop();
 			OnDestroyView();
 			View = null;
 		}
@@ -85,6 +125,40 @@ namespace Android.Support.V4.App
 		public FragmentActivity()
 		{
 			SupportFragmentManager = new FragmentManager(this);
+		}
+
+		/// <summary>Its attached fragments start, resume, pause and stop with it.</summary>
+		protected override void OnStart()
+		{
+			base.OnStart();
+			foreach (Fragment fragment in Attached())
+				fragment.Start();
+		}
+
+		protected override void OnPostResume()
+		{
+			base.OnPostResume();
+			foreach (Fragment fragment in Attached())
+				fragment.Resume();
+		}
+
+		protected override void OnPause()
+		{
+			base.OnPause();
+			foreach (Fragment fragment in Attached())
+				fragment.Pause();
+		}
+
+		protected override void OnStop()
+		{
+			base.OnStop();
+			foreach (Fragment fragment in Attached())
+				fragment.Stop();
+		}
+
+		List<Fragment> Attached()
+		{
+			return SupportFragmentManager.Fragments.Values.Where(f => f.View != null).ToList();
 		}
 
 		protected override void OnDestroy()
