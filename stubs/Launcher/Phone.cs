@@ -69,7 +69,10 @@ namespace Launcher
 					((AlertDialog)Host.TopDialog).PressButton(args[1]);
 					break;
 				case "back":
-					Host.Back();
+					if (ZXing.Mobile.MobileBarcodeScanner.IsScanning)
+						ZXing.Mobile.MobileBarcodeScanner.CancelScan();
+					else
+						Host.Back();
 					break;
 				case "pick":
 					Host.AnswerRequest(args.Length > 1 ? args[1] : null);
@@ -100,10 +103,11 @@ namespace Launcher
 			return Host.Top.ContentView;
 		}
 
+		/// <summary>A visible view by id name or number; a view with no id by its type name or its text.</summary>
 		public View Find(string id)
 		{
 			int value = Id(id);
-			View view = Root().Tree().FirstOrDefault(v => v.Id == value && v.Visibility == ViewStates.Visible);
+			View view = Root().Tree().FirstOrDefault(v => (value != 0 ? v.Id == value : v.GetType().Name == id || (v is TextView && ((TextView)v).Text == id)) && v.Visibility == ViewStates.Visible);
 			if (view == null)
 				throw new ArgumentException("no view " + id + " on this screen");
 			return view;
@@ -152,6 +156,8 @@ namespace Launcher
 		{
 			if (Host.IsHome)
 				return "HOME";
+			if (Host.SystemScreen != null)
+				return "system screen: " + Host.SystemScreen;
 			if (Host.TopDialog != null)
 				return "dialog: " + Host.TopDialog.Describe();
 			List<string> lines = new List<string> { "screen: " + Host.Top.GetType().Name };
@@ -176,7 +182,7 @@ namespace Launcher
 				text += string.Format(" {0:0000}-{1:00}-{2:00}", ((DatePicker)view).Year, ((DatePicker)view).Month + 1, ((DatePicker)view).DayOfMonth);
 			if (view is TimePicker)
 				text += string.Format(" {0:00}:{1:00}", ((TimePicker)view).Hour, ((TimePicker)view).Minute);
-			bool interesting = view.Id != -1 || view is TextView || view is ICheckable || view is ImageView;
+			bool interesting = view.Id != -1 || view is TextView || view is ICheckable || view is ImageView || view.GetType().Assembly != typeof(View).Assembly;
 			if (interesting)
 				lines.Add(indent + text);
 			ViewGroup group = view as ViewGroup;
