@@ -323,7 +323,10 @@ namespace TALVAVAN.Fragments
          if (requestCode == RESULT_IMAGE_CAPTURE && resultCode == RESULT_OK)
          {
             // Image captured and saved to fileUri specified in the Intent
-            DeletePreviousPhoto();
+            if (!IsSimilarImage(_photo_file.Path))
+            {
+               DeletePreviousPhoto();
+            }
             if (GetFormScreenManager().FormScreenList[_index].IsSetAttachement(_photo_file.Name, _photo_file.Path))
             {
                SetImageView();
@@ -343,7 +346,7 @@ namespace TALVAVAN.Fragments
             }
 
             string[] data_string = data.Data.ToString().Split(':');
-            if (data_string == null && data_string.Length < 2)
+            if (data_string == null || data_string.Length < 2)
             {
                DialogUtils.ShowErrorDialog(View.Context, GetString(Resource.String.unable_to_get_photo), null);
                return;
