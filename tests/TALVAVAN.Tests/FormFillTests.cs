@@ -127,11 +127,11 @@ namespace TALVAVAN.Tests
 			var town = S("cascade", "town");
 			(town.cascadeOptionScreenID, town.cascadeWidgetName) = ("colour", "colour");
 			town.cascadeOptions = new Dictionary<string, List<string>> { { "red", new List<string> { "Rome", "Riga" } }, { "green", new List<string> { "Graz" } } };
-			var (session, form_id) = Open(new[] { S("singleChoice", "colour", true, "red", "green"), town, S("multipleChoice", "extras", false, "x", "y", "z"),
+			var (session, form_id) = Open(new[] { S("textInput", "who", true), S("singleChoice", "colour", true, "red", "green"), town, S("multipleChoice", "extras", false, "x", "y", "z"),
 				S("multipleChoice", "none", false, "x", "y"), Labels(S("singleChoiceList", "rate", false, "food", "room"), "good", "bad"),
 				Labels(S("multipleChoiceList", "likes", false, "tea", "cake"), "am", "pm") });
-			session.Run("swipe left", "tap main_listview 0", "swipe left");
-			Assert.Equal(new[] { "Rome", "Riga" }, Rows(session.Run("screen")));
+			session.Run("swipe left", "swipe left", "tap textViewMessage", "type input_text Ada", "swipe left", "tap main_listview 0", "swipe left");
+			Assert.Equal(new[] { "Rome", "Riga" }, Rows(session.Run("screen")));   // its page was built before, and kept off screen
 			session.Run("swipe right", "tap main_listview 1", "swipe left");
 			Assert.Equal(new[] { "Graz" }, Rows(session.Run("screen")));
 			session.Run("tap main_listview 0", "swipe left", "tap main_listview 0", "tap main_listview 2", "swipe left",

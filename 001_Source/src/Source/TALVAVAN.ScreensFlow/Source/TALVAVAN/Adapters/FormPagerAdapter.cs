@@ -55,7 +55,6 @@ namespace TALVAVAN.Adapters
 		public override void DestroyItem (View container, int position, Java.Lang.Object @object) 
 		{
             base.DestroyItem (container, position, @object);
-            FragmentRef.Remove(position);
         }
 
 		private FormScreenManager GetFormScreenManager()
