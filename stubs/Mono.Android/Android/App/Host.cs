@@ -142,7 +142,10 @@ namespace Android.App
 			if (attribute != null && attribute.LaunchMode == Android.Content.PM.LaunchMode.SingleTask && running != null)
 			{
 				while (Top != running)
+				{
 					Top.DoDestroy();
+					Stack.Remove(Top);
+				}
 				running.Intent = intent;
 				running.DoNewIntent(intent);
 				running.DoResume();
