@@ -32,6 +32,7 @@ namespace TALVAVAN.Managers
         private void DoSave(string form_name)
         {
             FormInstanceBuf form = null;
+            bool? is_readonly = DBManager.FormManagerScreen.IsReadOnly;
 
             form = DBManager.FormManagerScreen.GetCompleteForm(form_name);
             if (form == null)
@@ -47,6 +48,7 @@ namespace TALVAVAN.Managers
                 return;
             }
             DBManager.InitFormScreen(DBManager.FormManagerScreen.FormID);
+            DBManager.FormManagerScreen.SetIsReadonly(is_readonly);
             FireEvent(new AsyncMgrEventArgs(_caller_id, ASYNC_MGR_EVENT_TYPE.SUCCESS, -1));
         }
 
@@ -402,7 +404,9 @@ namespace TALVAVAN.Managers
                 form = form_screen_manager.GetPartialForm();
                 if (form != null)
                     good = DBManager.SetFormInstance(form);
+                bool? is_readonly = form_screen_manager.IsReadOnly;
                 DBManager.InitFormScreen(form_screen_manager.FormID);
+                DBManager.FormManagerScreen.SetIsReadonly(is_readonly);
             }
             catch (Exception ex)
             {
