@@ -323,16 +323,16 @@ namespace TALVAVAN.Managers
             try
             {
                 FormInstanceBuf form = null;
+                good = true;
 
                 foreach (FormInstanceBuf f in form_list)
                 {
                     form = DBManager.GetFormInst(f.PrimaryKey, f.FormName);
                     if (form != null)
                     {
-                        Utility.WriteToDisk(Utility.BackupDir, form.FormName, form.Instance, "json");
+                        good = Utility.WriteToDisk(Utility.BackupDir, form.FormName, form.Instance, "json") && good;
                     }
                 }
-                good = true;
             }
             catch (Exception e)
             {

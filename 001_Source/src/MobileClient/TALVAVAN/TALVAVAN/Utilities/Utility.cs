@@ -325,7 +325,7 @@ namespace TALVAVAN.Utilities
 			try
 			{
 				var path = System.IO.Path.Combine(destination_dir.Path, file_name);
-				if (System.IO.File.Exists(path))
+				if (System.IO.File.Exists(string.IsNullOrEmpty(file_extention) ? path : path + "." + file_extention))
 					path = System.IO.Path.Combine(destination_dir.Path, file_name + NextInt(1000, 1000000).ToString());
 				if (!string.IsNullOrEmpty(file_extention))
 					path = path + "." + file_extention;
