@@ -75,11 +75,17 @@ namespace TALVAVAN.Tests
 
 		string Input => ((Android.Widget.TextView)session.Phone.Find("input_text")).Text;
 
-		/// <summary>The saved rows of this form: IsFormComplete and the instance as the app reads it back.</summary>
-		List<(long complete, string instance)> Saved()
+		static Microsoft.Data.Sqlite.SqliteConnection Db()
 		{
 			var db = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(PhoneSession.AppDir, "Database", "talvavan.sqlite"));
 			db.Open();
+			return db;
+		}
+
+		/// <summary>The saved rows of this form: IsFormComplete and the instance as the app reads it back.</summary>
+		List<(long complete, string instance)> Saved()
+		{
+			using var db = Db();
 			var command = db.CreateCommand();
 			command.CommandText = "SELECT ID, IsFormComplete FROM FormInstance WHERE FormID = $id ORDER BY ID";
 			command.Parameters.AddWithValue("$id", form_id);
@@ -194,6 +200,27 @@ namespace TALVAVAN.Tests
 			Assert.EndsWith("screen: FormInstListActivity", saved.Trim());
 			string answer(string instance) => Regex.Match(instance, "\"q1\": \"(\\w+)\"").Groups[1].Value;
 			Assert.Equal(new[] { (complete ? 1L : 0L, "Bobby"), (0L, "Cy") }, Saved().Select(r => (r.complete, answer(r.instance))));
+		}
+
+		// a row whose instance no longer matches its signature is not opened
+		[Fact]
+		public void A16_TamperedDraftIsRefused()
+		{
+			Import();
+			Save("Ada", false);
+			using var db = Db();
+			var command = db.CreateCommand();
+			command.CommandText = "SELECT FormInstance FROM FormInstance WHERE FormID = $id";
+			command.Parameters.AddWithValue("$id", form_id);
+			byte[] row = Convert.FromBase64String((string)command.ExecuteScalar());
+			int at = row.AsSpan().IndexOf("Ada"u8);
+			"Eve"u8.CopyTo(row.AsSpan(at));
+			command.CommandText = "UPDATE FormInstance SET FormInstance = $row WHERE FormID = $id";
+			command.Parameters.AddWithValue("$row", Convert.ToBase64String(row));
+			command.ExecuteNonQuery();
+			List(2);
+			Assert.Contains("toast: The form definition of this form was not found.", Run("tap form_list 0"));
+			Assert.IsType<TALVAVAN.Activities.FormInstListActivity>(Host.Top);
 		}
 
 		// WriteToDisk looked for the name without its extension, so a second backup overwrote the first
