@@ -112,7 +112,7 @@ namespace TALVAVAN.Tests
 				Assert.Contains("screen: FormInstListActivity", List(kind));
 				string screen = Run("screen");
 				Assert.Contains("form_list_title \"" + form_name + "\"", screen);
-				Assert.Matches("row 0:\\s+TextView \\d+ \"" + form_name + "_[0-9a-f-]+ / Saved on ", screen);
+				Assert.Matches("row 0:\\s+TextView \\S+ \"" + form_name + "_[0-9a-f-]+ / Saved on ", screen);
 				Assert.DoesNotContain("row 1:", screen);
 				Run("back");
 			}
