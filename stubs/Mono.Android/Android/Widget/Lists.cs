@@ -173,6 +173,8 @@ namespace Android.Widget
 		/// <summary>The host's tap on row N: the choice mode toggles it, then ItemClick.</summary>
 		public void PerformItemClick(int position)
 		{
+			if (position < 0 || position >= ChildCount)
+				throw new ArgumentOutOfRangeException("position", "the list has no row " + position);
 			if (ChoiceMode == ChoiceMode.Multiple)
 				SetItemChecked(position, !_checked.Contains(position));
 			else if (ChoiceMode == ChoiceMode.Single)
