@@ -82,9 +82,11 @@ namespace TALVAVAN.Activities
             {
                 this.DoDialog();
             }
-
-            //---------------------------------------
-            this.DoViewUpdate();
+            else
+            {
+                //the running task rewrites the list: its event updates the view
+                this.DoViewUpdate();
+            }
             this.SetVisibility(true);
         }
         //---------------------------------------------------------------------------
