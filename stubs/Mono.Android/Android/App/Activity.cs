@@ -15,7 +15,6 @@ namespace Android.App
 		internal Intent ResultData;
 		internal bool IsResumed;
 		internal bool IsStopped;
-		internal View ContextMenuView;
 
 		public Intent Intent { get; set; }
 		public View ContentView { get; private set; }

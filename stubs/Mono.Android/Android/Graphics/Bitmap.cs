@@ -58,14 +58,6 @@ namespace Android.Graphics
 			return new Bitmap(pixels, true);
 		}
 
-		public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter)
-		{
-			if (dstWidth <= 0 || dstHeight <= 0)
-				throw new ArgumentException("width and height must be > 0");
-			var sampling = filter ? new SKSamplingOptions(SKFilterMode.Linear, SKMipmapMode.None) : new SKSamplingOptions(SKFilterMode.Nearest);
-			return new Bitmap(src.Pixels.Resize(Info(dstWidth, dstHeight), sampling), true);
-		}
-
 		public Bitmap Copy(Config config, bool isMutable)
 		{
 			var copy = new SKBitmap(Info(Width, Height));

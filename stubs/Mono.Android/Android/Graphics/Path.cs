@@ -10,9 +10,5 @@ namespace Android.Graphics
 		public void MoveTo(float x, float y) { Shape.MoveTo(x, y); }
 
 		public void LineTo(float x, float y) { Shape.LineTo(x, y); }
-
-		public void QuadTo(float x1, float y1, float x2, float y2) { Shape.QuadTo(x1, y1, x2, y2); }
-
-		public void Reset() { Shape.Reset(); }
 	}
 }

@@ -19,7 +19,7 @@ namespace Android.Locations
 		/// <summary>The one service that Context.GetSystemService(LocationService) answers.</summary>
 		internal static readonly LocationManager Service = new LocationManager();
 
-		/// <summary>Host setting: the providers switched on (default gps). Change it with SetProviderEnabled to tell the listeners.</summary>
+		/// <summary>Host setting: the providers switched on (default gps).</summary>
 		public static readonly List<string> EnabledProviders = new List<string> { "gps" };
 
 		LocationManager()
@@ -80,21 +80,6 @@ namespace Android.Locations
 				});
 			}
 			return count;
-		}
-
-		/// <summary>Host hook: switches a provider on or off, and tells its listeners.</summary>
-		public static void SetProviderEnabled(string provider, bool enabled)
-		{
-			EnabledProviders.Remove(provider);
-			if (enabled)
-				EnabledProviders.Add(provider);
-			foreach (var l in Registered().Where(l => l.Value == provider))
-			{
-				if (enabled)
-					l.Key.OnProviderEnabled(provider);
-				else
-					l.Key.OnProviderDisabled(provider);
-			}
 		}
 	}
 }

@@ -26,12 +26,5 @@ namespace Android.Preferences
 		{
 			return _default;
 		}
-
-		/// <summary>Host hook: sets a value as the app's settings screen would (e.g. "logPref").</summary>
-		public static void PutBoolean(string key, bool value)
-		{
-			lock (_default.Values)
-				_default.Values[key] = value;
-		}
 	}
 }

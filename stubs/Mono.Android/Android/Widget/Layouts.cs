@@ -34,17 +34,6 @@ namespace Android.Widget
 		}
 	}
 
-	public class ScrollView : FrameLayout
-	{
-		public ScrollView(Context context) : base(context)
-		{
-		}
-
-		public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs)
-		{
-		}
-	}
-
 	public enum LayoutRules
 	{
 		LeftOf = 0,
