@@ -16,17 +16,17 @@ namespace Java.Lang
 		public IntPtr Handle { get { return IntPtr.Zero; } }
 
 		/// <summary>A C# value handed to Java (format arguments, extras).</summary>
-		internal object Value;
+		internal object BoxedValue;
 
 		public override string ToString()
 		{
-			return Value != null ? Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture) : base.ToString();
+			return BoxedValue != null ? Convert.ToString(BoxedValue, System.Globalization.CultureInfo.InvariantCulture) : base.ToString();
 		}
 
-		public static implicit operator Object(string value) { return value == null ? null : new Object { Value = value }; }
-		public static implicit operator Object(int value) { return new Object { Value = value }; }
-		public static implicit operator Object(long value) { return new Object { Value = value }; }
-		public static implicit operator Object(double value) { return new Object { Value = value }; }
+		public static implicit operator Object(string value) { return value == null ? null : new Object { BoxedValue = value }; }
+		public static implicit operator Object(int value) { return new Object { BoxedValue = value }; }
+		public static implicit operator Object(long value) { return new Object { BoxedValue = value }; }
+		public static implicit operator Object(double value) { return new Object { BoxedValue = value }; }
 
 		public void Dispose()
 		{

@@ -122,7 +122,7 @@ namespace Android.Content.Res
 				if (m.Groups[3].Value == "%")
 					return "%";
 				int index = m.Groups[1].Success ? int.Parse(m.Groups[1].Value) - 1 : next++;
-				object value = args[index] == null ? null : (args[index].Value ?? args[index]);
+				object value = args[index] == null ? null : (args[index].BoxedValue ?? args[index]);
 				if (m.Groups[3].Value == "f" && value != null)
 					return Convert.ToDouble(value).ToString("F" + (m.Groups[2].Success ? m.Groups[2].Value.Substring(1) : "6"), System.Globalization.CultureInfo.InvariantCulture);
 				return value == null ? "null" : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
