@@ -31,22 +31,8 @@ namespace TALVAVAN.Tests
 			fields.Add(new JsonInstanceObject(JsonSchemaObject.FindSchemaObjectByName("formScreens", schema), new List<JsonInstanceObject> { screen }));
 			string file = Path.Combine(PhoneSession.Storage, form_id + ".json");
 			File.WriteAllText(file, new JsonInstanceEngine().Serialize(new JsonInstanceObject(schema, fields)));
-			Run("tap btn_dash_forms");
-			Run(session.Phone.Describe().Contains("Button btn_form_get") ? "tap btn_form_get" : "tap formlist_listview_formdetails 0", "pick " + file);
-		}
-
-		/// <summary>Runs launcher commands, each until the app's background task has reported back (a runner thread busy when the
-		/// app started can hide it from the host's idle count).</summary>
-		string Run(params string[] lines)
-		{
-			int start = session.Output.GetStringBuilder().Length;
-			foreach (string line in lines)
-			{
-				session.Run(line);
-				for (DateTime end = DateTime.UtcNow.AddSeconds(30); TALVAVAN.Utilities.Utility.AsyncMgr.IsManagerBusy && DateTime.UtcNow < end;)
-					Host.RunUntilIdle(100);
-			}
-			return session.Output.ToString().Substring(start);
+			session.Run("tap btn_dash_forms");
+			session.Run(session.Phone.Describe().Contains("Button btn_form_get") ? "tap btn_form_get" : "tap formlist_listview_formdetails 0", "pick " + file);
 		}
 
 		/// <summary>The row of the top screen's list whose text holds text.</summary>
@@ -67,11 +53,11 @@ namespace TALVAVAN.Tests
 		/// <summary>From the definitions list: fills the form with answer, then saves it complete or as a draft (Back, Yes).</summary>
 		void Save(string answer, bool complete)
 		{
-			Run("tap formlist_listview_formdetails " + Row(form_name), "swipe left", "type input_text " + answer);
-			Run(complete ? new[] { "swipe left", "tap save_exit_button" } : new[] { "back", "button positive" });
+			session.Run("tap formlist_listview_formdetails " + Row(form_name), "swipe left", "type input_text " + answer);
+			session.Run(complete ? new[] { "swipe left", "tap save_exit_button" } : new[] { "back", "button positive" });
 		}
 
-		string List(int kind) => Run("hold formlist_listview_formdetails " + Row(form_name), "menu menu_get_instance_" + kind);
+		string List(int kind) => session.Run("hold formlist_listview_formdetails " + Row(form_name), "menu menu_get_instance_" + kind);
 
 		string Input => ((Android.Widget.TextView)session.Phone.Find("input_text")).Text;
 
@@ -110,11 +96,11 @@ namespace TALVAVAN.Tests
 			foreach (int kind in new[] { 1, 2 })
 			{
 				Assert.Contains("screen: FormInstListActivity", List(kind));
-				string screen = Run("screen");
+				string screen = session.Run("screen");
 				Assert.Contains("form_list_title \"" + form_name + "\"", screen);
 				Assert.Matches("row 0:\\s+TextView \\S+ \"" + form_name + "_[0-9a-f-]+ / Saved on ", screen);
 				Assert.DoesNotContain("row 1:", screen);
-				Run("back");
+				session.Run("back");
 			}
 		}
 
@@ -124,8 +110,8 @@ namespace TALVAVAN.Tests
 			Import();
 			Save("Bob", false);
 			List(2);
-			Assert.Contains("screen: FormPagerActivity", Run("tap form_list 0"));
-			Run("swipe left");
+			Assert.Contains("screen: FormPagerActivity", session.Run("tap form_list 0"));
+			session.Run("swipe left");
 			Assert.Equal("Bob", Input);
 			Assert.True(session.Phone.Find("input_text").Enabled);
 		}
@@ -136,15 +122,15 @@ namespace TALVAVAN.Tests
 			Import(widget_type: "signature");
 			string attachments = Path.Combine(PhoneSession.AppDir, "Attachement");
 			string[] before = Directory.GetFiles(attachments);
-			Run("tap formlist_listview_formdetails " + Row(form_name), "swipe left", "tap start_signature_button",
+			session.Run("tap formlist_listview_formdetails " + Row(form_name), "swipe left", "tap start_signature_button",
 				"draw signature_draw_canvas_view 10 10 100 100 200 50", "tap b_signature_save", "swipe left", "tap save_exit_button");
 			string signature = Directory.GetFiles(attachments).Except(before).Single();
 			List(1);
-			Run("tap form_list_del_button", "tap formlist_listview_formdetails 0", "tap img_delete_selected");
-			Assert.Contains("toast: Deleted.", Run("button positive"));
+			session.Run("tap form_list_del_button", "tap formlist_listview_formdetails 0", "tap img_delete_selected");
+			Assert.Contains("toast: Deleted.", session.Run("button positive"));
 			Assert.Empty(Saved());
 			Assert.False(File.Exists(signature));
-			Assert.Contains("There are no saved forms.", Run("screen"));
+			Assert.Contains("There are no saved forms.", session.Run("screen"));
 		}
 
 		[Fact]
@@ -153,10 +139,10 @@ namespace TALVAVAN.Tests
 			Import();
 			Save("Ada", true);
 			Save("Bob", true);
-			Run("back", "tap btn_dash_backup");
-			Assert.Contains("text_title \"Export forms\"", Run("screen"));
-			Run("tap formlist_listview_formdetails " + Row(form_name), "tap form_list 0", "tap form_list_backup_button");
-			Assert.Contains("toast: The forms were backed up.", Run("button positive"));
+			session.Run("back", "tap btn_dash_backup");
+			Assert.Contains("text_title \"Export forms\"", session.Run("screen"));
+			session.Run("tap formlist_listview_formdetails " + Row(form_name), "tap form_list 0", "tap form_list_backup_button");
+			Assert.Contains("toast: The forms were backed up.", session.Run("button positive"));
 			string[] files = Backups();
 			Assert.Equal(2, files.Length);
 			Assert.All(files, f => Assert.Contains("\"q1\": \"", File.ReadAllText(f)));
@@ -171,18 +157,18 @@ namespace TALVAVAN.Tests
 			Import(encrypted);
 			Save("Ada", true);
 			List(1);
-			string tapped = Run("tap form_list 0");
+			string tapped = session.Run("tap form_list 0");
 			if (encrypted)
 			{
 				Assert.Contains("dialog: This completed form is encrypted and cannot be opened.", tapped);
 				Assert.IsType<TALVAVAN.Activities.FormInstListActivity>(Host.Top);
 				return;
 			}
-			Run("swipe left");
+			session.Run("swipe left");
 			Assert.Equal("Ada", Input);
 			Assert.False(session.Phone.Find("input_text").Enabled);
-			Run("swipe left");
-			Assert.Contains("screen: FormInstListActivity", Run("tap view_button"));
+			session.Run("swipe left");
+			Assert.Contains("screen: FormInstListActivity", session.Run("tap view_button"));
 		}
 
 		// DoSave / DoSavePartialForm reset the form (IsReadOnly null) before the pager read it: an edited draft landed on the definitions
@@ -195,8 +181,8 @@ namespace TALVAVAN.Tests
 			Save("Bob", false);
 			Save("Cy", false);
 			List(2);
-			Run("tap form_list 0", "swipe left", "type input_text Bobby");
-			string saved = Run(complete ? new[] { "swipe left", "tap save_exit_button" } : new[] { "back", "button positive" });
+			session.Run("tap form_list 0", "swipe left", "type input_text Bobby");
+			string saved = session.Run(complete ? new[] { "swipe left", "tap save_exit_button" } : new[] { "back", "button positive" });
 			Assert.EndsWith("screen: FormInstListActivity", saved.Trim());
 			string answer(string instance) => Regex.Match(instance, "\"q1\": \"(\\w+)\"").Groups[1].Value;
 			Assert.Equal(new[] { (complete ? 1L : 0L, "Bobby"), (0L, "Cy") }, Saved().Select(r => (r.complete, answer(r.instance))));
@@ -219,7 +205,7 @@ namespace TALVAVAN.Tests
 			command.Parameters.AddWithValue("$row", Convert.ToBase64String(row));
 			command.ExecuteNonQuery();
 			List(2);
-			Assert.Contains("toast: The form definition of this form was not found.", Run("tap form_list 0"));
+			Assert.Contains("toast: The form definition of this form was not found.", session.Run("tap form_list 0"));
 			Assert.IsType<TALVAVAN.Activities.FormInstListActivity>(Host.Top);
 		}
 
@@ -229,9 +215,9 @@ namespace TALVAVAN.Tests
 		{
 			Import();
 			Save("Ada", true);
-			Run("back", "tap btn_dash_backup");
-			Run("tap formlist_listview_formdetails " + Row(form_name), "tap form_list 1");
-			Run("tap form_list_backup_button", "button positive", "tap form_list_backup_button", "button positive");
+			session.Run("back", "tap btn_dash_backup");
+			session.Run("tap formlist_listview_formdetails " + Row(form_name), "tap form_list 1");
+			session.Run("tap form_list_backup_button", "button positive", "tap form_list_backup_button", "button positive");
 			Assert.Equal(2, Backups().Length);
 		}
 
@@ -242,13 +228,13 @@ namespace TALVAVAN.Tests
 			Import();
 			Save("Ada", true);
 			string backup = Path.Combine(PhoneSession.AppDir, "Backup"), aside = backup + "-aside";
-			Run("back", "tap btn_dash_backup");
-			Run("tap formlist_listview_formdetails " + Row(form_name), "tap form_list 1", "tap form_list_backup_button");
+			session.Run("back", "tap btn_dash_backup");
+			session.Run("tap formlist_listview_formdetails " + Row(form_name), "tap form_list 1", "tap form_list_backup_button");
 			Directory.Move(backup, aside);
 			File.WriteAllText(backup, "");
 			try
 			{
-				Assert.Contains("toast: The file could not be saved.", Run("button positive"));
+				Assert.Contains("toast: The file could not be saved.", session.Run("button positive"));
 			}
 			finally
 			{
