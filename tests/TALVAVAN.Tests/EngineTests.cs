@@ -166,6 +166,16 @@ namespace TALVAVAN.Tests
 			AssertReads(input_schema, "{\"s1\": " + value + "}", valid);
 		}
 
+		// white space after an array's last object (as an indenting tool writes it) is no item
+		[Theory]
+		[InlineData("{\"rows\":[{\"a\":1}, {\"a\":2} ]}")]
+		[InlineData("{\n  \"rows\": [\n    {\"a\": 1},\n    {\"a\": 2}\n  ]\n}")]
+		public void IndentedInstanceIsRead(string instance)
+		{
+			var schema = new JsonSchemaEngine().Deserialize("""{"type":"object","properties":{"rows":{"type":"array","items":{"type":"object","properties":{"a":{"type":"integer"}},"required":["a"]}}},"required":["rows"]}""");
+			Assert.Equal(2, JsonInstanceObject.FindInstanceObjectByName("rows", new JsonInstanceEngine().Deserialize(schema, instance)).ObjectList.Count);
+		}
+
 		[Fact]
 		public void MakeDescryptedRefusesAWrongSignature()
 		{

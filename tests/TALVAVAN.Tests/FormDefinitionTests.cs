@@ -64,6 +64,8 @@ namespace TALVAVAN.Tests
 		{
 			var session = new PhoneSession();
 			var (file, id, name) = DemoFile();
+			// indented as a JSON tool writes it: every line, and each closing ']' on a line of its own
+			File.WriteAllText(file, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(file).Replace("}]", "}\n]"), "(?m)^", "  "));
 			session.Run("tap btn_dash_forms");
 			Assert.DoesNotContain("toast:", Import(session, file));
 			Assert.Contains("\"" + name + " / Imported on ", session.Run("screen"));

@@ -180,7 +180,7 @@ namespace JsonUtilities
 
         public static AttributeObject SplitAttributeObject(string attribute_string)
         {
-            if(string.IsNullOrEmpty(attribute_string))
+            if(string.IsNullOrWhiteSpace(attribute_string))
             { 
                 return null;
             }
