@@ -50,11 +50,16 @@ namespace TALVAVAN.Tests
 			throw new Xunit.Sdk.XunitException("no row " + text + " in\n" + session.Phone.Describe());
 		}
 
-		/// <summary>From the definitions list: fills the form with answer, then saves it complete or as a draft (Back, Yes).</summary>
-		void Save(string answer, bool complete)
+		/// <summary>From the definitions list: fills the form with answer, then saves it complete (under instance, if given) or as a draft (Back, Yes).</summary>
+		string Save(string answer, bool complete, string instance = null)
 		{
 			session.Run("tap formlist_listview_formdetails " + Row(form_name), "swipe left", "type input_text " + answer);
-			session.Run(complete ? new[] { "swipe left", "tap save_exit_button" } : new[] { "back", "button positive" });
+			if (!complete)
+				return session.Run("back", "button positive");
+			session.Run("swipe left");
+			if (instance != null)
+				session.Run("type instance_edit_text " + instance);
+			return session.Run("tap save_exit_button");
 		}
 
 		string List(int kind) => session.Run("hold formlist_listview_formdetails " + Row(form_name), "menu menu_get_instance_" + kind);
@@ -186,6 +191,19 @@ namespace TALVAVAN.Tests
 			Assert.EndsWith("screen: FormInstListActivity", saved.Trim());
 			string answer(string instance) => Regex.Match(instance, "\"q1\": \"(\\w+)\"").Groups[1].Value;
 			Assert.Equal(new[] { (complete ? 1L : 0L, "Bobby"), (0L, "Cy") }, Saved().Select(r => (r.complete, answer(r.instance))));
+		}
+
+		// the closed form's end page kept its handler and answered the failed save first (NRE), so no dialog came
+		[Fact]
+		public void A13_FormSavedUnderATakenNameIsRefused()
+		{
+			Import();
+			Save("Ada", true, form_id + "-taken");
+			var first = Saved();
+			Assert.Contains("dialog: The form was not saved. Stay on the form? | [positive: Yes] | [negative: No]", Save("Bob", true, form_id + "-taken"));
+			Assert.Equal(first, Saved());
+			session.Run("button negative");
+			Assert.IsType<TALVAVAN.Activities.FormDefListActivity>(Host.Top);
 		}
 
 		// a row whose instance no longer matches its signature is not opened

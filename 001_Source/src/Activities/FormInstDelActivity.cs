@@ -63,6 +63,8 @@ namespace TALVAVAN.Activities
         protected override void OnResume()
         {
             base.OnResume();
+            Utility.AsyncMgr.OnManagerEvent -= this.OnAsyncManagerEvent;
+            Utility.AsyncMgr.OnManagerEvent += this.OnAsyncManagerEvent;
 
             if (Utility.AsyncMgr.AmIBusy(FormInstDelActivity.MY_ACTIVITY_ID))
             {
@@ -75,6 +77,7 @@ namespace TALVAVAN.Activities
             base.OnPause();
 
             this.StopBusyDialog();
+            Utility.AsyncMgr.OnManagerEvent -= this.OnAsyncManagerEvent;
         }
         //-------------------------------------------------------------------
         public override void OnBackPressed()

@@ -64,6 +64,8 @@ namespace TALVAVAN.Activities
         protected override void OnResume()
         {
             base.OnResume();
+            Utility.AsyncMgr.OnManagerEvent -= this.OnManagerEvent;
+            Utility.AsyncMgr.OnManagerEvent += this.OnManagerEvent;
 
             if (Utility.AsyncMgr.AmIBusy(FormDefDelActivity._my_caller_id))
             {
@@ -76,6 +78,7 @@ namespace TALVAVAN.Activities
             base.OnPause();
 
             this.StopBusyDialog();
+            Utility.AsyncMgr.OnManagerEvent -= this.OnManagerEvent;
         }
         //----------------------------------------------------------------------------
         public override void OnBackPressed()

@@ -62,11 +62,14 @@ namespace TALVAVAN.Activities
             base.OnPause();
 
             this.StopBusyDialog();
+            Utility.AsyncMgr.OnManagerEvent -= this.OnAsyncManagerEvent;
         }
         //-----------------------------------------------------------------------------
         protected override void OnResume() 
         {
             base.OnResume();
+            Utility.AsyncMgr.OnManagerEvent -= this.OnAsyncManagerEvent;
+            Utility.AsyncMgr.OnManagerEvent += this.OnAsyncManagerEvent;
 
             if (Utility.AsyncMgr.AmIBusy(MY_ACTIVITY_ID))
             {

@@ -67,6 +67,8 @@ namespace TALVAVAN.Activities
         protected override void OnResume()
         {
             base.OnResume();
+            Utility.AsyncMgr.OnManagerEvent -= new AsyncMgrEventHandler(OnAsyncManagerEvent);
+            Utility.AsyncMgr.OnManagerEvent += new AsyncMgrEventHandler(OnAsyncManagerEvent);
 
             DoErrorView();
 
@@ -80,6 +82,7 @@ namespace TALVAVAN.Activities
         {
             base.OnPause();            
             StopBusyDialog();
+            Utility.AsyncMgr.OnManagerEvent -= new AsyncMgrEventHandler(OnAsyncManagerEvent);
         }
 
         protected override void OnSaveInstanceState(Bundle out_state)

@@ -232,11 +232,14 @@ namespace TALVAVAN.Fragments
       {
          base.OnPause();
          DismissDialog();
+         Utility.AsyncMgr.OnManagerEvent -= OnManagerEvent; //unbind
       }
 
       public override void OnResume()
       {
          base.OnResume();
+         Utility.AsyncMgr.OnManagerEvent -= OnManagerEvent; //unbind
+         Utility.AsyncMgr.OnManagerEvent += OnManagerEvent; //bind
 
          if(Utility.AsyncMgr.AmIBusy(_my_caller_id))
          {

@@ -49,6 +49,8 @@ namespace TALVAVAN.Activities
         protected override void OnResume()
         {
             base.OnResume();
+            Utility.AsyncMgr.OnManagerEvent -= new AsyncMgrEventHandler(OnAsyncManagerEvent);
+            Utility.AsyncMgr.OnManagerEvent += new AsyncMgrEventHandler(OnAsyncManagerEvent);
 
             if (Utility.AsyncMgr.AmIBusy(MY_ACTIVITY_ID))
             {
@@ -62,6 +64,7 @@ namespace TALVAVAN.Activities
         {
             base.OnPause();
             StopBusyDialog();
+            Utility.AsyncMgr.OnManagerEvent -= new AsyncMgrEventHandler(OnAsyncManagerEvent);
         }
 
         public override void OnBackPressed()

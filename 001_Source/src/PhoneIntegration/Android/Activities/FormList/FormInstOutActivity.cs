@@ -67,6 +67,8 @@ namespace TALVAVAN.Activities
         protected override void OnResume()
         {
             base.OnResume();
+            Utility.AsyncMgr.OnManagerEvent -= new AsyncMgrEventHandler(OnAsyncManagerEvent);
+            Utility.AsyncMgr.OnManagerEvent += new AsyncMgrEventHandler(OnAsyncManagerEvent);
 
             if (Utility.AsyncMgr.AmIBusy(MY_ACTIVITY_ID))
             {
@@ -84,6 +86,7 @@ namespace TALVAVAN.Activities
             }
 
             StopBusyDialog();
+            Utility.AsyncMgr.OnManagerEvent -= new AsyncMgrEventHandler(OnAsyncManagerEvent);
         }
 
         public override void OnBackPressed()
