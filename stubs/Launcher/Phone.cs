@@ -50,7 +50,7 @@ namespace Launcher
 					_menu_activity.OnContextItemSelected(item);
 					break;
 				case "type":
-					((TextView)Find(args[1])).Text = string.Join(" ", args.Skip(2));
+					((TextView)Enabled(Find(args[1]))).Text = string.Join(" ", args.Skip(2));
 					break;
 				case "date":
 					((DatePicker)Find(args[1])).UpdateDate(int.Parse(args[2]), int.Parse(args[3]) - 1, int.Parse(args[4]));
@@ -75,10 +75,10 @@ namespace Launcher
 						Host.Back();
 					break;
 				case "pick":
-					Host.AnswerRequest(args.Length > 1 ? args[1] : null);
+					Host.AnswerRequest(args.Length > 1 ? string.Join(" ", args.Skip(1)) : null);
 					break;
 				case "scan":
-					ZXing.Mobile.MobileBarcodeScanner.SeeImage(args[1]);
+					ZXing.Mobile.MobileBarcodeScanner.SeeImage(string.Join(" ", args.Skip(1)));
 					break;
 				case "gps":
 					double[] v = args.Skip(1).Select(a => double.Parse(a, CultureInfo.InvariantCulture)).ToArray();
@@ -132,11 +132,18 @@ namespace Launcher
 			}
 		}
 
-		/// <summary>A tap goes to the innermost view that handles clicks.</summary>
-		static void Tap(View view)
+		/// <summary>No one can tap or type into a disabled view.</summary>
+		static View Enabled(View view)
 		{
 			if (!view.Enabled)
 				throw new InvalidOperationException("the view is disabled");
+			return view;
+		}
+
+		/// <summary>A tap goes to the innermost view that handles clicks.</summary>
+		static void Tap(View view)
+		{
+			Enabled(view);
 			while (view != null && !view.HasClickHandler && !(view is CompoundButton))
 				view = view.Parent;
 			if (view != null)

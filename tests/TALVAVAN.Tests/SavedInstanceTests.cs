@@ -14,21 +14,21 @@ namespace TALVAVAN.Tests
 		readonly string form_id = "i8-" + Guid.NewGuid().ToString("N").Substring(0, 8);
 		string form_name;
 
-		/// <summary>Imports a definition of one screen (textInput "q1", or a signature), with a formPublicKey when encrypted; ends on the definitions list.</summary>
-		void Import(bool encrypted = false, string widget_type = "textInput")
+		/// <summary>Imports a definition of screens "q1", "q2"... (one textInput by default; choices offer "a" and "b"), with a formPublicKey when encrypted; ends on the definitions list.</summary>
+		void Import(bool encrypted = false, params string[] widget_types)
 		{
 			form_name = "Saved " + form_id;
 			var schema = FormScreenUtility.FormSchemaDef.ObjectVerbose;
 			JsonInstanceObject value(string name, string text) => new JsonInstanceObject(JsonSchemaObject.FindSchemaObjectByName(name, schema), text);
-			var screen = new FormScreenInstance(FormScreenUtility.FormSchemaDef).MakeScreenObject(new FormWidgetParameters(widget_type)
+			var screens = (widget_types.Length > 0 ? widget_types : new[] { "textInput" }).Select((widget_type, i) => new FormScreenInstance(FormScreenUtility.FormSchemaDef).MakeScreenObject(new FormWidgetParameters(widget_type)
 			{
-				screenID = "q1", maximumLength = 40,
+				screenID = "q" + (i + 1), maximumLength = 40, options = new List<string> { "a", "b" },
 				screenDisplayObject = new List<DisplayObject> { new DisplayObject { DisplayCode = "en", DisplayLabel = "Name" } }
-			});
+			})).ToList();
 			var fields = new List<JsonInstanceObject> { value("formName", form_name), value("formID", form_id) };
 			if (encrypted)
 				fields.Add(value("formPublicKey", SecUtiltity.GetFileKey(new DHKeyManager().GenerateKeyPair().GetPublicKey())));
-			fields.Add(new JsonInstanceObject(JsonSchemaObject.FindSchemaObjectByName("formScreens", schema), new List<JsonInstanceObject> { screen }));
+			fields.Add(new JsonInstanceObject(JsonSchemaObject.FindSchemaObjectByName("formScreens", schema), screens));
 			string file = Path.Combine(PhoneSession.Storage, form_id + ".json");
 			File.WriteAllText(file, new JsonInstanceEngine().Serialize(new JsonInstanceObject(schema, fields)));
 			session.Run("tap btn_dash_forms");
@@ -112,19 +112,21 @@ namespace TALVAVAN.Tests
 		[Fact]
 		public void A16_DraftOpensWithItsAnswersForEditing()
 		{
-			Import();
-			Save("Bob", false);
+			Import(false, "textInput", "singleChoice");
+			session.Run("tap formlist_listview_formdetails " + Row(form_name), "swipe left", "type input_text Bob", "swipe left", "tap main_listview 1", "back", "button positive");
 			List(2);
 			Assert.Contains("screen: FormPagerActivity", session.Run("tap form_list 0"));
 			session.Run("swipe left");
 			Assert.Equal("Bob", Input);
 			Assert.True(session.Phone.Find("input_text").Enabled);
+			session.Run("swipe left");
+			Assert.Matches("row 1:\\s+CheckedTextView \\S+ \"b\" \\[checked\\]", session.Run("screen"));
 		}
 
 		[Fact]
 		public void A18_DeleteSelectedInstancesRemovesRowsAndAttachments()
 		{
-			Import(widget_type: "signature");
+			Import(false, "signature");
 			string attachments = Path.Combine(PhoneSession.AppDir, "Attachement");
 			string[] before = Directory.GetFiles(attachments);
 			session.Run("tap formlist_listview_formdetails " + Row(form_name), "swipe left", "tap start_signature_button",

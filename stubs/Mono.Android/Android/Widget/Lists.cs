@@ -100,6 +100,7 @@ namespace Android.Widget
 	{
 		IListAdapter _adapter;
 		readonly SortedSet<int> _checked = new SortedSet<int>();
+		bool _layout_requested;
 
 		public ListView(Context context) : base(context)
 		{
@@ -120,9 +121,22 @@ namespace Android.Widget
 				_checked.Clear();
 				BaseAdapter base_adapter = value as BaseAdapter;
 				if (base_adapter != null)
-					base_adapter.Changed += Layout;
-				Layout();
+					base_adapter.Changed += RequestLayout;
+				RequestLayout();
 			}
+		}
+
+		/// <summary>As on Android, the rows are built in the next layout pass, after the current callback has returned.</summary>
+		void RequestLayout()
+		{
+			if (_layout_requested)
+				return;
+			_layout_requested = true;
+			Android.App.Host.Looper.Post(_ =>
+			{
+				_layout_requested = false;
+				Layout();
+			}, null);
 		}
 
 		/// <summary>Builds the rows from the adapter, reusing the old row views as Android recycles them.</summary>
