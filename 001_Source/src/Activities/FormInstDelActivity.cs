@@ -55,9 +55,6 @@ namespace TALVAVAN.Activities
             this._txt_empty_message = this.FindViewById<TextView>(Resource.Id.textview_del_list_empty_message);
             this._txt_empty_message.Text = this.GetString(Resource.String.act_form_ins_list_empty);
 
-            Utility.AsyncMgr.OnManagerEvent -= this.OnAsyncManagerEvent;
-            Utility.AsyncMgr.OnManagerEvent += this.OnAsyncManagerEvent;
-
         }
         //---------------------------------------------------------------------------
         protected override void OnResume()

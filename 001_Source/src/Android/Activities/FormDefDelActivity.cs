@@ -56,9 +56,6 @@ namespace TALVAVAN.Activities
             this._list_form_details.Adapter = this._form_info_adapter;
 
             this._list_form_details.ItemClick += this.OnMultiChoiceClicked;
-
-            Utility.AsyncMgr.OnManagerEvent -= this.OnManagerEvent;
-            Utility.AsyncMgr.OnManagerEvent += this.OnManagerEvent;
         }
         //---------------------------------------------------------------------------
         protected override void OnResume()

@@ -50,9 +50,6 @@ namespace TALVAVAN.Activities
             
             this.FindViewById<ImageView>(Resource.Id.img_back).Click += this.OnBtnBackClicked;
 
-            Utility.AsyncMgr.OnManagerEvent -= this.OnAsyncManagerEvent;
-            Utility.AsyncMgr.OnManagerEvent += this.OnAsyncManagerEvent;
-
             //-------------------------------------------------------------
             this.DoViewUpdate();
         }

@@ -59,9 +59,6 @@ namespace TALVAVAN.Activities
                 View tv = FindViewById<TextView>(Resource.Id.empty_form_message) as View;
                 tv.Visibility = ViewStates.Visible;
             }
-
-            Utility.AsyncMgr.OnManagerEvent -= new AsyncMgrEventHandler(OnAsyncManagerEvent);
-            Utility.AsyncMgr.OnManagerEvent += new AsyncMgrEventHandler(OnAsyncManagerEvent);
         }
 
         protected override void OnResume()

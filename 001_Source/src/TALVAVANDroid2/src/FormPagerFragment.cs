@@ -109,8 +109,6 @@ namespace TALVAVAN.Fragments
          Android.Views.View fragment_view = null;
          DoSavedInstance(savedInstanceState);
          _my_caller_id = GetFormScreenManager().FormScreenList[_index].WidgetType + _index.ToString() + GetFormScreenManager().FormScreenList[_index].ScreenID;
-         Utility.AsyncMgr.OnManagerEvent -= OnManagerEvent; //unbind
-         Utility.AsyncMgr.OnManagerEvent += OnManagerEvent; //bind
 
          switch (GetFormScreenManager().FormScreenList[_index].WidgetType)
          {

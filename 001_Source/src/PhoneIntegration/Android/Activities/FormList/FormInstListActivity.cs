@@ -41,9 +41,6 @@ namespace TALVAVAN.Activities
             _list_form_details = (ListView)FindViewById(Resource.Id.form_list);
             _list_form_details.Visibility = ViewStates.Visible;
             _list_form_details.ItemClick += OnListItemClicked;
-
-            Utility.AsyncMgr.OnManagerEvent -= new AsyncMgrEventHandler(OnAsyncManagerEvent);
-            Utility.AsyncMgr.OnManagerEvent += new AsyncMgrEventHandler(OnAsyncManagerEvent);
         }
 
         protected override void OnResume()

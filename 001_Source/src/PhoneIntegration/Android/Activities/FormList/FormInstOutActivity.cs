@@ -49,9 +49,6 @@ namespace TALVAVAN.Activities
                 button.Click += OnBtnBackupClicked;
             }
 
-            Utility.AsyncMgr.OnManagerEvent -= new AsyncMgrEventHandler(OnAsyncManagerEvent);
-            Utility.AsyncMgr.OnManagerEvent += new AsyncMgrEventHandler(OnAsyncManagerEvent);
-
             View backButton = FindViewById<ImageView>(Resource.Id.form_list_back_button) as View;
             backButton.Click += OnBtnBackClicked;
 
