@@ -1165,10 +1165,10 @@ namespace JsonEngine
 					throw new ArgumentException("AddObject: JSON Constriant property type is invalid");
 				}
 				
-				if(!IsSimilarSchemaExist(json_schema_object, _object_list))
+                //Need to remove name for all constraint items since they are not needed
+                ReplaceObjectName(string.Empty, object_copy); 
+				if(!IsSimilarSchemaExist(object_copy, _object_list))
 				{
-                    //Need to remove name for all constraint items since they are not needed
-                    ReplaceObjectName(string.Empty, object_copy); 
 					_object_list.Add(object_copy);
 				}
 			}
@@ -1627,6 +1627,10 @@ namespace JsonEngine
 		{
 			//Schema equality
             bool return_value = BasicEquals(other_object);
+			if(other_object == null)
+			{
+				return false;
+			}
 			
 			//Default instance check
 			if((DefaultInstanceObject != null && other_object.DefaultInstanceObject == null) || (DefaultInstanceObject == null && other_object.DefaultInstanceObject != null))
@@ -1837,7 +1841,7 @@ namespace JsonEngine
 					if(ObjectConstraint != JSON_CONSTRAINT_TYPE.INVALID)
 					{
 						//Check object list
-						return_value = IsObjectListBasicEqual(ObjectList, other_object.ObjectList);
+						return_value = ObjectConstraint == other_object.ObjectConstraint && IsObjectListBasicEqual(ObjectList, other_object.ObjectList);
 					}
 					else if(SchemaReferenceType != JSON_POINTER_TYPE.INVALID)
 					{
@@ -2224,6 +2228,10 @@ namespace JsonEngine
 			{
 				copied_object = CopySchemaBoolean(json_schema_object);
 			}
+			else if (json_schema_object.ObjectType == JSON_TYPE.NULL)
+			{
+				copied_object = CopySchemaNull(json_schema_object);
+			}
 
             //Non-Leaf schema objects - have children
             else if(json_schema_object.ObjectType == JSON_TYPE.ARRAY)
@@ -2488,7 +2496,7 @@ namespace JsonEngine
 				return null;
 			}
 			
-			return new JsonSchemaObject(json_schema_object.ObjectName, json_schema_object.SchemaReferenceType, json_schema_object.SchemaReferenceUri, json_schema_object.Description, json_schema_object.IsRequired);
+			return new JsonSchemaObject(json_schema_object.ObjectName, json_schema_object.SchemaReferenceType, json_schema_object.SchemaReferenceUri, json_schema_object.Description, json_schema_object.IsRequired) {Title = json_schema_object.Title, ObjectID = json_schema_object.ObjectID};
 		}
 
         /// <summary>
