@@ -342,7 +342,7 @@ namespace JsonUtilities
         }
         public static AttributeObject GetObjectInChildByName(string attribute_name, AttributeObject attribute_object)
         { 
-            if(string.IsNullOrEmpty(attribute_name) || attribute_object == null || attribute_object.ParentAttribute == null || attribute_object.ObjectList.Count < 1)
+            if(string.IsNullOrEmpty(attribute_name) || attribute_object == null || attribute_object.ObjectList.Count < 1)
             { 
                 return null;
             }
