@@ -380,7 +380,7 @@ namespace FormEngine
                                         _stop_watch.Elapsed.Hours,
                                         _stop_watch.Elapsed.Minutes,
                                         _stop_watch.Elapsed.Seconds,
-                                        _stop_watch.Elapsed.TotalMilliseconds);
+                                        _stop_watch.Elapsed.Milliseconds);
 
             }
         }
