@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.Json;
 using FormScreenEngine;
 using JsonEngine;
@@ -140,5 +141,71 @@ namespace TALVAVAN.Tests
 		[InlineData("""{"type":"object","properties":{"o":{"type":"object","additionalProperties":{}}}}""", "o")]
 		public void S16_EmptyAdditionalSchemaKeepsItsProperty(string schema, string name) =>
 			Assert.NotNull(JsonSchemaObject.FindSchemaObjectByName(name, Schema(schema)));
+
+		//---- issue 18
+
+		[Fact]
+		public void S17_ConstraintKeepsBranchesOfAnotherKind() =>
+			Assert.Equal(2, Schema("""{"oneOf":[{"allOf":[{"type":"string"}]},{"anyOf":[{"type":"string"}]}]}""").ObjectList.Count);
+
+		[Fact]
+		public void S18_NumbersAreWrittenAndReadAsJsonInACommaCulture()
+		{
+			var culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("nb-NO");
+			try
+			{
+				var schema = Schema("""{"type":"object","properties":{"n":{"type":"number","minimum":-1.5},"i":{"type":"integer"}}}""");
+				Assert.Equal(-1.5, JsonSchemaObject.FindSchemaObjectByName("n", Schema(new JsonSchemaEngine().Serialize(schema))).MinimumValue);
+				var instance = new JsonInstanceObject(schema, new List<JsonInstanceObject> {
+					new JsonInstanceObject(JsonSchemaObject.FindSchemaObjectByName("n", schema), (double?)2.5),
+					new JsonInstanceObject(JsonSchemaObject.FindSchemaObjectByName("i", schema), (long?)-3) });
+				Assert.Equal("""{"n":2.5,"i":-3}""", Norm(new JsonInstanceEngine().Serialize(instance)));
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
+		}
+
+		[Fact]
+		public void S19_RegisteredSchemaServesEveryReference()
+		{
+			var engine = new JsonSchemaEngine();
+			engine.AddSchemaRef("""{"id":"http://example.com/address","type":"string"}""");
+			var root = engine.Deserialize("""{"type":"object","properties":{"home":{"$ref":"http://example.com/address"},"work":{"$ref":"http://example.com/address"}}}""");
+			Assert.Equal(new[] { "home", "work" }, root.ObjectList.Select(o => o.ObjectName));
+		}
+
+		[Fact]
+		public void S20_SchemaBuiltInCodeIsWrittenAsJson()
+		{
+			var tuple = new JsonSchemaObject("", null, null, false, new JsonSchemaObject("", JSON_TYPE.STRING, "", false), "", false);
+			tuple.AddObject(new JsonSchemaObject("", JSON_TYPE.STRING, "", false));
+			JsonSchemaObject.ReplaceObjectName("a", tuple.AdditionalItemsList[0]);
+			tuple.AdditionalItemsList.Add(new JsonSchemaObject("b", JSON_TYPE.INTEGER, "", false));
+			var untyped = new JsonSchemaObject("", JSON_TYPE.INVALID, "d", false) { ObjectID = "#u" };
+			untyped.AddDefinition(new JsonSchemaObject("a", JSON_TYPE.STRING, "", false));
+			var bare = new JsonSchemaObject("", JSON_TYPE.INVALID, "", false);
+			bare.AddDefinition(new JsonSchemaObject("a", JSON_TYPE.STRING, "", false));
+			foreach (var schema in new[] { tuple, untyped, bare })
+				Norm(new JsonSchemaEngine().Serialize(schema));
+		}
+
+		[Fact]
+		public void S21_ArrayOfNamedObjectsIsWrittenAsJson()
+		{
+			var row = JsonSchemaObject.FindSchemaObjectByName("row", Schema("""{"type":"object","properties":{"row":{"type":"object","properties":{"a":{"type":"string"}}}}}"""));
+			var item = new JsonInstanceObject(row, new List<JsonInstanceObject> { new JsonInstanceObject(JsonSchemaObject.FindSchemaObjectByName("a", row), "v") });
+			var list = new JsonInstanceObject(Schema("""{"type":"array","items":{"type":"object","properties":{"a":{"type":"string"}}}}"""), new List<JsonInstanceObject> { item, item });
+			Assert.Equal("""[{"a":"v"},{"a":"v"}]""", Norm(new JsonInstanceEngine().Serialize(list)));
+		}
+
+		[Theory]
+		[InlineData("""{"default":1}""")]
+		[InlineData("""{"enum":[1,2]}""")]
+		[InlineData("""{"definitions":{"dd":{"type":"string"}}}""")]
+		public void S22_UntypedPropertyIsSkipped(string property) =>
+			Assert.NotNull(JsonSchemaObject.FindSchemaObjectByName("b", Schema("""{"type":"object","properties":{"a":""" + property + ""","b":{"type":"string"}}}""")));
 	}
 }

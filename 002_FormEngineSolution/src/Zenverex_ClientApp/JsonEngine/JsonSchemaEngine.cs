@@ -5,6 +5,7 @@ Allows Deserialization from JSON Schema Sting to JSON Schema Objects.
 
 using System;
 using System.Text;
+using System.Globalization;
 using System.Collections.Generic;
 
 namespace JsonEngine
@@ -327,12 +328,12 @@ namespace JsonEngine
 
                     if (json_schema_object.MinimumValue != null)
                     {
-                        sb.Append("," + Environment.NewLine).Append("\"minimum\": " + json_schema_object.MinimumValue);
+                        sb.Append("," + Environment.NewLine).Append("\"minimum\": " + Convert.ToString(json_schema_object.MinimumValue, CultureInfo.InvariantCulture));
                     }
 
                     if (json_schema_object.MaximumValue != null)
                     {
-                        sb.Append("," + Environment.NewLine).Append("\"maximum\": " + json_schema_object.MaximumValue);
+                        sb.Append("," + Environment.NewLine).Append("\"maximum\": " + Convert.ToString(json_schema_object.MaximumValue, CultureInfo.InvariantCulture));
                     }
 
                     if (json_schema_object.ExclusiveMinimum == true)
@@ -347,7 +348,7 @@ namespace JsonEngine
 
                     if (json_schema_object.MultipleOfValue != null)
                     {
-                        sb.Append("," + Environment.NewLine).Append("\"multipleOf\": " + json_schema_object.MultipleOfValue);
+                        sb.Append("," + Environment.NewLine).Append("\"multipleOf\": " + Convert.ToString(json_schema_object.MultipleOfValue, CultureInfo.InvariantCulture));
                     }
 
                     break;
@@ -356,11 +357,11 @@ namespace JsonEngine
                     sb.Append("\n\"type\": \"integer\"");
                     if (json_schema_object.MinimumValue != null)
                     {
-                        sb.Append(",\n\"minimum\": " + json_schema_object.MinimumValue);
+                        sb.Append(",\n\"minimum\": " + Convert.ToString(json_schema_object.MinimumValue, CultureInfo.InvariantCulture));
                     }
                     if (json_schema_object.MaximumValue != null)
                     {
-                        sb.Append(",\n\"maximum\": " + json_schema_object.MaximumValue);
+                        sb.Append(",\n\"maximum\": " + Convert.ToString(json_schema_object.MaximumValue, CultureInfo.InvariantCulture));
                     }
 
                     if (json_schema_object.ExclusiveMinimum == true)
@@ -375,7 +376,7 @@ namespace JsonEngine
 
                     if (json_schema_object.MultipleOfValue != null)
                     {
-                        sb.Append(",\n\"multipleOf\": " + json_schema_object.MultipleOfValue);
+                        sb.Append(",\n\"multipleOf\": " + Convert.ToString(json_schema_object.MultipleOfValue, CultureInfo.InvariantCulture));
                     }
 
                     break;
@@ -539,7 +540,7 @@ namespace JsonEngine
 
                     if (json_schema_object.AdditionalItemsList.Count > 1)
                     {
-                        sb.Append("," + Environment.NewLine).Append("}");
+                        sb.Append(Environment.NewLine).Append("}");
                     }
 
                 }
@@ -593,7 +594,7 @@ namespace JsonEngine
                 if (json_schema_object.Definitions.ObjectList != null && json_schema_object.Definitions.ObjectList.Count > 0)
                 {
                     //definition
-                    if (sb.ToString().Length > 1)
+                    if (!sb.ToString().EndsWith("{") && !sb.ToString().EndsWith(","))
                     {
                         sb.Append("," + Environment.NewLine).Append("\"definitions\": {");
                     }
@@ -1521,9 +1522,9 @@ namespace JsonEngine
                     string minimum_string = JsonUtilities.AttributeObject.GetAttributeValue("minimum", attribute_object.ObjectList);
                     string maximum_string = JsonUtilities.AttributeObject.GetAttributeValue("maximum", attribute_object.ObjectList);
                     string multiple_of_string = JsonUtilities.AttributeObject.GetAttributeValue("multipleOf", attribute_object.ObjectList);
-                    maximum_value = double.TryParse(maximum_string, out double_value) ? (Nullable<double>)double_value : null;
-                    minimum_value = double.TryParse(minimum_string, out double_value) ? (Nullable<double>)double_value : null;
-                    multiple_of_value = double.TryParse(multiple_of_string, out double_value) ? (Nullable<double>)double_value : null;
+                    maximum_value = double.TryParse(maximum_string, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double_value) ? (Nullable<double>)double_value : null;
+                    minimum_value = double.TryParse(minimum_string, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double_value) ? (Nullable<double>)double_value : null;
+                    multiple_of_value = double.TryParse(multiple_of_string, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double_value) ? (Nullable<double>)double_value : null;
 
                     schema_object = new JsonSchemaObject(object_name, object_type, minimum_value, maximum_value, multiple_of_value, description, false);
                     if (schema_object == null)
@@ -1537,6 +1538,7 @@ namespace JsonEngine
 
                 case JSON_TYPE.NULL:
                     schema_object = new JsonSchemaObject(object_name, object_type, description, false);
+                    schema_object.ObjectID = object_id;
                     break;
 
                 case JSON_TYPE.OBJECT:
@@ -1701,7 +1703,7 @@ namespace JsonEngine
             }
 
             //adding the default value
-            if (default_attribute != null)
+            if (default_attribute != null && schema_object != null)
             {
                 default_schema_copy = JsonSchemaObject.CopyObject(schema_object);
                 JsonSchemaObject.ReplaceObjectName(string.Empty, default_schema_copy);
@@ -1710,7 +1712,7 @@ namespace JsonEngine
             }
 
             //adding the enum list
-            if (enum_attribute != null && enum_attribute.ObjectList != null && enum_attribute.ObjectList.Count > 0)
+            if (enum_attribute != null && schema_object != null && enum_attribute.ObjectList != null && enum_attribute.ObjectList.Count > 0)
             {
                 List<JsonInstanceObject> enum_list = new List<JsonInstanceObject>();
                 foreach (JsonUtilities.AttributeObject enum_value_attribute in enum_attribute.ObjectList)
@@ -1725,7 +1727,7 @@ namespace JsonEngine
             }
 
             //adding definitions
-            if (definitions_attribute != null && definitions_attribute.ObjectList != null && definitions_attribute.ObjectList.Count > 0)
+            if (definitions_attribute != null && schema_object != null && definitions_attribute.ObjectList != null && definitions_attribute.ObjectList.Count > 0)
             {
                 foreach (JsonUtilities.AttributeObject definition_attribute in definitions_attribute.ObjectList)
                 {
@@ -1877,7 +1879,7 @@ namespace JsonEngine
                 JsonSchemaObject external_object = null;
                 if (uri_parts.Length == 1 && _schema_ref_list.ContainsKey(ref_object.SchemaReferenceUri))
                 {
-                    external_object = _schema_ref_list[ref_object.SchemaReferenceUri];
+                    external_object = JsonSchemaObject.CopyObject(_schema_ref_list[ref_object.SchemaReferenceUri]);
                 }
                 else if (uri_parts.Length > 1 && _schema_ref_list.ContainsKey(uri_parts[0] + "#"))
                 {

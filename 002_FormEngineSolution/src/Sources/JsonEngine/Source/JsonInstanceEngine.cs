@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using JsonUtilities;
 
 namespace JsonEngine
@@ -68,7 +69,7 @@ namespace JsonEngine
 						sb.Append (Environment.NewLine).Append ("\"" + JsonUtility.DoTokenEscape (json_instance_object.ObjectName, false) + "\": ");
 					}
 					
-					sb.Append (json_instance_object.ObjectDoubleValue);
+					sb.Append (Convert.ToString (json_instance_object.ObjectDoubleValue, CultureInfo.InvariantCulture));
 					break;
 				case JSON_TYPE.INTEGER:
 					if (!string.IsNullOrEmpty (json_instance_object.ObjectName) && !is_array_item) 
@@ -76,7 +77,7 @@ namespace JsonEngine
 						sb.Append (Environment.NewLine).Append ("\"" + JsonUtility.DoTokenEscape (json_instance_object.ObjectName, false) + "\": ");
 					}
 					
-					sb.Append (json_instance_object.ObjectIntegerValue);
+					sb.Append (Convert.ToString (json_instance_object.ObjectIntegerValue, CultureInfo.InvariantCulture));
 					break;
 				case JSON_TYPE.BOOLEAN:
 					if (!string.IsNullOrEmpty (json_instance_object.ObjectName) && !is_array_item) 
@@ -103,7 +104,7 @@ namespace JsonEngine
 					sb.Append ("null");
 					break;
 				case JSON_TYPE.ARRAY:
-					if (!string.IsNullOrEmpty (json_instance_object.ObjectName)) 
+					if (!string.IsNullOrEmpty (json_instance_object.ObjectName) && !is_array_item) 
 					{
 						sb.Append (Environment.NewLine).Append ("\"" + JsonUtility.DoTokenEscape (json_instance_object.ObjectName, false) + "\": [");
 					} 
@@ -128,7 +129,7 @@ namespace JsonEngine
 					sb.Append ("]");
 					break;
 				case JSON_TYPE.OBJECT:
-					if (string.IsNullOrEmpty (json_instance_object.ObjectName)) 
+					if (string.IsNullOrEmpty (json_instance_object.ObjectName) || is_array_item) 
 					{
 						sb.Append (Environment.NewLine).Append ("{");
 					} 
