@@ -158,6 +158,8 @@ namespace TALVAVAN.Tests
 		[InlineData("integerInput", "11", false)]                                               // maximumValue
 		[InlineData("multipleChoice", "[\"a\",\"b\",\"c\"]", false)]                            // maximumItems
 		[InlineData("date", """{"dateYear":2020,"dateMonth":13,"dateDay":3}""", false)]        // the date format's month
+		[InlineData("date", """{"dateYear":2020,"dateMonth":1,"dateDay":3,"saveAsUtc":true}""", true)]            // the date format's UTC flag
+		[InlineData("time", """{"timeHour":9,"timeMinutes":30,"timeSeconds":0,"saveAsUtc":true}""", true)]      // the time format's UTC flag
 		public void WidgetScreenSchemaChecksTheInput(string widget_type, string value, bool valid)
 		{
 			var screen = new FormScreenInstance(FormScreenUtility.FormSchemaDef).MakeScreenObject(Screen(widget_type));

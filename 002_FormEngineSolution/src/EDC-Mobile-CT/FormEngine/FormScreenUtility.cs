@@ -414,7 +414,7 @@ namespace FormScreenEngine
 
 		public static JsonEngine.JsonSchemaObject DateFormatSchema(bool save_as_utc)
 		{
-			JsonEngine.JsonSchemaObject date_format_def = new JsonEngine.JsonSchemaObject(FormScreenUtility.JSON_DATE_FORMAT_NAME, 3, 3, false, string.Empty, true);
+			JsonEngine.JsonSchemaObject date_format_def = new JsonEngine.JsonSchemaObject(FormScreenUtility.JSON_DATE_FORMAT_NAME, 3, 4, false, string.Empty, true);
 			JsonEngine.JsonSchemaObject year_object = new JsonEngine.JsonSchemaObject(FormScreenUtility.JSON_DATE_YEAR_NAME, JsonEngine.JSON_TYPE.INTEGER, 0, 9999, null, string.Empty, true);
 			JsonEngine.JsonSchemaObject month_object = new JsonEngine.JsonSchemaObject(FormScreenUtility.JSON_DATE_MONTH_NAME, JsonEngine.JSON_TYPE.INTEGER, 1, 12, null, string.Empty, true);
 			JsonEngine.JsonSchemaObject day_object = new JsonEngine.JsonSchemaObject(FormScreenUtility.JSON_DATE_DAY_NAME, JsonEngine.JSON_TYPE.INTEGER, 1, 31, null, string.Empty, true);
@@ -429,7 +429,7 @@ namespace FormScreenEngine
 
 		public static JsonEngine.JsonSchemaObject TimeFormatSchema(bool save_as_utc)
 		{
-			JsonEngine.JsonSchemaObject time_format_def = new JsonEngine.JsonSchemaObject(FormScreenUtility.JSON_TIME_DEF_NAME, 2, 3, false, string.Empty, false);
+			JsonEngine.JsonSchemaObject time_format_def = new JsonEngine.JsonSchemaObject(FormScreenUtility.JSON_TIME_DEF_NAME, 2, 4, false, string.Empty, false);
 			JsonEngine.JsonSchemaObject hour_object = new JsonEngine.JsonSchemaObject(FormScreenUtility.JSON_TIME_HOUR_NAME, JsonEngine.JSON_TYPE.INTEGER, 0, 23, null, string.Empty, true);
             JsonEngine.JsonSchemaObject minute_object = new JsonEngine.JsonSchemaObject(FormScreenUtility.JSON_TIME_MINUTE_NAME, JsonEngine.JSON_TYPE.INTEGER, 0, 59, null, string.Empty, true);
             JsonEngine.JsonSchemaObject seconds_object = new JsonEngine.JsonSchemaObject(FormScreenUtility.JSON_TIME_SECONDS_NAME, JsonEngine.JSON_TYPE.INTEGER, 0, 59, null, string.Empty, false);
