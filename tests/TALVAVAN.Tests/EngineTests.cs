@@ -168,6 +168,21 @@ namespace TALVAVAN.Tests
 			AssertReads(input_schema, "{\"s1\": " + value + "}", valid);
 		}
 
+		// a repeat's record schema marks each sub-screen required as its isInputRequired says
+		[Theory]
+		[InlineData("singleChoice", false)]
+		[InlineData("singleChoiceList", true)]
+		[InlineData("multipleChoiceList", true)]
+		public void RepeatSubScreenKeepsItsRequiredFlag(string widget_type, bool required)
+		{
+			var sub_screen = Screen(widget_type);
+			(sub_screen.screenID, sub_screen.isInputRequired, sub_screen.optionLabels) = ("c1", required, new List<string> { "x", "y", "z" });
+			var repeat = Screen("repeat");
+			repeat.AddScreenParameters(sub_screen);
+			var screen = new FormScreenInstance(FormScreenUtility.FormSchemaDef).MakeScreenObject(repeat);
+			Assert.Equal(required, Find("c1", new JsonSchemaEngine().Deserialize(Main(screen, "widgetSchema").ObjectStringValue).ObjectList[0]).IsRequired);
+		}
+
 		// white space after an array's last object (as an indenting tool writes it) is no item
 		[Theory]
 		[InlineData("{\"rows\":[{\"a\":1}, {\"a\":2} ]}")]

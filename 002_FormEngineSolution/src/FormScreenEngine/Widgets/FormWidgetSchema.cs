@@ -148,7 +148,7 @@ namespace FormScreenEngine
 
 			int? list_count = GetListCount (option_labels, list_type);
 
-			JsonSchemaObject schema_obj = GetMultiChoiceListObject(object_name, options, minimum_items, list_count, list_type);
+			JsonSchemaObject schema_obj = GetMultiChoiceListObject(object_name, options, minimum_items, list_count, list_type, is_required);
 
 			return schema_obj;
 		}
@@ -172,7 +172,7 @@ namespace FormScreenEngine
 
 			JSON_TYPE list_type = FormScreenUtility.GetListJsonType(option_labels);
 
-			JsonSchemaObject rObj = GetSingleChoiceListObject(object_name, options, list_type);
+			JsonSchemaObject rObj = GetSingleChoiceListObject(object_name, options, list_type, is_required);
 
 			return rObj;
 		}
@@ -188,7 +188,7 @@ namespace FormScreenEngine
 				throw new Exception("GetSingleChoiceSchema: The option list cannot be null/empty");
 			}
 
-			return GetChoiceObject (object_name, options);
+			return GetChoiceObject (object_name, options, is_required);
 		}
 
 		#endregion
@@ -655,7 +655,7 @@ namespace FormScreenEngine
 			#endregion
 
 			#region Private Helpers
-		private static JsonSchemaObject GetChoiceObject(string object_name, List<string> options) {
+		private static JsonSchemaObject GetChoiceObject(string object_name, List<string> options, bool is_required = true) {
 
 			JSON_TYPE json_type = FormScreenUtility.GetListJsonType (options);
 
@@ -667,12 +667,13 @@ namespace FormScreenEngine
 				throw new Exception ("GetChoiceObject: Only Integer, Number, Boolean and String types are allowed");
 			}
 
-			return new JsonSchemaObject (object_name, json_type, "", true);
+			return new JsonSchemaObject (object_name, json_type, "", is_required);
 		}
 
 		private static JsonSchemaObject GetSingleChoiceListObject(string object_name, 
 			List<string> options, 
-			JSON_TYPE option_label_type) {
+			JSON_TYPE option_label_type,
+			bool is_required) {
 
 			if (option_label_type != JSON_TYPE.STRING && 
 				option_label_type != JSON_TYPE.NUMBER &&
@@ -692,7 +693,7 @@ namespace FormScreenEngine
 				default(Int64?), 
 				false, 
 				string.Empty,
-				false);
+				is_required);
 
 
 			foreach (var item in options) {
@@ -707,7 +708,8 @@ namespace FormScreenEngine
 			List<string> options, 
 			int? minimum_items,
 			int? maximum_items,
-			JSON_TYPE option_label_type) {
+			JSON_TYPE option_label_type,
+			bool is_required) {
 
 			if (option_label_type != JSON_TYPE.STRING && 
 				option_label_type != JSON_TYPE.NUMBER &&
@@ -725,7 +727,7 @@ namespace FormScreenEngine
 			JsonSchemaObject schema_obj = new JsonSchemaObject (object_name,
 				default(Int64?),
 				default(Int64?),
-				false, string.Empty, false);
+				false, string.Empty, is_required);
 
 			JsonSchemaObject nested_schema = null;
 
