@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
 using FormEngine.Security;
@@ -166,6 +167,37 @@ namespace TALVAVAN.Tests
 			var input_schema = FormScreenUtility.GetPartialInputSchema("Person", "f1");
 			input_schema.AddObject(new JsonSchemaEngine().Deserialize(Main(screen, "widgetSchema").ObjectStringValue));
 			AssertReads(input_schema, "{\"s1\": " + value + "}", valid);
+		}
+
+		[Fact]
+		public void RefToARegisteredSchemaWithoutItsSchemeIsRead()
+		{
+			var engine = new JsonSchemaEngine();
+			engine.AddSchemaRef(new JsonSchemaEngine().Deserialize("""{"id":"example.com/address.json","type":"object","properties":{"city":{"type":"string"}}}"""));
+			Assert.Equal(JSON_TYPE.OBJECT, Find("home", engine.Deserialize("""{"type":"object","properties":{"home":{"$ref":"example.com/address.json"}}}""")).ObjectType);
+		}
+
+		// each extra property is read against its own pattern or additional schema, which stays as it is
+		[Fact]
+		public void ExtraPropertiesAreReadAgainstTheirSchema()
+		{
+			AssertReads(new JsonSchemaEngine().Deserialize("""{"type":"object","properties":{"n":{"type":"string"}},"patternProperties":{"^s_[a-z]$":{"type":"integer"}}}"""), """{"s_a":1,"s_b":"x"}""", false);
+			var schema = new JsonSchemaEngine().Deserialize("""{"type":"object","properties":{"n":{"type":"string"}},"additionalProperties":{"type":"string"}}""");
+			schema.AdditionalPropertiesList.Add(new JsonSchemaObject("", JSON_TYPE.INTEGER, "", false));
+			AssertReads(schema, """{"n":"a","x":"s","y":1,"z":"t"}""", true);
+		}
+
+		[Fact]
+		public void DecimalNumberIsReadInACommaDecimalCulture()
+		{
+			var culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				var schema = new JsonSchemaEngine().Deserialize("""{"type":"object","properties":{"x":{"type":"number"}}}""");
+				Assert.Equal(1.5, JsonInstanceObject.FindInstanceObjectByName("x", new JsonInstanceEngine().Deserialize(schema, """{"x":1.5}""")).ObjectDoubleValue);
+			}
+			finally { CultureInfo.CurrentCulture = culture; }
 		}
 
 		// a repeat's record schema marks each sub-screen required as its isInputRequired says

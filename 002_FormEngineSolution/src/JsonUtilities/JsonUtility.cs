@@ -37,8 +37,8 @@ namespace JsonUtilities
         public const string SchemaVersion4 = "http://json-schema.org/draft-04/schema#"; // JSON Version 4 schema
         public const string SchemaVersionCurrent = "http://json-schema.org/schema#";  // JSON Version current schema
         public const string RegExRemoteURI =
-            @"^(http|https|ftp|file|[a-zA-Z0-9]*)\://|[a-zA-Z0-9\-\.]+\.[a-zA-Z](:[a-zA-Z0-9]*)?/?
-                                                     ([a-zA-Z0-9\-\._\?\,\'/\\\+&amp;%\$#\=~])*[^\.\,\)\(\s]$";
+            @"^(http|https|ftp|file|[a-zA-Z0-9]*)\://|[a-zA-Z0-9\-\.]+\.[a-zA-Z](:[a-zA-Z0-9]*)?/?" +
+                                                     @"([a-zA-Z0-9\-\._\?\,\'/\\\+&amp;%\$#\=~])*[^\.\,\)\(\s]$";
         public const string RegExLocalURI = "^#[a-zA-Z][a-zA-Z0-9\\\\_]+$";
         public const string RegExDefinitionsURI = "^#/(definitions)([/][a-zA-Z][a-zA-Z0-9\\\\_]+)+$";
 
@@ -126,7 +126,7 @@ namespace JsonUtilities
                 case JSON_TYPE.NUMBER:
                     {
                         json_instance_object = new JsonInstanceObject(json_schema_object,
-                            Convert.ToDouble(attribute_object.Value));
+                            Convert.ToDouble(attribute_object.Value, System.Globalization.CultureInfo.InvariantCulture));
                         break;
                     }
                 case JSON_TYPE.INTEGER:
@@ -302,12 +302,12 @@ namespace JsonUtilities
                                     additional_props_offset = i;
                                     try
                                     {
-                                        if(json_schema_object.AdditionalPropertiesList.Count > 1)
+                                        if(json_schema_object.AdditionalPropertiesList.Count > additional_props_offset)
                                         {
                                             additional_props = JsonSchemaObject.CopyObject(
                                                 json_schema_object.AdditionalPropertiesList[additional_props_offset]);
                                         }
-                                        else // there is only one schema instance to assume the type is homogeneous for all the additional types in the attribute object list.
+                                        else // past the last schema instance, the first one is assumed to hold the type for the rest of the additional types in the attribute object list.
                                         {
                                             additional_props = JsonSchemaObject.CopyObject(
                                                 json_schema_object.AdditionalPropertiesList[0]);
@@ -354,6 +354,7 @@ namespace JsonUtilities
                                     else
                                     {
                                         // We must do this to successfully process this attribute in the next call.
+                                        temp_schema_object = JsonSchemaObject.CopyObject(temp_schema_object);
                                         JsonSchemaObject.ReplaceObjectName(additional_list[i].Name, temp_schema_object);
                                     }
 
