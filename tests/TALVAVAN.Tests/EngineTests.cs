@@ -187,6 +187,12 @@ namespace TALVAVAN.Tests
 			AssertReads(schema, """{"n":"a","x":"s","y":1,"z":"t"}""", true);
 		}
 
+		[Theory]
+		[InlineData("""{"rows":[{"a":"x","b":"y"}]}""", true)]
+		[InlineData("""{"rows":[{"a":"x"}]}""", false)]
+		public void DependenciesAreCheckedInTheObjectsOfAnArray(string instance, bool valid) =>
+			AssertReads(new JsonSchemaEngine().Deserialize("""{"type":"object","properties":{"rows":{"type":"array","items":{"type":"object","properties":{"a":{"type":"string"},"b":{"type":"string"}},"dependencies":{"a":["b"]}}}}}"""), instance, valid);
+
 		[Fact]
 		public void DecimalNumberIsReadInACommaDecimalCulture()
 		{

@@ -839,9 +839,9 @@ namespace JsonEngine
                                                              json_schema_object.IsRequired);
             }
             
-            this.AddObjects(json_instance_object_list);
             this._object_name = json_schema_object.ObjectName;
             this._object_type = json_schema_object.ObjectType;
+            this.AddObjects(json_instance_object_list);
 
 
             if (this._object_type == JSON_TYPE.ARRAY)
@@ -1631,9 +1631,9 @@ namespace JsonEngine
                 if (json_schema_object.ObjectList[i] == null)
                 {
                     _exception_string = "";
-                    if (!String.IsNullOrEmpty(json_schema_object.ObjectList[i].ObjectName))
+                    if (!String.IsNullOrEmpty(json_schema_object.ObjectName))
                     {
-                        _exception_string = "ValidateArrayItemTypes: The JSON Object  "+json_schema_object.ObjectList[i].ObjectName+" in the JSON ARRAY"+json_schema_object.ObjectName+" cannot be null.";
+                        _exception_string = "ValidateArrayItemTypes: The JSON Object in the JSON ARRAY "+json_schema_object.ObjectName+" cannot be null.";
                     }
                     else
                     {
@@ -2028,6 +2028,7 @@ namespace JsonEngine
             new_json_object._object_integer_value = json_instance_object._object_integer_value;
             new_json_object._object_double_value = json_instance_object._object_double_value;
             new_json_object._object_boolean_value = json_instance_object._object_boolean_value;
+            new_json_object._my_json_schema_object = json_instance_object._my_json_schema_object;
 
             if (json_instance_object._object_list == null || json_instance_object._object_list.Count < 1)
             {
