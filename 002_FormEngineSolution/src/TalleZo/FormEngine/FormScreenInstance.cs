@@ -311,6 +311,7 @@ namespace FormScreenEngine
 		{
 			// if the input is invalid, return null screen to avoid crashing app
 			if (form_screen_list == null || form_screen_list.Count < 1) {
+				_json_schema_list = null;
 				return null;
 			}
 			
