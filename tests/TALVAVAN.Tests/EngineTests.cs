@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
 using FormEngine.Security;
@@ -158,12 +159,66 @@ namespace TALVAVAN.Tests
 		[InlineData("integerInput", "11", false)]                                               // maximumValue
 		[InlineData("multipleChoice", "[\"a\",\"b\",\"c\"]", false)]                            // maximumItems
 		[InlineData("date", """{"dateYear":2020,"dateMonth":13,"dateDay":3}""", false)]        // the date format's month
+		[InlineData("date", """{"dateYear":2020,"dateMonth":1,"dateDay":3,"saveAsUtc":true}""", true)]            // the date format's UTC flag
+		[InlineData("time", """{"timeHour":9,"timeMinutes":30,"timeSeconds":0,"saveAsUtc":true}""", true)]      // the time format's UTC flag
 		public void WidgetScreenSchemaChecksTheInput(string widget_type, string value, bool valid)
 		{
 			var screen = new FormScreenInstance(FormScreenUtility.FormSchemaDef).MakeScreenObject(Screen(widget_type));
 			var input_schema = FormScreenUtility.GetPartialInputSchema("Person", "f1");
 			input_schema.AddObject(new JsonSchemaEngine().Deserialize(Main(screen, "widgetSchema").ObjectStringValue));
 			AssertReads(input_schema, "{\"s1\": " + value + "}", valid);
+		}
+
+		[Fact]
+		public void RefToARegisteredSchemaWithoutItsSchemeIsRead()
+		{
+			var engine = new JsonSchemaEngine();
+			engine.AddSchemaRef(new JsonSchemaEngine().Deserialize("""{"id":"example.com/address.json","type":"object","properties":{"city":{"type":"string"}}}"""));
+			Assert.Equal(JSON_TYPE.OBJECT, Find("home", engine.Deserialize("""{"type":"object","properties":{"home":{"$ref":"example.com/address.json"}}}""")).ObjectType);
+		}
+
+		// each extra property is read against its own pattern or additional schema, which stays as it is
+		[Fact]
+		public void ExtraPropertiesAreReadAgainstTheirSchema()
+		{
+			AssertReads(new JsonSchemaEngine().Deserialize("""{"type":"object","properties":{"n":{"type":"string"}},"patternProperties":{"^s_[a-z]$":{"type":"integer"}}}"""), """{"s_a":1,"s_b":"x"}""", false);
+			var schema = new JsonSchemaEngine().Deserialize("""{"type":"object","properties":{"n":{"type":"string"}},"additionalProperties":{"type":"string"}}""");
+			schema.AdditionalPropertiesList.Add(new JsonSchemaObject("", JSON_TYPE.INTEGER, "", false));
+			AssertReads(schema, """{"n":"a","x":"s","y":1,"z":"t"}""", true);
+		}
+
+		[Theory]
+		[InlineData("""{"rows":[{"a":"x","b":"y"}]}""", true)]
+		[InlineData("""{"rows":[{"a":"x"}]}""", false)]
+		public void DependenciesAreCheckedInTheObjectsOfAnArray(string instance, bool valid) =>
+			AssertReads(new JsonSchemaEngine().Deserialize("""{"type":"object","properties":{"rows":{"type":"array","items":{"type":"object","properties":{"a":{"type":"string"},"b":{"type":"string"}},"dependencies":{"a":["b"]}}}}}"""), instance, valid);
+
+		[Fact]
+		public void DecimalNumberIsReadInACommaDecimalCulture()
+		{
+			var culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				var schema = new JsonSchemaEngine().Deserialize("""{"type":"object","properties":{"x":{"type":"number"}}}""");
+				Assert.Equal(1.5, JsonInstanceObject.FindInstanceObjectByName("x", new JsonInstanceEngine().Deserialize(schema, """{"x":1.5}""")).ObjectDoubleValue);
+			}
+			finally { CultureInfo.CurrentCulture = culture; }
+		}
+
+		// a repeat's record schema marks each sub-screen required as its isInputRequired says
+		[Theory]
+		[InlineData("singleChoice", false)]
+		[InlineData("singleChoiceList", true)]
+		[InlineData("multipleChoiceList", true)]
+		public void RepeatSubScreenKeepsItsRequiredFlag(string widget_type, bool required)
+		{
+			var sub_screen = Screen(widget_type);
+			(sub_screen.screenID, sub_screen.isInputRequired, sub_screen.optionLabels) = ("c1", required, new List<string> { "x", "y", "z" });
+			var repeat = Screen("repeat");
+			repeat.AddScreenParameters(sub_screen);
+			var screen = new FormScreenInstance(FormScreenUtility.FormSchemaDef).MakeScreenObject(repeat);
+			Assert.Equal(required, Find("c1", new JsonSchemaEngine().Deserialize(Main(screen, "widgetSchema").ObjectStringValue).ObjectList[0]).IsRequired);
 		}
 
 		// white space after an array's last object (as an indenting tool writes it) is no item
