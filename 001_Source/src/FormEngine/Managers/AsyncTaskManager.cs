@@ -32,24 +32,33 @@ namespace TALVAVAN.Managers
         private void DoSave(string form_name)
         {
             FormInstanceBuf form = null;
-            bool? is_readonly = DBManager.FormManagerScreen.IsReadOnly;
 
-            form = DBManager.FormManagerScreen.GetCompleteForm(form_name);
-            if (form == null)
+            try
             {
-                Utility.Log("DoSave: Unable to get completed form buffer");
+                bool? is_readonly = DBManager.FormManagerScreen.IsReadOnly;
+
+                form = DBManager.FormManagerScreen.GetCompleteForm(form_name);
+                if (form == null)
+                {
+                    Utility.Log("DoSave: Unable to get completed form buffer");
+                    FireEvent(new AsyncMgrEventArgs(_caller_id, ASYNC_MGR_EVENT_TYPE.ERROR, -1));
+                    return;
+                }
+                if (!DBManager.SetFormInstance(form))
+                {
+                    Utility.Log("DoSave: Unable to save form to database");
+                    FireEvent(new AsyncMgrEventArgs(_caller_id, ASYNC_MGR_EVENT_TYPE.FAILURE, -1));
+                    return;
+                }
+                DBManager.InitFormScreen(DBManager.FormManagerScreen.FormID);
+                DBManager.FormManagerScreen.SetIsReadonly(is_readonly);
+                FireEvent(new AsyncMgrEventArgs(_caller_id, ASYNC_MGR_EVENT_TYPE.SUCCESS, -1));
+            }
+            catch (Exception e)
+            {
+                Utility.Log("DoSave: " + e.ToString());
                 FireEvent(new AsyncMgrEventArgs(_caller_id, ASYNC_MGR_EVENT_TYPE.ERROR, -1));
-                return;
             }
-            if (!DBManager.SetFormInstance(form))
-            {
-                Utility.Log("DoSave: Unable to save form to database");
-                FireEvent(new AsyncMgrEventArgs(_caller_id, ASYNC_MGR_EVENT_TYPE.FAILURE, -1));
-                return;
-            }
-            DBManager.InitFormScreen(DBManager.FormManagerScreen.FormID);
-            DBManager.FormManagerScreen.SetIsReadonly(is_readonly);
-            FireEvent(new AsyncMgrEventArgs(_caller_id, ASYNC_MGR_EVENT_TYPE.SUCCESS, -1));
         }
 
         public void InitSubScreen(string caller_id, FormScreenObject form_screen_object, int repeat_count, bool? is_readonly)
