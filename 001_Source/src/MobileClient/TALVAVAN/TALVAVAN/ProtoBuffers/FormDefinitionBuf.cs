@@ -171,6 +171,7 @@ namespace TALVAVAN.ProtoBuffers
 				return;
 			}
 
+			PrimaryKey = pry_key;
 			_form_id = temp_form_def_buf._form_id;
 			_form_name = temp_form_def_buf._form_name;
 			_form_def = temp_form_def_buf._form_def;
@@ -186,6 +187,8 @@ namespace TALVAVAN.ProtoBuffers
 			_form_def = temp_form_def_buf._form_def;
 			_form_data_schema = temp_form_def_buf._form_data_schema;
 			_form_name = temp_form_def_buf._form_name;
+			_form_date = temp_form_def_buf._form_date;
+			DefSignature = temp_form_def_buf.DefSignature;
 
 			if (temp_form_def_buf.FormDefList != null)
 			{
@@ -242,7 +245,11 @@ namespace TALVAVAN.ProtoBuffers
 				                         form_def_buf.FormID, 
 				                         form_def_buf.FormName,
 				                         form_def_buf.FormDate,
-				                         form_def_buf.FormDef);
+				                         form_def_buf.FormDef)
+			{
+				_form_data_schema = form_def_buf._form_data_schema,
+				FormDefList = form_def_buf.FormDefList == null ? null : new List<FormDefinitionBuf>(form_def_buf.FormDefList)
+			};
 		}
 
 		public override string ToString()
