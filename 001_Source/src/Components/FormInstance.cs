@@ -358,7 +358,8 @@ namespace TALVAVAN.ProtoBuffers
                         {
                                 PrimaryKey = form_inst_buff.PrimaryKey,
                                 _form_id = form_inst_buff._form_id,
-                                _form_instance = form_inst_buff._form_instance
+                                _form_instance = form_inst_buff._form_instance,
+                                _instance_signature = form_inst_buff._instance_signature
                         };
                         //Make a copy of the List
                         copy_of_form_inst_buff.CopyList(form_inst_buff.AttachmentList);
