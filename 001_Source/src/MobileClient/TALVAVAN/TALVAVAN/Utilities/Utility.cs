@@ -80,8 +80,8 @@ namespace TALVAVAN.Utilities
 		public const int AsyncCreateRepeat = 1;
 		public const int AsyncSaveRepeat = 2;
 		public const int SCROLL_STATE_IDLE = 0;
-		public const int SCROLL_STATE_DRAGGING = 0;
-		public const int SCROLL_STATE_SETTLING = 0;
+		public const int SCROLL_STATE_DRAGGING = 1;
+		public const int SCROLL_STATE_SETTLING = 2;
 
 		public static DBHelper DBhelper;
 		public static AsyncTaskManager AsyncMgr;
@@ -194,13 +194,15 @@ namespace TALVAVAN.Utilities
 		public static bool IsCopyImage(string source_file_path, string destination_file_path)
 		{
 			bool is_saved = false;
+			Java.IO.InputStream the_input = null;
+			Java.IO.OutputStream the_output = null;
 			try
 			{
 				//source file path
 				Java.IO.File temp_file = new Java.IO.File(source_file_path);
 				Java.IO.File destination_file = new Java.IO.File(destination_file_path);
-				Java.IO.InputStream the_input = new Java.IO.FileInputStream(temp_file);
-				Java.IO.OutputStream the_output = new Java.IO.FileOutputStream(destination_file);
+				the_input = new Java.IO.FileInputStream(temp_file);
+				the_output = new Java.IO.FileOutputStream(destination_file);
 				byte[] buffer = new byte[1024];
 				int size_read;
 				while ((size_read = the_input.Read(buffer)) > 0)
@@ -215,6 +217,11 @@ namespace TALVAVAN.Utilities
 			{
 				is_saved = false;
 				Utility.Log("IsCopyImage: " + ex.ToString());
+			}
+			finally
+			{
+				if (the_input != null) the_input.Close();
+				if (the_output != null) the_output.Close();
 			}
 			return is_saved;
 		}
@@ -302,11 +309,11 @@ namespace TALVAVAN.Utilities
 
 			try
 			{
+				is_succeed = true;
 				foreach(string file_name in file_list)
 				{
-					is_succeed = DeleteFile(destination_dir, file_name);
+					is_succeed = DeleteFile(destination_dir, file_name) && is_succeed;
 				}
-				is_succeed = true;
 			}
 			catch (Exception ex)
 			{
@@ -431,9 +438,9 @@ namespace TALVAVAN.Utilities
 		public static string DecimalToString(double? decimal_value, int decimal_places)
 		{
 			string result = string.Empty;
-			double decimal_value_not_nullable = decimal_value.Value;
 			try
 			{
+				double decimal_value_not_nullable = decimal_value.Value;
 				result = Math.Round(decimal_value_not_nullable, decimal_places).ToString();
 			}
 #pragma warning disable RECS0022 // A catch clause that catches System.Exception and has an empty body
