@@ -79,6 +79,7 @@ namespace TALVAVAN.Managers
 		public static void SetFormDefList ()
 		{
 			InitFormDefList ();
+			ICursor cursor = null;
 	
 			try {
 				StringBuilder sql_cmd = new StringBuilder ();
@@ -93,7 +94,7 @@ namespace TALVAVAN.Managers
 				sql_cmd.Append ("FormName");
 				sql_cmd.Append ("  ASC");
 
-				ICursor cursor = (
+				cursor = (
 					Utility.DBhelper.ReadableDatabase.RawQuery (sql_cmd.ToString (), null)
 				);
 
@@ -117,6 +118,10 @@ namespace TALVAVAN.Managers
 
 			} catch (Exception except) {
 				Utility.Log ("SetFormList: " + except.ToString ());
+			} finally {
+				if (cursor != null) {
+					cursor.Close ();
+				}
 			}
 		}
 
@@ -127,6 +132,7 @@ namespace TALVAVAN.Managers
 			}
 
 			string str_form_def = string.Empty;
+			ICursor cursor = null;
 
 			try {
 				StringBuilder sql_cmd = new StringBuilder ();
@@ -138,7 +144,7 @@ namespace TALVAVAN.Managers
 				sql_cmd.Append ("FormID");
 				sql_cmd.Append ("=?");
 
-				ICursor cursor = (
+				cursor = (
 					Utility.DBhelper.ReadableDatabase.RawQuery (sql_cmd.ToString (), new string[] { form_id })
 				);
 
@@ -154,6 +160,10 @@ namespace TALVAVAN.Managers
 			} catch (Exception except) {
 				Utility.Log ("GetFormDef: " + except.ToString ());
 				str_form_def = string.Empty;
+			} finally {
+				if (cursor != null) {
+					cursor.Close ();
+				}
 			}
 			return str_form_def;
 		}
@@ -376,6 +386,7 @@ namespace TALVAVAN.Managers
 				return;
 			}
 			InitFormInstList ();
+			ICursor cursor = null;
 
 			try {
 
@@ -403,7 +414,7 @@ namespace TALVAVAN.Managers
 				sql_cmd.Append (" = ");
 				sql_cmd.Append (is_complete);
 
-				ICursor cursor = (
+				cursor = (
 					Utility.DBhelper.ReadableDatabase.RawQuery (sql_cmd.ToString (), new string[] { form_id })
 				);
 
@@ -436,6 +447,10 @@ namespace TALVAVAN.Managers
 			} catch (Exception except) {
 				Utility.Log ("GetFormInstance: " + except.ToString ());
 				FormInstList = null;
+			} finally {
+				if (cursor != null) {
+					cursor.Close ();
+				}
 			}
 		}
 
@@ -470,10 +485,6 @@ namespace TALVAVAN.Managers
 						for (int j = 0; j < FormInstList.Count; j++) {
 							if (FormInstList [j].PrimaryKey.Equals (form_delete_list [i].PrimaryKey)) {
 								FormInstList.RemoveAt (j);
-	
-								//Since this form instance exists in list, also delete the attachments
-								Utility.DeleteFileList (Utility.AttachmentsDir, form_delete_list [i].AttachmentList);
-
 								break;
 							}
 						}//end for FormInstList
@@ -481,6 +492,11 @@ namespace TALVAVAN.Managers
 				}//end for form_delete_list
 
 				Utility.DBhelper.WritableDatabase.ExecSQL (sql_cmd.ToString ());
+
+				//The instances are gone, so also delete their attachments
+				foreach (FormInstanceBuf form_inst_buf in form_delete_list) {
+					Utility.DeleteFileList (Utility.AttachmentsDir, form_inst_buf.AttachmentList);
+				}
 				ret_val = true;
 
 			} catch (Exception except) {
@@ -541,6 +557,7 @@ namespace TALVAVAN.Managers
 			}
 
 			FormInstanceBuf form_inst_buf = null;
+			ICursor cursor = null;
 			try {
 				StringBuilder sql_cmd = new StringBuilder ();
 
@@ -557,7 +574,7 @@ namespace TALVAVAN.Managers
 				sql_cmd.Append (" = ");
 				sql_cmd.Append (form_pry_key);
 
-				ICursor cursor = (
+				cursor = (
 					Utility.DBhelper.ReadableDatabase.RawQuery (sql_cmd.ToString (), null)
 				);
 
@@ -574,6 +591,10 @@ namespace TALVAVAN.Managers
 			} catch (Exception except) {
 				Utility.Log ("GetFormInst: " + except.ToString ());
 				form_inst_buf = null;
+			} finally {
+				if (cursor != null) {
+					cursor.Close ();
+				}
 			}
 			return form_inst_buf;
 		}
