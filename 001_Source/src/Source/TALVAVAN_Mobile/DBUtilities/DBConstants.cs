@@ -141,7 +141,7 @@ namespace TALVAVAN.DBUtilities
 			{
                 System.Text.StringBuilder SB = new System.Text.StringBuilder();
                 SB.Append("DROP INDEX IF EXISTS  FormDefinition");
-                SB.Append(" FormDefinition.FormID");
+                SB.Append("_FormID");
                 return SB.ToString();
 			}
 		}
@@ -155,7 +155,7 @@ namespace TALVAVAN.DBUtilities
 			{
                 System.Text.StringBuilder SB = new System.Text.StringBuilder();
                 SB.Append("DROP INDEX IF EXISTS  FormInstance");
-                SB.Append(" FormInstance.FormID");
+                SB.Append("_FormID");
                 return SB.ToString();
 			}
 		}
