@@ -205,6 +205,17 @@ namespace TALVAVAN.Tests
 		}
 
 		[Fact]
+		public void ScanWithoutItsScreenIndexFinishesWithoutScanning()
+		{
+			var session = Open("codeScan");
+			Host.Top.StartActivity(new Android.Content.Intent(Host.Top, typeof(TALVAVAN.Activities.FormScanActivity)));
+			session.Run("screen");
+			Assert.False(ZXing.Mobile.MobileBarcodeScanner.IsScanning);
+			Assert.Contains("toast: The file could not be saved.(Scan: Screen Index Invalid)", session.Output.ToString());
+			Assert.Equal("FormPagerActivity", Host.Top.GetType().Name);
+		}
+
+		[Fact]
 		public void GalleryAnswerWithoutSchemeShowsItsDialog()
 		{
 			var session = Open("photo");

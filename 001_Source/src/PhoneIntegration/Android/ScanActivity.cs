@@ -26,6 +26,7 @@ namespace TALVAVAN.Activities
             {
                 Utility.ToastLong(GetString(Resource.String.str_save_file_err) + "(Scan: Screen Index null)");
                 Finish();            
+                return;
             }
 
             SetSavedInstance(bundle);
@@ -34,6 +35,7 @@ namespace TALVAVAN.Activities
             {
                 Utility.ToastLong(GetString(Resource.String.str_save_file_err) + "(Scan: Screen Index Invalid)");
                 Finish();           
+                return;
 			}
                     
 			DoScan();
