@@ -203,6 +203,19 @@ namespace TALVAVAN.Tests
 			Assert.Equal((0, "Ada"), (complete, Value(instance, "name").GetString()));
 		}
 			//--------------------------------------------------------------------------- rules
+		[Fact]
+		public void DefinitionsListMadeAnewOpensTheFormOnce()
+		{
+			string form_id = "anew_" + Guid.NewGuid().ToString("N").Substring(0, 6);
+			var session = new PhoneSession();
+			Assert.True(DBManager.InsertFormDef(new TALVAVAN.ProtoBuffers.FormDefinitionBuf(-1, form_id, form_id, "today", Definition(form_id, null, new[] { S("textInput", "name") }))));
+			session.Run("tap btn_dash_forms");
+			Host.Top.Finish();   // Android destroys the screen to make it anew (a rotation)
+			Host.RunUntilIdle();
+			session.Run("tap btn_dash_forms", "tap formlist_listview_formdetails " + DBManager.FormDefListShadow.FindIndex(d => d.FormID == form_id));
+			Assert.Single(Host.Stack.OfType<TALVAVAN.Activities.FormPagerActivity>());
+		}
+
 		[Theory]
 		[InlineData("integerInput", ">=", "18", "type input_editext 20", true)]
 		[InlineData("integerInput", null, "18", "type input_editext 17", false)]                 // no operator: "="

@@ -96,6 +96,12 @@ namespace TALVAVAN.Activities
             this.SetVisibility(false);
             this.StopBusyDialog();
         }
+        //---------------------------------------------------------------------------
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            Utility.AsyncMgr.OnManagerEvent -= this.OnAsyncManagerEvent; //unbind: the handler bound in OnCreate
+        }
          
         public override void OnBackPressed()
         {
