@@ -188,7 +188,7 @@ namespace TALVAVAN.Activities
         //------------------------------------------------------------------------------
         private void OnListItemClicked(object sender, AdapterView.ItemClickEventArgs eventArgs)
         {
-            this._selected_menu_item = Resource.Id.menu_get_instance_2;
+            this._selected_menu_item = Resource.Id.menu_fill_form;
 
             if (eventArgs.Position == 0)
             {
