@@ -393,6 +393,10 @@ namespace TALVAVAN.Fragments
          {
             out_state.PutBoolean("is_location_search", _is_searching_location);
          }
+         if (_photo_file != null)
+         {
+            out_state.PutString("photo_file", _photo_file.Path);
+         }
          if (_finished_callback != null)
          {
             out_state.PutBoolean("is_callback_exist", true);
@@ -418,6 +422,11 @@ namespace TALVAVAN.Fragments
                _parent_index = in_state.GetInt("parent_screen_index");
                _is_save_exit = in_state.GetBoolean("is_save_eixt", false);
                _status_text = in_state.GetString("status_text", string.Empty);
+               string photo_path = in_state.GetString("photo_file", string.Empty);
+               if (!string.IsNullOrEmpty(photo_path))
+               {
+                  _photo_file = new File(photo_path);
+               }
 
                if (is_callback_exist)
                {
