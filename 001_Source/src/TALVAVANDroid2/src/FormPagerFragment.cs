@@ -1217,7 +1217,7 @@ namespace TALVAVAN.Fragments
          sb.Append("<b><font color=#0F243E>");
          sb.Append(_text_holder + ":");
          sb.Append("<i><u>");
-         sb.Append(data_string);
+         sb.Append(System.Net.WebUtility.HtmlEncode(data_string));
          sb.Append("</u></i>");
          sb.Append("</font></b>");
          _text_view_holder.TextFormatted = Html.FromHtml(sb.ToString());
