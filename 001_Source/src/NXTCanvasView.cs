@@ -52,8 +52,6 @@ namespace DrawCanvas.Utility
 		public DrawCanvasView(Context context, Bitmap background_bitmap) : this(context, (IAttributeSet)null)
 		{
 			_background_bitmap = background_bitmap;
-			Width = background_bitmap.Width;
-			Height = background_bitmap.Height;
 		}
 
 		public override bool OnTouchEvent(MotionEvent motion_event)
@@ -87,11 +85,13 @@ namespace DrawCanvas.Utility
 		}
 
 		/// <summary>
-		/// The background with the strokes drawn over it.
+		/// The background with the strokes drawn over it, at the background bitmap's size when there is one.
 		/// </summary>
 		public Bitmap CanvasDrawCacheBitmap()
 		{
-			Bitmap bitmap = Bitmap.CreateBitmap(Width, Height, Bitmap.Config.Argb8888);
+			Bitmap bitmap = _background_bitmap != null
+				? Bitmap.CreateBitmap(_background_bitmap.Width, _background_bitmap.Height, Bitmap.Config.Argb8888)
+				: Bitmap.CreateBitmap(Width, Height, Bitmap.Config.Argb8888);
 			Canvas canvas = new Canvas(bitmap);
 			canvas.DrawColor(BackGroundColour);
 			if (_background_bitmap != null)
