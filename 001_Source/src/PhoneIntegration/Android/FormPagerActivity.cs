@@ -334,7 +334,7 @@ namespace TALVAVAN.Activities
 
         private void DoErrorView()
         {
-            if (_is_error_view && _screen_index > 0)
+            if (_is_error_view && _screen_index > -1)
             {
                 ShowError(_screen_index);                
             }
