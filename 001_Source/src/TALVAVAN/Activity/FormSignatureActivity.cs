@@ -216,6 +216,7 @@ namespace TALVAVAN.Activities
 				return;
 			} catch (System.Exception exception) {
 				Utility.Log ("SaveSignature:" + exception.ToString ());
+				_file_name = string.Empty; // the save failed: record no attachment
 
 				if (_loading_dialog != null) {
 					_loading_dialog.DismissDialog ();
