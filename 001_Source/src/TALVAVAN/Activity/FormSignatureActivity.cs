@@ -192,6 +192,7 @@ namespace TALVAVAN.Activities
 				Bitmap _bitmap_copy = _annotated_bitmap.Copy (Bitmap.Config.Argb8888, false);
 
 				await Task.Run (() => _file_name = Utility.IsSaveBitmapAsJpeg (_bitmap_copy, _file_name, Utility.AttachmentsDir));
+				_bitmap_copy.Recycle ();
 			
 				// Chek if file saved.
 				if (!string.IsNullOrEmpty (_file_name)) {
@@ -226,6 +227,7 @@ namespace TALVAVAN.Activities
 
 				return;
 			} finally {
+				_annotated_bitmap.Recycle ();
 				if (!string.IsNullOrEmpty (_file_name)) {
 					GetFormScreenManager ().FormScreenList [_index].IsSetAttachement (_file_name, null, null);
 				}
