@@ -2020,7 +2020,7 @@ namespace TALVAVAN.Utilities
 				}
 			}
 
-			if (_multi_list_holder [option_name].Count < 1) {
+			if (_multi_list_holder.ContainsKey (option_name) && _multi_list_holder [option_name].Count < 1) {
 				_multi_list_holder.Remove (option_name);
 			}
 
