@@ -1518,9 +1518,12 @@ namespace TALVAVAN.Utilities
 					if (bind_opt.Equals ("=") && json_value_object.ObjectStringValue.Equals (this.WidgetInstance.ObjectStringValue)) {
 						is_return = true;
 						break;
-					} else if (bind_opt.Equals ("<>") && (json_value_object.ObjectStringValue.Equals (this.WidgetInstance.ObjectStringValue) == false)) {
-						is_return = true;
-						break;
+					} else if (bind_opt.Equals ("<>")) {
+						// not equal to any of the bound values
+						is_return = json_value_object.ObjectStringValue.Equals (this.WidgetInstance.ObjectStringValue) == false;
+						if (!is_return) {
+							break;
+						}
 					}
 				}
 			}
@@ -1574,8 +1577,8 @@ namespace TALVAVAN.Utilities
 							}
 						}
 						if (bind_opt.Equals ("<>")) {
-							if (current_date_int != bind_date_int) {
-								is_return = true;
+							is_return = current_date_int != bind_date_int;
+							if (!is_return) {
 								break;
 							}
 						}
@@ -1656,8 +1659,8 @@ namespace TALVAVAN.Utilities
 							}
 						}
 						if (bind_opt.Equals ("<>")) {
-							if (current_time_int != bind_time_int) {
-								is_return = true;
+							is_return = current_time_int != bind_time_int;
+							if (!is_return) {
 								break;
 							}
 						}
@@ -1715,8 +1718,8 @@ namespace TALVAVAN.Utilities
 						}
 					} else if (bind_opt.Equals ("<>")) {
 						if (this.WidgetInstance.ObjectIntegerValue != null) {
-							if (this.WidgetInstance.ObjectIntegerValue != temp_bind_value) {
-								is_return = true;
+							is_return = this.WidgetInstance.ObjectIntegerValue != temp_bind_value;
+							if (!is_return) {
 								break;
 							}
 						}
@@ -1772,8 +1775,8 @@ namespace TALVAVAN.Utilities
 						}
 					} else if (bind_opt.Equals ("<>")) {
 						if (this.WidgetInstance.ObjectDoubleValue != null) {
-							if (this.WidgetInstance.ObjectDoubleValue != temp_bind_value) {
-								is_return = true;
+							is_return = this.WidgetInstance.ObjectDoubleValue != temp_bind_value;
+							if (!is_return) {
 								break;
 							}
 						}
