@@ -96,6 +96,12 @@ namespace TALVAVAN.Activities
             this.SetVisibility(false);
             this.StopBusyDialog();
         }
+        //---------------------------------------------------------------------------
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            Utility.AsyncMgr.OnManagerEvent -= this.OnAsyncManagerEvent; //unbind: the handler bound in OnCreate
+        }
          
         public override void OnBackPressed()
         {
@@ -182,7 +188,7 @@ namespace TALVAVAN.Activities
         //------------------------------------------------------------------------------
         private void OnListItemClicked(object sender, AdapterView.ItemClickEventArgs eventArgs)
         {
-            this._selected_menu_item = Resource.Id.menu_get_instance_2;
+            this._selected_menu_item = Resource.Id.menu_fill_form;
 
             if (eventArgs.Position == 0)
             {
