@@ -197,11 +197,13 @@ namespace TALVAVAN.Tests
 		public void DecimalNumberIsReadInACommaDecimalCulture()
 		{
 			var culture = CultureInfo.CurrentCulture;
-			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			CultureInfo.CurrentCulture = new CultureInfo("nb-NO");
 			try
 			{
 				var schema = new JsonSchemaEngine().Deserialize("""{"type":"object","properties":{"x":{"type":"number"}}}""");
-				Assert.Equal(1.5, JsonInstanceObject.FindInstanceObjectByName("x", new JsonInstanceEngine().Deserialize(schema, """{"x":1.5}""")).ObjectDoubleValue);
+				var instance = new JsonInstanceEngine().Deserialize(schema, """{"x":1.5,"y":2.5}""");
+				Assert.Equal(1.5, JsonInstanceObject.FindInstanceObjectByName("x", instance).ObjectDoubleValue);
+				Assert.Equal(JSON_TYPE.NUMBER, JsonInstanceObject.FindInstanceObjectByName("y", instance).ObjectType);   // an extra property's type is guessed
 			}
 			finally { CultureInfo.CurrentCulture = culture; }
 		}

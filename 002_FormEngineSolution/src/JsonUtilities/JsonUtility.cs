@@ -741,7 +741,7 @@ namespace JsonUtilities
                 {
                     return JSON_TYPE.INTEGER;
                 }
-                else if (Double.TryParse(attribute_object.Value, out double_number))
+                else if (Double.TryParse(attribute_object.Value, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out double_number))
                 {
                     return JSON_TYPE.NUMBER;
                 }
