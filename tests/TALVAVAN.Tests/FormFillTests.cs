@@ -277,6 +277,15 @@ namespace TALVAVAN.Tests
 		}
 
 		[Fact]
+		public void RepeatRecordWithAnUnansweredScreenIsKept()
+		{
+			var (session, _) = Open(new[] { Repeat() });
+			session.Run("swipe left", "type input_editext 2", "tap start_sub_screen_button", "type input_text Tom", "swipe left", "swipe left",
+				"type input_text Ann", "swipe left", "type input_editext 5", "swipe left", "tap save_button");
+			Assert.Contains("Records entered: 2", session.Run("screen"));
+		}
+
+		[Fact]
 		public void DraftRepeatEditedWithMoreRecordsKeepsItsRecord()
 		{
 			var (session, form_id) = DraftWithARecord();

@@ -2205,7 +2205,9 @@ namespace TALVAVAN.Utilities
 				for (int i = 0; i < (_form_screen_manager.FormScreenList.Count - 1); i += repeatable_count) {
 					temp_list = new List<JsonInstanceObject> ();
 					for (int k = i; k < i + repeatable_count; k++) {
-						temp_list.Add (_form_screen_manager.FormScreenList[k].WidgetInstance);
+						if (_form_screen_manager.FormScreenList[k].WidgetInstance != null) {
+							temp_list.Add (_form_screen_manager.FormScreenList[k].WidgetInstance);
+						}
 					}
 					temp_instance_object = new JsonInstanceObject (_widget_schema.ObjectList[0], temp_list);
 
