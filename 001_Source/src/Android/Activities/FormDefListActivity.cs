@@ -188,7 +188,7 @@ namespace TALVAVAN.Activities
         //------------------------------------------------------------------------------
         private void OnListItemClicked(object sender, AdapterView.ItemClickEventArgs eventArgs)
         {
-            this._selected_menu_item = Resource.Id.menu_fill_form;
+            this._selected_menu_item = Resource.Id.menu_get_instance_2;
 
             if (eventArgs.Position == 0)
             {
@@ -196,6 +196,7 @@ namespace TALVAVAN.Activities
                 return;   
             }
 
+            this._selected_menu_item = Resource.Id.menu_fill_form;
             this.FillForm(this._form_details_adapter[eventArgs.Position].FormID);
         }
         //------------------------------------------------------------------------------

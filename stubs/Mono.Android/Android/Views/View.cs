@@ -36,8 +36,8 @@ namespace Android.Views
 		public ViewGroup.LayoutParams LayoutParameters { get; set; }
 		public Android.OS.IBinder WindowToken { get { return null; } }
 		public Android.Content.Res.Resources Resources { get { return Context.Resources; } }
-		public int Width { get; set; } = 720;
-		public int Height { get; set; } = 1280;
+		public int Width { get; } = 720;
+		public int Height { get; } = 1280;
 		/// <summary>The activity that registered this view for a context menu.</summary>
 		internal Android.App.Activity ContextMenuOwner;
 
