@@ -53,6 +53,7 @@ namespace TALVAVAN.Tests
 		[InlineData(TWO_STRINGS + "}", """{"x":1,"a":"s","b":"t"}""", """{"a":"s","b":"t","x":1}""")]
 		[InlineData(TWO_STRINGS + ""","additionalProperties":{"type":"integer"}}""", """{"x":1,"a":"s"}""", """{"a":"s","x":1}""")]
 		[InlineData(TWO_STRINGS + ""","additionalProperties":false}""", """{"a":"s","x":1}""", null)]
+		[InlineData(TWO_STRINGS + ""","additionalProperties":{"anyOf":[{"type":"integer"},{"type":"boolean"}]}}""", """{"x":1,"a":"s"}""", """{"a":"s","x":1}""")]
 		public void S05_ExtraPropertiesAreFoundByName(string schema, string instance, string expected) =>
 			Check(schema, instance, expected);
 

@@ -1451,12 +1451,12 @@ namespace JsonEngine
                     {
                         jso = json_schema_object.AdditionalPropertiesList[index];
                     }
-                    //Since the list of JIO could be heterogenous in this case, we pass it as a whole to the IsValidJsonType function
+                    //Since the list of JIO could be heterogenous in this case, we pass each item's own value to the IsValidJsonType function
                     //Let it compute the types needed on its own
-                    if (!this.IsValidJsonType(jso, json_instance_object_list[i].ObjectType, json_instance_object_list))
+                    if (!this.IsValidJsonType(jso, json_instance_object_list[i].ObjectType, this.GetInstanceValue(json_instance_object_list[i])))
                     {
                         if (index > json_schema_object.AdditionalPropertiesList.Count - 1 ||
-                          !this.IsValidJsonType(jso, json_instance_object_list[i].ObjectType, json_instance_object_list))
+                          !this.IsValidJsonType(jso, json_instance_object_list[i].ObjectType, this.GetInstanceValue(json_instance_object_list[i])))
                         {
                             _exception_string = "";
                             if (!String.IsNullOrEmpty(json_schema_object.ObjectName))
@@ -1720,7 +1720,7 @@ namespace JsonEngine
                 for (int i = json_schema_object.ObjectList.Count; i < json_instance_object_list.Count; i++)
                 {
                     index = i - json_schema_object.ObjectList.Count;
-                    if (!this.IsValidJsonType(json_schema_object.AdditionalItemsList[0], json_instance_object_list[i].ObjectType, json_instance_object_list))
+                    if (!this.IsValidJsonType(json_schema_object.AdditionalItemsList[index < json_schema_object.AdditionalItemsList.Count ? index : 0], json_instance_object_list[i].ObjectType, this.GetInstanceValue(json_instance_object_list[i])))
                     {
                         _exception_string = "";
                         if (!String.IsNullOrEmpty(json_schema_object.ObjectName))
