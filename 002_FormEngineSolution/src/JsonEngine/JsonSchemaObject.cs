@@ -1493,12 +1493,12 @@ namespace JsonEngine
                             throw new ArgumentException("SetDefaultValue: Invalid default value type for the JSON " + ObjectType + " type. Expected JsonInstanceObject type.");
                         }
 
-                        JsonInstanceEngine JsonEngine = new JsonInstanceEngine(-1);
+                        JsonInstanceEngine array_instance_engine = new JsonInstanceEngine(-1);
                         instance_object = (JsonInstanceObject)default_value;
 
                         //Serialize and validate
-                        instance_string = JsonEngine.Serialize(instance_object);
-                        if (JsonEngine.Deserialize(this, instance_string) == null)
+                        instance_string = array_instance_engine.Serialize(instance_object);
+                        if (array_instance_engine.Deserialize(this, instance_string) == null)
                         {
                             throw new ArgumentException("SetDefaultValue: The JsonInstanceObject is invalid for the " + ObjectType + " type");
                         }
@@ -1575,12 +1575,12 @@ namespace JsonEngine
                             throw new ArgumentException("SetDefaultValue: Invalid default value type for the JSON " + ObjectType + " type. Expected JsonInstanceObject type.");
                         }
 
-                        JsonInstanceEngine JsonEngine1 = new JsonInstanceEngine(-1);
+                        JsonInstanceEngine object_instance_engine = new JsonInstanceEngine(-1);
                         instance_object = (JsonInstanceObject)default_value;
 
                         //Serialize and validate
-                        instance_string = JsonEngine1.Serialize(instance_object);
-                        if (JsonEngine1.Deserialize(this, instance_string) == null)
+                        instance_string = object_instance_engine.Serialize(instance_object);
+                        if (object_instance_engine.Deserialize(this, instance_string) == null)
                         {
                             throw new ArgumentException("SetDefaultValue: The JsonInstanceObject is invalid for the " + ObjectType + " type");
                         }
