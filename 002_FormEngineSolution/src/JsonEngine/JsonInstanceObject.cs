@@ -868,9 +868,9 @@ namespace JsonEngine
                 return;
             }
 
-            foreach (JsonInstanceObject obj in json_instance_object_list)
+            foreach (JsonInstanceObject inst_obj in json_instance_object_list)
             {
-                if (String.IsNullOrEmpty(obj.ObjectName))
+                if (String.IsNullOrEmpty(inst_obj.ObjectName))
                 {
                     _exception_string= "";
                     if (!String.IsNullOrEmpty(json_schema_object.ObjectName))
@@ -1576,20 +1576,20 @@ namespace JsonEngine
 
         private void ValidateObjectDependencies(JsonSchemaObject json_schema_object, List<JsonInstanceObject> json_instance_object_list)
         {
-            foreach (JsonSchemaObject return_jso in json_schema_object.DependenciesObject.ObjectList)
+            foreach (JsonSchemaObject dependency_jso in json_schema_object.DependenciesObject.ObjectList)
             {                
                 //iseither of the items in dependency list
-                if (IsObjectExist(return_jso.ObjectName, json_instance_object_list))
+                if (IsObjectExist(dependency_jso.ObjectName, json_instance_object_list))
                 {
                     JsonInstanceObject temp_ji = null;
 
-                    foreach (JsonSchemaObject jso in return_jso.ObjectList)
+                    foreach (JsonSchemaObject jso in dependency_jso.ObjectList)
                     {
                         temp_ji = JsonInstanceObject.FindInstanceObjectByName(jso.ObjectName, json_instance_object_list);
 
                         if (temp_ji == null)
                         {
-                            throw new ArgumentException("ValidateObjectDependencies: The '" + return_jso.ObjectName +
+                            throw new ArgumentException("ValidateObjectDependencies: The '" + dependency_jso.ObjectName +
                                 "' schema object is dependent on a missing object instance named '" + jso.ObjectName + "'.");
                         }
 
