@@ -1305,7 +1305,7 @@ namespace JsonEngine
                             JIOL = (List<JsonInstanceObject>)instance_value;
                             if (JsonInstanceObject.GuessObjectListType(JIOL) == JSON_TYPE.ARRAY)
                             {
-                                JsonInstanceObject JIO = new JsonInstanceObject(json_schema_object, JIOL);
+                                new JsonInstanceObject(json_schema_object, JIOL);
                                 schema_ok = true;
                             }
                         }
@@ -1313,14 +1313,14 @@ namespace JsonEngine
                     case JSON_TYPE.BOOLEAN:
                         if (instance_value.GetType().ToString().Equals("System.Boolean"))
                         {
-                            JsonInstanceObject JIO = new JsonInstanceObject(json_schema_object, (bool?)Convert.ToBoolean(instance_value));
+                            new JsonInstanceObject(json_schema_object, (bool?)Convert.ToBoolean(instance_value));
                             schema_ok = true;
                         }
                         break;
                     case JSON_TYPE.INTEGER:
                         if (instance_value.GetType().ToString().Equals("System.Int64") || instance_value.GetType().ToString().Equals("System.Int32"))
                         {
-                            JsonInstanceObject JIO = new JsonInstanceObject(json_schema_object, (long?)Convert.ToInt64(instance_value));
+                            new JsonInstanceObject(json_schema_object, (long?)Convert.ToInt64(instance_value));
                             schema_ok = true;
                         }
                         break;
@@ -1330,7 +1330,7 @@ namespace JsonEngine
                            instance_value.GetType().ToString().Equals("System.Int64") ||
                            instance_value.GetType().ToString().Equals("System.Int32"))
                         {
-                            JsonInstanceObject JIO = new JsonInstanceObject(json_schema_object, (double?)Convert.ToDouble(instance_value));
+                            new JsonInstanceObject(json_schema_object, (double?)Convert.ToDouble(instance_value));
                             schema_ok = true;
                         }
                         break;
@@ -1340,7 +1340,7 @@ namespace JsonEngine
                     case JSON_TYPE.STRING:
                         if (instance_value.GetType().ToString().Equals("System.String"))
                         {
-                            JsonInstanceObject JIO = new JsonInstanceObject(json_schema_object, Convert.ToString(instance_value));
+                            new JsonInstanceObject(json_schema_object, Convert.ToString(instance_value));
                             schema_ok = true;
                         }
                         break;
@@ -1350,7 +1350,7 @@ namespace JsonEngine
                             JIOL = (List<JsonInstanceObject>)instance_value;
                             if (JsonInstanceObject.GuessObjectListType(JIOL) == JSON_TYPE.OBJECT)
                             {
-                                JsonInstanceObject JIO = new JsonInstanceObject(json_schema_object, JIOL);
+                                new JsonInstanceObject(json_schema_object, JIOL);
                                 schema_ok = true;
                             }
                         }
