@@ -25,12 +25,12 @@ namespace FormEngine
             public DHKeyPair GenerateKeyPair()
             {
                 key_serial = 1;
-                DHKeyPair local = new DHKeyPair(key_serial);
+                DHKeyPair key_pair = new DHKeyPair(key_serial);
 
-                local.SetPrivateKey(SecUtiltity.GetRandomBigInt(SecConstants.DH_PRIVATE_KEY_MINIMUM_LENGTH_BITS));
-                local.SetPublicKey(SecConstants.RFC_3526_GENERATOR().ModPow(local.GetPrivateKey(),
+                key_pair.SetPrivateKey(SecUtiltity.GetRandomBigInt(SecConstants.DH_PRIVATE_KEY_MINIMUM_LENGTH_BITS));
+                key_pair.SetPublicKey(SecConstants.RFC_3526_GENERATOR().ModPow(key_pair.GetPrivateKey(),
                                                                             SecConstants.RFC_3526_PRIME_MODULO()));
-                return local;
+                return key_pair;
             }
         }
     }
