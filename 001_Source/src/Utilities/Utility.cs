@@ -199,9 +199,9 @@ namespace TALVAVAN.Utilities
 			try
 			{
 				//source file path
-				Java.IO.File temp_file = new Java.IO.File(source_file_path);
+				Java.IO.File source_file = new Java.IO.File(source_file_path);
 				Java.IO.File destination_file = new Java.IO.File(destination_file_path);
-				the_input = new Java.IO.FileInputStream(temp_file);
+				the_input = new Java.IO.FileInputStream(source_file);
 				the_output = new Java.IO.FileOutputStream(destination_file);
 				byte[] buffer = new byte[1024];
 				int size_read;
