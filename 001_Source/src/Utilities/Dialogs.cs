@@ -259,15 +259,15 @@ namespace TALVAVAN.Utilities
 		/// Shows the success dialog.
 		/// </summary>
 		/// <param name="context">Context.</param>
-		/// <param name="error_message">Error message.</param>
+		/// <param name="success_message">Success message.</param>
 		/// <param name="action_callback">Action callback.</param>
 		/// <param name="is_cancelable">If set to <c>true</c> is cancelable.</param>
-		public static void ShowSuccessDialog(Context context, string error_message, Action action_callback, bool is_cancelable = false)
+		public static void ShowSuccessDialog(Context context, string success_message, Action action_callback, bool is_cancelable = false)
 		{
 			var view = LayoutInflater.From(context).Inflate(Resource.Layout.MessageDialogSuccessInfoLayout, null);
 
 			var text_view_message = view.FindViewById<TextView>(Resource.Id.textViewMessage);
-			text_view_message.Text = error_message;
+			text_view_message.Text = success_message;
 
 			var _dialog = new Dialog(context);
 			_dialog.SetCancelable (is_cancelable);
