@@ -111,9 +111,7 @@ namespace TALVAVAN.Utilities
 
 			var new_json_instance_object = new JsonInstanceObject (form_schema.ObjectVerbose, new_object_children_list);
 
-			var s = json_instance_engine.Serialize (new_json_instance_object);
-
-			return s;
+			return json_instance_engine.Serialize (new_json_instance_object);
 		}
 	}
 }

@@ -440,8 +440,7 @@ namespace TALVAVAN.Utilities
 			string result = string.Empty;
 			try
 			{
-				double decimal_value_not_nullable = decimal_value.Value;
-				result = Math.Round(decimal_value_not_nullable, decimal_places).ToString();
+				result = Math.Round(decimal_value.Value, decimal_places).ToString();
 			}
 #pragma warning disable RECS0022 // A catch clause that catches System.Exception and has an empty body
 			catch
