@@ -508,19 +508,19 @@ namespace TALVAVAN.Managers
             List<JsonInstanceObject> groupObjectList = new List<JsonInstanceObject>();
             JsonSchemaObject schemaObject = null;
             DateTime date_instance;
-            String date_str = String.Empty;
+            String metadata_value = String.Empty;
             try
             {
                 switch (json_schema_object.ObjectName)
                 {
                     case "deviceID":
-                        date_str = !String.IsNullOrEmpty(GetTelephoneMgr().DeviceId) ? GetTelephoneMgr().DeviceId : _default_metadata_value;
-                        result = new JsonInstanceObject(json_schema_object, date_str);
+                        metadata_value = !String.IsNullOrEmpty(GetTelephoneMgr().DeviceId) ? GetTelephoneMgr().DeviceId : _default_metadata_value;
+                        result = new JsonInstanceObject(json_schema_object, metadata_value);
                         break;
                     case "timeSpan":
                         DateTime now = DateTime.Now;
-                        long end_time = now.Ticks - _start_date_time.Ticks;
-                        TimeSpan time_span = new TimeSpan(end_time);
+                        long elapsed_ticks = now.Ticks - _start_date_time.Ticks;
+                        TimeSpan time_span = new TimeSpan(elapsed_ticks);
 
                         schemaObject = JsonSchemaObject.FindSchemaObjectByName("days", json_schema_object.ObjectList);
                         groupObjectList.Add(new JsonInstanceObject(schemaObject, time_span.Days));
@@ -537,16 +537,16 @@ namespace TALVAVAN.Managers
                         result = new JsonInstanceObject(json_schema_object, groupObjectList);
                         break;
                     case "subscriberID":
-                        date_str = !String.IsNullOrEmpty(GetTelephoneMgr().SubscriberId) ? GetTelephoneMgr().SubscriberId : _default_metadata_value;
-                        result = new JsonInstanceObject(json_schema_object, date_str);
+                        metadata_value = !String.IsNullOrEmpty(GetTelephoneMgr().SubscriberId) ? GetTelephoneMgr().SubscriberId : _default_metadata_value;
+                        result = new JsonInstanceObject(json_schema_object, metadata_value);
                         break;
                     case "simSerial":
-                        date_str = !String.IsNullOrEmpty(GetTelephoneMgr().SimSerialNumber) ? GetTelephoneMgr().SimSerialNumber : _default_metadata_value;
-                        result = new JsonInstanceObject(json_schema_object, date_str);
+                        metadata_value = !String.IsNullOrEmpty(GetTelephoneMgr().SimSerialNumber) ? GetTelephoneMgr().SimSerialNumber : _default_metadata_value;
+                        result = new JsonInstanceObject(json_schema_object, metadata_value);
                         break;
                     case "phoneNum":
-                        date_str = !String.IsNullOrEmpty(GetTelephoneMgr().Line1Number) ? GetTelephoneMgr().Line1Number : _default_metadata_value;
-                         result = new JsonInstanceObject(json_schema_object, date_str);
+                        metadata_value = !String.IsNullOrEmpty(GetTelephoneMgr().Line1Number) ? GetTelephoneMgr().Line1Number : _default_metadata_value;
+                         result = new JsonInstanceObject(json_schema_object, metadata_value);
                         break;
                     case "endDate":
                         schemaObject = JsonSchemaObject.FindSchemaObjectByName("saveAsUtc", json_schema_object.ObjectList);
@@ -811,17 +811,17 @@ namespace TALVAVAN.Managers
             List<JsonInstanceObject> input_object_list = new List<JsonInstanceObject>();
             
             JsonSchemaObject crypt_schema = FormScreenUtility.CryptSchema;
-            JsonSchemaObject obj = JsonSchemaObject.FindSchemaObjectByName("encryptedData", crypt_schema);
+            JsonSchemaObject crypt_field_schema = JsonSchemaObject.FindSchemaObjectByName("encryptedData", crypt_schema);
 
-            input_object_list.Add(new JsonInstanceObject(obj, encrypted_object.EncryptedData));
+            input_object_list.Add(new JsonInstanceObject(crypt_field_schema, encrypted_object.EncryptedData));
 
-            obj = JsonSchemaObject.FindSchemaObjectByName("dataSignature", crypt_schema);
+            crypt_field_schema = JsonSchemaObject.FindSchemaObjectByName("dataSignature", crypt_schema);
 
-            input_object_list.Add(new JsonInstanceObject(obj, encrypted_object.DataSignature));
+            input_object_list.Add(new JsonInstanceObject(crypt_field_schema, encrypted_object.DataSignature));
 
-            obj = JsonSchemaObject.FindSchemaObjectByName("publicKey", crypt_schema);
+            crypt_field_schema = JsonSchemaObject.FindSchemaObjectByName("publicKey", crypt_schema);
 
-            input_object_list.Add(new JsonInstanceObject(obj, encrypted_object.PublicKey));
+            input_object_list.Add(new JsonInstanceObject(crypt_field_schema, encrypted_object.PublicKey));
 
             JsonInstanceObject main_instance_object = new JsonInstanceObject(crypt_schema, input_object_list);
 
