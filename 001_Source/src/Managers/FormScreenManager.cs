@@ -518,8 +518,7 @@ namespace TALVAVAN.Managers
                         result = new JsonInstanceObject(json_schema_object, metadata_value);
                         break;
                     case "timeSpan":
-                        DateTime now = DateTime.Now;
-                        long elapsed_ticks = now.Ticks - _start_date_time.Ticks;
+                        long elapsed_ticks = DateTime.Now.Ticks - _start_date_time.Ticks;
                         TimeSpan time_span = new TimeSpan(elapsed_ticks);
 
                         schemaObject = JsonSchemaObject.FindSchemaObjectByName("days", json_schema_object.ObjectList);
@@ -825,9 +824,7 @@ namespace TALVAVAN.Managers
 
             JsonInstanceObject main_instance_object = new JsonInstanceObject(crypt_schema, input_object_list);
 
-            String instance = _json_instance_engine.Serialize(main_instance_object);
-
-            return instance;
+            return _json_instance_engine.Serialize(main_instance_object);
         }
     }
 
