@@ -308,7 +308,7 @@ namespace TALVAVAN.Utilities
 
 			try {
 				_json_schema_engine = new JsonSchemaEngine (-1);
-				_widget_schema = _json_schema_engine.Deserialize ((string)temp_object.ObjectStringValue);
+				_widget_schema = _json_schema_engine.Deserialize (temp_object.ObjectStringValue);
 
 				JsonSchemaObject.ReplaceObjectIsRequired ((bool)IsRequired, _widget_schema);
 
