@@ -568,18 +568,18 @@ namespace FormScreenEngine
                 return false;
             }
 
-            bool issue = true;
+            bool all_parsed = true;
             long li = -1;
             foreach (string value in value_list)
             {
-                issue = Int64.TryParse(value, out li);
-                if (!issue)
+                all_parsed = Int64.TryParse(value, out li);
+                if (!all_parsed)
                 {
                     break;
                 }
             }
 
-            return issue;
+            return all_parsed;
         }
 
         static bool IsNumberList(List<string> value_list)
@@ -589,18 +589,18 @@ namespace FormScreenEngine
                 return false;
             }
 
-            bool issue = true;
+            bool all_parsed = true;
             double dl = -1;
             foreach (string value in value_list)
             {
-                issue = Double.TryParse(value, out dl);
-                if (!issue)
+                all_parsed = Double.TryParse(value, out dl);
+                if (!all_parsed)
                 {
                     break;
                 }
             }
 
-            return issue;
+            return all_parsed;
         }
 
         static bool IsBoolList(List<string> value_list)
@@ -610,18 +610,18 @@ namespace FormScreenEngine
                 return false;
             }
 
-            bool issue = true;
+            bool all_parsed = true;
             bool bl = false;
             foreach (string value in value_list)
             {
-                issue = bool.TryParse(value, out bl);
-                if (!issue)
+                all_parsed = bool.TryParse(value, out bl);
+                if (!all_parsed)
                 {
                     break;
                 }
             }
 
-            return issue;
+            return all_parsed;
         }
 
         public static List<bool> GetBoolList(List<string> value_list)
