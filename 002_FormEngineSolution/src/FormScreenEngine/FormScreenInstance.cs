@@ -171,7 +171,7 @@ namespace FormScreenEngine
 			List<JsonInstanceObject> json_single_object_list = new List<JsonInstanceObject> ();
 			// get the screen group
 			JsonSchemaObject json_single_schema = null;
-			JsonSchemaObject json_single_schema_2 = null;
+			JsonSchemaObject json_single_sub_schema = null;
 			
 			//
 			// deal with the basic screen information, only required fields
@@ -191,20 +191,20 @@ namespace FormScreenEngine
 			
 			// screen display array
 			json_single_schema = JsonSchemaObject.FindSchemaObjectByName ("screenDisplayArray", _form_schema.BasicScreenObject);
-			JsonSchemaObject json_single_schema_3 = json_single_schema.ObjectList [0];
+			JsonSchemaObject json_display_object = json_single_schema.ObjectList [0];
 			// get the elements in the object
-			JsonSchemaObject json_src_code = JsonSchemaObject.FindSchemaObjectByName ("localeCode", json_single_schema_3);
-			JsonSchemaObject json_src_label = JsonSchemaObject.FindSchemaObjectByName ("screenLabel", json_single_schema_3);
-			JsonSchemaObject json_src_hint = JsonSchemaObject.FindSchemaObjectByName ("screenHint", json_single_schema_3);
+			JsonSchemaObject json_src_code = JsonSchemaObject.FindSchemaObjectByName ("localeCode", json_display_object);
+			JsonSchemaObject json_src_label = JsonSchemaObject.FindSchemaObjectByName ("screenLabel", json_display_object);
+			JsonSchemaObject json_src_hint = JsonSchemaObject.FindSchemaObjectByName ("screenHint", json_display_object);
 			// there is only one default screen
 			List<JsonInstanceObject> json_display_list = new List<JsonInstanceObject> ();
 			json_single_object_list.Clear ();
-			foreach(DisplayObject obj in widget_parameters.screenDisplayObject){
+			foreach(DisplayObject display_object in widget_parameters.screenDisplayObject){
 				json_single_object_list.Clear ();
-				json_single_object_list.Add (new JsonInstanceObject (json_src_code, obj.DisplayCode));
-				json_single_object_list.Add (new JsonInstanceObject (json_src_label, obj.DisplayLabel));
-				if(!String.IsNullOrEmpty(obj.DisplayHint)) json_single_object_list.Add (new JsonInstanceObject (json_src_hint, obj.DisplayHint));
-				json_display_list.Add(new JsonInstanceObject(json_single_schema_3, json_single_object_list));
+				json_single_object_list.Add (new JsonInstanceObject (json_src_code, display_object.DisplayCode));
+				json_single_object_list.Add (new JsonInstanceObject (json_src_label, display_object.DisplayLabel));
+				if(!String.IsNullOrEmpty(display_object.DisplayHint)) json_single_object_list.Add (new JsonInstanceObject (json_src_hint, display_object.DisplayHint));
+				json_display_list.Add(new JsonInstanceObject(json_display_object, json_single_object_list));
 			}
 			json_basic_screen_list.Add (new JsonInstanceObject (json_single_schema, json_display_list));
 			
@@ -252,16 +252,16 @@ namespace FormScreenEngine
 				json_single_object_list.Clear ();
 				
 				json_single_schema = JsonSchemaObject.FindSchemaObjectByName ("screenBindObject", _form_schema.BasicScreenObject);
-				json_single_schema_2 = JsonSchemaObject.FindSchemaObjectByName ("screenID", json_single_schema);
-				json_single_object_list.Add (new JsonInstanceObject (json_single_schema_2, widget_parameters.bindScreenID));
+				json_single_sub_schema = JsonSchemaObject.FindSchemaObjectByName ("screenID", json_single_schema);
+				json_single_object_list.Add (new JsonInstanceObject (json_single_sub_schema, widget_parameters.bindScreenID));
 				
-				json_single_schema_2 = JsonSchemaObject.FindSchemaObjectByName ("widgetName", json_single_schema);
-				if(!String.IsNullOrEmpty(widget_parameters.bindWidgetName)) json_single_object_list.Add (new JsonInstanceObject (json_single_schema_2, widget_parameters.bindWidgetName));
-				else json_single_object_list.Add(new JsonInstanceObject(json_single_schema_2, widget_parameters.bindScreenID));
-				json_single_schema_2 = JsonSchemaObject.FindSchemaObjectByName ("widgetValue", json_single_schema);
-				json_single_object_list.Add (GetArrayObject (json_single_schema_2.ObjectName, widget_parameters.bindScreenValues, JSON_TYPE.STRING));
-				json_single_schema_2 = JsonSchemaObject.FindSchemaObjectByName("bindScreenOperator", json_single_schema);
-				json_single_object_list.Add (new JsonInstanceObject (json_single_schema_2, widget_parameters.bindScreenOpt));
+				json_single_sub_schema = JsonSchemaObject.FindSchemaObjectByName ("widgetName", json_single_schema);
+				if(!String.IsNullOrEmpty(widget_parameters.bindWidgetName)) json_single_object_list.Add (new JsonInstanceObject (json_single_sub_schema, widget_parameters.bindWidgetName));
+				else json_single_object_list.Add(new JsonInstanceObject(json_single_sub_schema, widget_parameters.bindScreenID));
+				json_single_sub_schema = JsonSchemaObject.FindSchemaObjectByName ("widgetValue", json_single_schema);
+				json_single_object_list.Add (GetArrayObject (json_single_sub_schema.ObjectName, widget_parameters.bindScreenValues, JSON_TYPE.STRING));
+				json_single_sub_schema = JsonSchemaObject.FindSchemaObjectByName("bindScreenOperator", json_single_schema);
+				json_single_object_list.Add (new JsonInstanceObject (json_single_sub_schema, widget_parameters.bindScreenOpt));
 				json_basic_screen_list.Add (new JsonInstanceObject (json_single_schema, json_single_object_list));
 			}
 			
@@ -279,10 +279,10 @@ namespace FormScreenEngine
 				// there is only one default screen
 				json_display_list.Clear ();
 				json_single_object_list.Clear ();
-				foreach(InfoObject obj in widget_parameters.InfoObjectList){
+				foreach(InfoObject info_object in widget_parameters.InfoObjectList){
 					json_single_object_list.Clear ();
-					json_single_object_list.Add (new JsonInstanceObject (json_src_code, obj.DisplayCode));
-					json_single_object_list.Add (new JsonInstanceObject (json_src_text, obj.DisplayText));
+					json_single_object_list.Add (new JsonInstanceObject (json_src_code, info_object.DisplayCode));
+					json_single_object_list.Add (new JsonInstanceObject (json_src_text, info_object.DisplayText));
 					json_display_list.Add (new JsonInstanceObject (json_info_object, json_single_object_list));
 				}
 				json_basic_screen_list.Add (new JsonInstanceObject (json_single_schema, json_display_list));
