@@ -206,7 +206,7 @@ namespace FormScreenEngine
 		
 		public JsonSchemaObject FormScreenObject()
 		{
-			JsonSchemaObject o = new JsonSchemaObject(
+			JsonSchemaObject form_screen_def = new JsonSchemaObject(
 				"formScreenDef"
 				, 1
 				, 2
@@ -223,7 +223,7 @@ namespace FormScreenEngine
 				, false
 			);
 			
-			o.AddObject(main_screen);
+			form_screen_def.AddObject(main_screen);
 			
 			JsonSchemaObject sub_screen = new JsonSchemaObject(
 				"subScreenList"	
@@ -236,15 +236,15 @@ namespace FormScreenEngine
 			);
 						
 			sub_screen.AddObject(main_screen);
-			o.AddObject(sub_screen);
+			form_screen_def.AddObject(sub_screen);
 			
-			return o;
+			return form_screen_def;
 		}
 		
 		
 		private JsonSchemaObject ScreenObject()
 		{
-			JsonSchemaObject o = new JsonSchemaObject(
+			JsonSchemaObject basic_screen_def = new JsonSchemaObject(
 				"basicScreenDef"
 				, JSON_TYPE.OBJECT
 				, "The Basic Screen Object"
@@ -260,7 +260,7 @@ namespace FormScreenEngine
 			
 			screen_group_id.SetDefaultValue("Default");
 			
-			o.AddObject(screen_group_id);
+			basic_screen_def.AddObject(screen_group_id);
 			
 			JsonSchemaObject screen_id = new JsonSchemaObject(
 				"screenID"	
@@ -269,11 +269,11 @@ namespace FormScreenEngine
 				, true
 			);
 			
-			o.AddObject(screen_id);
+			basic_screen_def.AddObject(screen_id);
 			
 			JsonSchemaObject screen_display_object = JsonSchemaObject.CopyObject(FormScreenUtility.ScreenDisplayObjectArray);
 			
-			o.AddObject(screen_display_object);
+			basic_screen_def.AddObject(screen_display_object);
 			
 			JsonSchemaObject widget_type = new JsonSchemaObject(
 				"screenwidgetType"	
@@ -284,7 +284,7 @@ namespace FormScreenEngine
 			
 			widget_type.AddEnumList(FormScreenUtility.widgetTypes, -1);
 				
-			o.AddObject(widget_type);
+			basic_screen_def.AddObject(widget_type);
 			
 			JsonSchemaObject input_required = new JsonSchemaObject(
 				"inputRequired"	
@@ -293,7 +293,7 @@ namespace FormScreenEngine
 				, true
 			);
 			
-			o.AddObject(input_required);
+			basic_screen_def.AddObject(input_required);
 			
 			JsonSchemaObject widget_schema = new JsonSchemaObject(
 				"widgetSchema"	
@@ -302,26 +302,26 @@ namespace FormScreenEngine
 				, true
 			);
 			
-			o.AddObject(widget_schema);
+			basic_screen_def.AddObject(widget_schema);
 			
 			
-			o.AddObject(GetoptionsSchema());
-			o.AddObject(GetoptionsLabelSchema());
-			o.AddObject(GetcascadeoptionsSchema());			
-			o.AddObject(GetDateoptions(false));
-			o.AddObject(GetTimeoptions(false));			
-			o.AddObject(GetScreenBindSchema());
-			o.AddObject(GetScreenErrorSchema());			
+			basic_screen_def.AddObject(GetoptionsSchema());
+			basic_screen_def.AddObject(GetoptionsLabelSchema());
+			basic_screen_def.AddObject(GetcascadeoptionsSchema());			
+			basic_screen_def.AddObject(GetDateoptions(false));
+			basic_screen_def.AddObject(GetTimeoptions(false));			
+			basic_screen_def.AddObject(GetScreenBindSchema());
+			basic_screen_def.AddObject(GetScreenErrorSchema());			
 						
-			o.AddObject(FormScreenUtility.InfoDisplayArray);
+			basic_screen_def.AddObject(FormScreenUtility.InfoDisplayArray);
 			
-			return o;
+			return basic_screen_def;
 		}
 		
 		
 		private JsonSchemaObject GetScreenBindSchema()
 		{
-			JsonSchemaObject o = new JsonSchemaObject(
+			JsonSchemaObject screen_bind_object = new JsonSchemaObject(
 					"screenBindObject"
 					, JSON_TYPE.OBJECT
 					, "This Object contains values that binds one screen to the value of another"
@@ -364,12 +364,12 @@ namespace FormScreenEngine
 			
 			bind_screen_operator.AddEnumList(FormScreenUtility.BindOperators, 0);
 			
-			o.AddObject(screen_id);
-			o.AddObject(widget_name);
-			o.AddObject(widget_value);
-			o.AddObject(bind_screen_operator);
+			screen_bind_object.AddObject(screen_id);
+			screen_bind_object.AddObject(widget_name);
+			screen_bind_object.AddObject(widget_value);
+			screen_bind_object.AddObject(bind_screen_operator);
 			
-			return o;
+			return screen_bind_object;
 		}
 		
 		
@@ -542,7 +542,7 @@ namespace FormScreenEngine
 		private JsonSchemaObject GetScreenErrorSchema()
 		{		
 		
-			JsonSchemaObject o = new JsonSchemaObject(
+			JsonSchemaObject screen_error_object = new JsonSchemaObject(
 					"ScreenErrorObject"
 					, JSON_TYPE.OBJECT
 					, "This error message object"
@@ -564,17 +564,17 @@ namespace FormScreenEngine
 				, true			
 			);
 			
-			o.AddObject(error_id);
-			o.AddObject(error_message);
+			screen_error_object.AddObject(error_id);
+			screen_error_object.AddObject(error_message);
 			
-			return o;
+			return screen_error_object;
 		}
 		
 		
 		private JsonSchemaObject GetGpsObjectSchema()
 		{
 			
-			JsonSchemaObject o = new JsonSchemaObject(
+			JsonSchemaObject gps_object = new JsonSchemaObject(
 					"geoLocation"
 					, JSON_TYPE.OBJECT
 					, string.Empty
@@ -631,13 +631,13 @@ namespace FormScreenEngine
 				, true			
 			);
 			
-			o.AddObject(longitude);
-			o.AddObject(latitude);
-			o.AddObject(altitude);
-			o.AddObject(provider);
-			o.AddObject(accuracy);
+			gps_object.AddObject(longitude);
+			gps_object.AddObject(latitude);
+			gps_object.AddObject(altitude);
+			gps_object.AddObject(provider);
+			gps_object.AddObject(accuracy);
 			
-			return o;
+			return gps_object;
 		}
 		
 		
