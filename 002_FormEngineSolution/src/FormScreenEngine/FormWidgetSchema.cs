@@ -449,11 +449,11 @@ namespace FormScreenEngine
 		/// </summary>
 		/// <returns>The date schema.</returns>
 		/// <param name="object_name">Object name.</param>
-		/// <param name="is_less_than_today">If set to <c>true</c> is less than today.</param>
+		/// <param name="gt_eq_today">If set to <c>true</c> is greater than or equal to today.</param>
 		/// <param name="save_as_utc">If set to <c>true</c> save as UT.</param>
 		/// <exception cref="Exception">GetDateSchema: The object name cannot be null/empty</exception>
 		public static JsonSchemaObject GetDateSchema(string object_name, 
-			bool is_less_than_today,
+			bool gt_eq_today,
 			bool save_as_utc)
 		{
 			if (string.IsNullOrEmpty (object_name)) {
@@ -461,11 +461,11 @@ namespace FormScreenEngine
 				throw new Exception("GetDateSchema: The object name cannot be null/empty");
 			}
 
-			JsonSchemaObject utc_schema_object = FormScreenUtility.DateFormatSchema (save_as_utc);
+			JsonSchemaObject date_schema_object = FormScreenUtility.DateFormatSchema (save_as_utc);
 
-			JsonSchemaObject.ReplaceObjectName (object_name, utc_schema_object);
+			JsonSchemaObject.ReplaceObjectName (object_name, date_schema_object);
 
-			return utc_schema_object;
+			return date_schema_object;
 		}
 
 		/// <summary>
