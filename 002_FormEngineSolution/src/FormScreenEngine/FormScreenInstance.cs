@@ -290,15 +290,13 @@ namespace FormScreenEngine
 			
 			// date setting
 			if (widget_parameters.widgetType.Equals ("date")) {
-				JsonInstanceObject json_instance_date = GetDateoptions (widget_parameters.minDate, widget_parameters.maxDate, widget_parameters.gtEqToday);
-				json_basic_screen_list.Add (json_instance_date);
+				json_basic_screen_list.Add (GetDateoptions (widget_parameters.minDate, widget_parameters.maxDate, widget_parameters.gtEqToday));
 			}
 			
 			// time setting
 			if (widget_parameters.widgetType.Equals ("time")) {
 				if (widget_parameters.maxTime != null || widget_parameters.minTime != null) {
-					JsonInstanceObject json_instance_time = GetTimeoptions (widget_parameters.minTime, widget_parameters.maxTime);
-					json_basic_screen_list.Add (json_instance_time);
+					json_basic_screen_list.Add (GetTimeoptions (widget_parameters.minTime, widget_parameters.maxTime));
 				}
 			}
 			

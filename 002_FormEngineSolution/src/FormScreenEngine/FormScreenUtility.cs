@@ -333,10 +333,8 @@ namespace FormScreenEngine
 
         public static JsonEngine.JsonSchemaObject GetPartialInputSchema(string form_name, string form_id)
         {
-            JsonEngine.JSON_VERSION version = JSON_VERSION.V4;
-            JsonEngine.JsonSchemaObject schema = new JsonSchemaObject(version, form_name, string.Empty, form_id, 
+            return new JsonSchemaObject(JSON_VERSION.V4, form_name, string.Empty, form_id, 
                                                                         true, null, null);
-            return schema;
         }
 
         static JsonEngine.JsonSchemaObject _crypt_schema;

@@ -148,9 +148,7 @@ namespace FormScreenEngine
 
 			int? list_count = GetListCount (option_labels, list_type);
 
-			JsonSchemaObject schema_obj = GetMultiChoiceListObject(object_name, options, minimum_items, list_count, list_type, is_required);
-
-			return schema_obj;
+			return GetMultiChoiceListObject(object_name, options, minimum_items, list_count, list_type, is_required);
 		}
 
 		public static JsonSchemaObject GetSingleChoiceListSchema(string object_name, List<string> option_labels, List<string> options, bool is_required = true) {
@@ -172,9 +170,7 @@ namespace FormScreenEngine
 
 			JSON_TYPE list_type = FormScreenUtility.GetListJsonType(option_labels);
 
-			JsonSchemaObject rObj = GetSingleChoiceListObject(object_name, options, list_type, is_required);
-
-			return rObj;
+			return GetSingleChoiceListObject(object_name, options, list_type, is_required);
 		}
 
 		public static JsonSchemaObject GetSingleChoiceSchema(string object_name, List<string> options, bool is_required = true)
@@ -594,9 +590,7 @@ namespace FormScreenEngine
 					throw new Exception("GetInfoSchema: The info text list cannot be null/empty");
 				}
 
-				var schemaObject = new JsonSchemaObject(object_name, JSON_TYPE.STRING, string.Empty, false);
-
-				return schemaObject;
+				return new JsonSchemaObject(object_name, JSON_TYPE.STRING, string.Empty, false);
 			}
         #endregion
 
