@@ -234,9 +234,9 @@ namespace TALVAVAN.Activities
                 string annotated_file_name = string.Empty;
 
                 string file_path = string.Empty;
-                string form_path = string.Empty;
+                string file_object = string.Empty;
 
-                GetFormScreenManager().FormScreenList[_index].GetAttachment(ref annotated_file_name, ref file_path, ref form_path);
+                GetFormScreenManager().FormScreenList[_index].GetAttachment(ref annotated_file_name, ref file_path, ref file_object);
 
                 if (string.IsNullOrEmpty(annotated_file_name))
                 {
@@ -299,9 +299,9 @@ namespace TALVAVAN.Activities
                     string annotated_file_name = string.Empty;
 
                     string file_path = string.Empty;
-                    string form_path = string.Empty;
+                    string file_object = string.Empty;
 
-                    GetFormScreenManager().FormScreenList[_index].GetAttachment(ref annotated_file_name, ref file_path, ref form_path);
+                    GetFormScreenManager().FormScreenList[_index].GetAttachment(ref annotated_file_name, ref file_path, ref file_object);
 
                     if (string.IsNullOrEmpty(annotated_file_name))
                         return null;

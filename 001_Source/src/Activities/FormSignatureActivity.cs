@@ -176,10 +176,10 @@ namespace TALVAVAN.Activities
 			}
 
 			_file_name = string.Empty;
-			string _file_type = string.Empty;
-			string _file_text = string.Empty;
+			string _file_path = string.Empty;
+			string _file_object = string.Empty;
 
-			GetFormScreenManager ().FormScreenList [_index].GetAttachment ( ref _file_name, ref _file_type, ref _file_text );
+			GetFormScreenManager ().FormScreenList [_index].GetAttachment ( ref _file_name, ref _file_path, ref _file_object );
 
 			try {
 				if (string.IsNullOrEmpty (_file_name)) {
