@@ -282,18 +282,18 @@ namespace TALVAVAN.Activities
         //------------------------------------------------------------------------------
         public string ReadFileText(string file_uri)
         {
-            string file_uri_string = string.Empty;
+            string file_text = string.Empty;
 
             try
             {
-                file_uri_string = System.IO.File.ReadAllText(file_uri);
+                file_text = System.IO.File.ReadAllText(file_uri);
             }
             catch
             {
-                file_uri_string = null;
+                file_text = null;
             }
 
-            return file_uri_string;
+            return file_text;
         }
         //-------------------------------------------------------------------------
         private void FillForm(string form_id)
