@@ -88,15 +88,15 @@ namespace TALVAVAN.Activities
 
         private void OnListItemClicked(object sender, ListView.ItemClickEventArgs eventArgs)
         {
-            FormInstanceBuf form_def = DBManager.FormInstList[eventArgs.Position];
+            FormInstanceBuf form_inst = DBManager.FormInstList[eventArgs.Position];
 
-            if (DBManager.FormManagerScreen.IsEncryptedForm && form_def.IsComplete == 1)
+            if (DBManager.FormManagerScreen.IsEncryptedForm && form_inst.IsComplete == 1)
             {
                 DialogUtils.ShowInfoDialog(this, GetString(Resource.String.str_view_complete), null, true);
                 return;
             }
 
-            ViewForm(form_def.PrimaryKey, form_def.FormName);
+            ViewForm(form_inst.PrimaryKey, form_inst.FormName);
         }
 
         private void ViewForm(long form_pry_key, string form_name)
