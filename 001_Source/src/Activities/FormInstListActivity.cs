@@ -31,11 +31,11 @@ namespace TALVAVAN.Activities
             _txt_view_title = FindViewById<TextView>(Resource.Id.form_list_title);
             _txt_view_title.Text = _title_text;
 
-            View delButton = FindViewById<ImageView>(Resource.Id.form_list_del_button) as View;
+            View delButton = FindViewById<ImageView>(Resource.Id.form_list_del_button);
             delButton.Visibility = ViewStates.Visible;
             delButton.Click += OnBtnDeleteClicked;
 
-            View backButton = FindViewById<ImageView>(Resource.Id.form_list_back_button) as View;
+            View backButton = FindViewById<ImageView>(Resource.Id.form_list_back_button);
             backButton.Click += OnBtnBackClicked;
 
             _list_form_details = (ListView)FindViewById(Resource.Id.form_list);

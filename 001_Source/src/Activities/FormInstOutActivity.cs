@@ -30,10 +30,10 @@ namespace TALVAVAN.Activities
             base.OnCreate(bundle);
             SetContentView(Resource.Layout.FormList);
 
-            View back_ground = (View)FindViewById<LinearLayout>(Resource.Id.form_list_header_ll);
+            View back_ground = FindViewById<LinearLayout>(Resource.Id.form_list_header_ll);
             back_ground.Visibility = ViewStates.Visible;
 
-            TextView txt_view_title = FindViewById<TextView>(Resource.Id.form_list_title) as TextView;
+            TextView txt_view_title = FindViewById<TextView>(Resource.Id.form_list_title);
 
             _intent_out = Intent.GetIntExtra("out_activity", -1);
 
@@ -44,12 +44,12 @@ namespace TALVAVAN.Activities
             {
                 txt_view_title.Text = GetString(Resource.String.str_menu_1_backup);
                 
-                View button = FindViewById<ImageView>(Resource.Id.form_list_backup_button) as View;
+                View button = FindViewById<ImageView>(Resource.Id.form_list_backup_button);
                 button.Visibility = ViewStates.Visible;
                 button.Click += OnBtnBackupClicked;
             }
 
-            View backButton = FindViewById<ImageView>(Resource.Id.form_list_back_button) as View;
+            View backButton = FindViewById<ImageView>(Resource.Id.form_list_back_button);
             backButton.Click += OnBtnBackClicked;
 
             _list_form_details = (ListView)FindViewById(Resource.Id.form_list);
