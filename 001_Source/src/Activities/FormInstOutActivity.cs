@@ -40,7 +40,7 @@ namespace TALVAVAN.Activities
             _txt_empty_message = FindViewById<TextView>(Resource.Id.form_list_empty);
             _txt_empty_message.Text = GetString(Resource.String.str_selection_error);
 
-            if (_intent_out == 1)
+            if (_intent_out == Utility.IS_BACKUP)
             {
                 txt_view_title.Text = GetString(Resource.String.str_menu_1_backup);
                 
@@ -90,11 +90,11 @@ namespace TALVAVAN.Activities
         {
 			base.OnBackPressed ();
 
-            if (_intent_out == 1)
+            if (_intent_out == Utility.IS_BACKUP)
             {
                 GoToBackUpDef();
             }
-            else if (_intent_out == 2)
+            else if (_intent_out == Utility.IS_UPLOAD)
             {
                 GoToUploadDef();
             }
@@ -102,11 +102,11 @@ namespace TALVAVAN.Activities
 
         private void OnBtnBackClicked(object sender, EventArgs eventArgs)
         {
-            if (_intent_out == 1)
+            if (_intent_out == Utility.IS_BACKUP)
             {
                 GoToBackUpDef();
             }
-            else if (_intent_out == 2)
+            else if (_intent_out == Utility.IS_UPLOAD)
             {
                 GoToUploadDef();
             }
