@@ -125,8 +125,7 @@ namespace TALVAVAN.Activities
             img_line_layout.Id = Utility.NextInt(3000, 10000);
 
             _draw_canvas_view = new DrawCanvasView(this, _bitmap);
-            var prams = new RelativeLayout.LayoutParams(_bitmap.Width, _bitmap.Height);
-            _draw_canvas_view.LayoutParameters = prams;
+            _draw_canvas_view.LayoutParameters = new RelativeLayout.LayoutParams(_bitmap.Width, _bitmap.Height);
 
             img_line_layout.AddView(_draw_canvas_view);
             rl_root.AddView(img_line_layout);
