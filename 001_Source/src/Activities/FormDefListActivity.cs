@@ -13,6 +13,7 @@ using TALVAVAN.Adapters;
 using TALVAVAN.ProtoBuffers;
 using TALVAVAN.Utilities;
 using TALVAVAN.Managers;
+using TALVAVAN.DBUtilities;
 
 namespace TALVAVAN.Activities
 {
@@ -222,11 +223,11 @@ namespace TALVAVAN.Activities
                     break;
                 case Resource.Id.menu_get_instance_1:
                     this._selected_menu_item = Resource.Id.menu_get_instance_1;
-                    this.GetInstance(this._form_details_adapter[info.Position].FormID, 1);
+                    this.GetInstance(this._form_details_adapter[info.Position].FormID, DBConstants.TRUE);
                     break;
                 case Resource.Id.menu_get_instance_2:
                     this._selected_menu_item = Resource.Id.menu_get_instance_2;
-                    this.GetInstance(this._form_details_adapter[info.Position].FormID, 0);
+                    this.GetInstance(this._form_details_adapter[info.Position].FormID, DBConstants.FALSE);
                     break;
             }
 

@@ -13,6 +13,7 @@ using TALVAVAN.Adapters;
 using TALVAVAN.ProtoBuffers;
 using TALVAVAN.Utilities;
 using TALVAVAN.Managers;
+using TALVAVAN.DBUtilities;
 
 namespace TALVAVAN.Activities
 {
@@ -90,7 +91,7 @@ namespace TALVAVAN.Activities
             if (!Utility.AsyncMgr.IsManagerBusy)
             {
                 this.StartBusyDialog(this.GetString(Resource.String.progress_msg_loading));
-                Utility.AsyncMgr.SetInstance(FormDefOutActivity.MY_ACTIVITY_ID, form_id, 1);
+                Utility.AsyncMgr.SetInstance(FormDefOutActivity.MY_ACTIVITY_ID, form_id, DBConstants.TRUE);
             }
             else
             {

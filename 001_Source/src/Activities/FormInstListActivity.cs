@@ -10,6 +10,7 @@ using TALVAVAN.Managers;
 using TALVAVAN.Adapters;
 using TALVAVAN.Utilities;
 using TALVAVAN.ProtoBuffers;
+using TALVAVAN.DBUtilities;
 
 namespace TALVAVAN.Activities
 {
@@ -90,7 +91,7 @@ namespace TALVAVAN.Activities
         {
             FormInstanceBuf form_inst = DBManager.FormInstList[eventArgs.Position];
 
-            if (DBManager.FormManagerScreen.IsEncryptedForm && form_inst.IsComplete == 1)
+            if (DBManager.FormManagerScreen.IsEncryptedForm && form_inst.IsComplete == DBConstants.TRUE)
             {
                 DialogUtils.ShowInfoDialog(this, GetString(Resource.String.str_view_complete), null, true);
                 return;

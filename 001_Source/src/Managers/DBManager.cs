@@ -11,6 +11,7 @@ using Android.Database.Sqlite;
 
 using TALVAVAN.Utilities;
 using TALVAVAN.ProtoBuffers;
+using TALVAVAN.DBUtilities;
 
 namespace TALVAVAN.Managers
 {
@@ -355,7 +356,7 @@ namespace TALVAVAN.Managers
 
 				//If a new instance was saved as draft, but then updated to complete now
 				//without going to the pending screen, remove that entry from that list
-				if (ret_val && (form_instance_buf.IsComplete == 1)
+				if (ret_val && (form_instance_buf.IsComplete == DBConstants.TRUE)
 					&& (FormInstList != null) && (FormInstList.Count > 0)) {
 					
 					int index = -1;
