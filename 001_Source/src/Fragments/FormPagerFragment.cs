@@ -1543,7 +1543,7 @@ namespace TALVAVAN.Fragments
          switch(GetFormScreenManager().FormScreenList[_index].WidgetType)
          {
             case "formEnd":
-               if(event_args.EventCode == 2)
+               if(event_args.EventCode == Utility.AsyncSaveRepeat)
                {
                   HandleSaveRepeatAsyncEvent(event_args);
                }
@@ -1553,7 +1553,7 @@ namespace TALVAVAN.Fragments
                }
                break;
             case "repeat":
-               if (event_args.EventCode == 1)
+               if (event_args.EventCode == Utility.AsyncCreateRepeat)
                {
                   HandleCreateRepeatAsyncEvent(event_args);
                }
