@@ -472,7 +472,7 @@ namespace TALVAVAN.Fragments
          }
          if (GetFormScreenManager().IsReadOnly != null && GetFormScreenManager().IsReadOnly == true)
          {
-            Button btn_view_form = (Button)fragment_view.FindViewById<Button>(Resource.Id.view_button);
+            Button btn_view_form = fragment_view.FindViewById<Button>(Resource.Id.view_button);
             btn_view_form.Visibility = ViewStates.Visible;
             btn_view_form.Click += (object sender, System.EventArgs e) =>
             {
@@ -507,7 +507,7 @@ namespace TALVAVAN.Fragments
          Android.Views.View fragment_view = inflater.Inflate(Resource.Layout.FormPagerFragment_EndFinish, container, false);
          if (GetFormScreenManager().IsReadOnly != null && GetFormScreenManager().IsReadOnly == true)
          {
-            Button back_btn = (Button)fragment_view.FindViewById<Button>(Resource.Id.back_button);
+            Button back_btn = fragment_view.FindViewById<Button>(Resource.Id.back_button);
             back_btn.Visibility = ViewStates.Visible;
             back_btn.Click += (object sender, System.EventArgs e) =>
             {
@@ -520,7 +520,7 @@ namespace TALVAVAN.Fragments
          }
          else
          {
-            Button save_btn = (Button)fragment_view.FindViewById<Button>(Resource.Id.save_button);
+            Button save_btn = fragment_view.FindViewById<Button>(Resource.Id.save_button);
             save_btn.Visibility = ViewStates.Visible;
             if (string.IsNullOrEmpty(_string_holder))
             {
@@ -534,7 +534,7 @@ namespace TALVAVAN.Fragments
       private View GetStartScreen(LayoutInflater inflater, ViewGroup container)
       {
          Android.Views.View fragment_view = inflater.Inflate(Resource.Layout.FormPagerFragment_Start, container, false);
-         Button start_button = (Button)fragment_view.FindViewById<Button>(Resource.Id.start_form_button);
+         Button start_button = fragment_view.FindViewById<Button>(Resource.Id.start_form_button);
 
          return fragment_view;
       }
@@ -1456,7 +1456,7 @@ namespace TALVAVAN.Fragments
             return;
          }
 
-         for (int i = 0; i < ((Android.Views.ViewGroup)_list_view).ChildCount; i++)
+         for (int i = 0; i < _list_view.ChildCount; i++)
          {
             _list_view.SetItemChecked(i, false);
          }
