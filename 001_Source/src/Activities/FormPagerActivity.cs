@@ -36,14 +36,14 @@ namespace TALVAVAN.Activities
             SetSavedInstance(bundle);            
             SetContentView(Resource.Layout.MainActivity);
 
-            View delButton = FindViewById<ImageView>(Resource.Id.form_list_del_button) as View;
+            View delButton = FindViewById<ImageView>(Resource.Id.form_list_del_button);
             delButton.Visibility = ViewStates.Gone;
 
-            View backButton = FindViewById<ImageView>(Resource.Id.form_list_back_button) as View;
+            View backButton = FindViewById<ImageView>(Resource.Id.form_list_back_button);
             backButton.Click += OnBtnBackClicked;
 
             DoTitleText();
-            TextView txt_view_title = FindViewById<TextView>(Resource.Id.form_list_title) as TextView;
+            TextView txt_view_title = FindViewById<TextView>(Resource.Id.form_list_title);
             txt_view_title.Text = _title_text;
                                                     
             if (_form_screen_adapter.Count > 0)
@@ -56,7 +56,7 @@ namespace TALVAVAN.Activities
             else
             {
                 // should never get here.
-                View tv = FindViewById<TextView>(Resource.Id.empty_form_message) as View;
+                View tv = FindViewById<TextView>(Resource.Id.empty_form_message);
                 tv.Visibility = ViewStates.Visible;
             }
         }
