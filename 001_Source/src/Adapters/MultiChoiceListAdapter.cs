@@ -93,11 +93,11 @@ namespace TALVAVAN.Adapters
 		{			
 			RelativeLayout relative_buttons_group = new RelativeLayout (_context);
 
-			RelativeLayout.LayoutParams LINEARLAYOUT = new RelativeLayout.LayoutParams (RelativeLayout.LayoutParams.WrapContent, RelativeLayout.LayoutParams.WrapContent);
-			LINEARLAYOUT.AddRule (LayoutRules.CenterHorizontal);
-			LINEARLAYOUT.AddRule (LayoutRules.AlignParentRight);
-			LINEARLAYOUT.RightMargin = 25;
-			relative_buttons_group.LayoutParameters = LINEARLAYOUT;
+			RelativeLayout.LayoutParams layout_params = new RelativeLayout.LayoutParams (RelativeLayout.LayoutParams.WrapContent, RelativeLayout.LayoutParams.WrapContent);
+			layout_params.AddRule (LayoutRules.CenterHorizontal);
+			layout_params.AddRule (LayoutRules.AlignParentRight);
+			layout_params.RightMargin = 25;
+			relative_buttons_group.LayoutParameters = layout_params;
 			return relative_buttons_group;
 
 		}
