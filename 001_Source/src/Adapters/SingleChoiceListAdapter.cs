@@ -169,11 +169,11 @@ namespace TALVAVAN.Adapters
             var rdo_btn = (RadioButton)sender;
 
             int index = -1;
-            int k = -1;
+            int option_label_index = -1;
 
-            Utility.ResolveViewID(rdo_btn.Id, ref index, ref k);
+            Utility.ResolveViewID(rdo_btn.Id, ref index, ref option_label_index);
 
-            GetFormScreenManager().FormScreenList[_screen_index].IsSingleChoiceListSet(index, k); 
+            GetFormScreenManager().FormScreenList[_screen_index].IsSingleChoiceListSet(index, option_label_index); 
         }
 
         FormScreenManager GetFormScreenManager()
