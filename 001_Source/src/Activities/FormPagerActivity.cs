@@ -418,7 +418,7 @@ namespace TALVAVAN.Activities
                     current_focus_view = new View(this);
              }
 
-             input_method.HideSoftInputFromWindow(current_focus_view.WindowToken, 0);
+             input_method.HideSoftInputFromWindow(current_focus_view.WindowToken, HideSoftInputFlags.None);
          }
         
         private FormScreenManager GetFormScreenManager()
