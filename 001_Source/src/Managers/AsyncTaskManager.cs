@@ -84,11 +84,11 @@ namespace TALVAVAN.Managers
             }
             if (good)
             {
-                FireEvent(new AsyncMgrEventArgs(_caller_id, ASYNC_MGR_EVENT_TYPE.SUCCESS, 1));
+                FireEvent(new AsyncMgrEventArgs(_caller_id, ASYNC_MGR_EVENT_TYPE.SUCCESS, Utility.AsyncCreateRepeat));
             }
             else
             {
-                FireEvent(new AsyncMgrEventArgs(_caller_id, ASYNC_MGR_EVENT_TYPE.FAILURE, 1));
+                FireEvent(new AsyncMgrEventArgs(_caller_id, ASYNC_MGR_EVENT_TYPE.FAILURE, Utility.AsyncCreateRepeat));
             }
         }
 
@@ -115,11 +115,11 @@ namespace TALVAVAN.Managers
             }
             if (good)
             {
-                FireEvent(new AsyncMgrEventArgs(_caller_id, ASYNC_MGR_EVENT_TYPE.SUCCESS, 2));
+                FireEvent(new AsyncMgrEventArgs(_caller_id, ASYNC_MGR_EVENT_TYPE.SUCCESS, Utility.AsyncSaveRepeat));
             }
             else
             {
-                FireEvent(new AsyncMgrEventArgs(_caller_id, ASYNC_MGR_EVENT_TYPE.FAILURE, 2));
+                FireEvent(new AsyncMgrEventArgs(_caller_id, ASYNC_MGR_EVENT_TYPE.FAILURE, Utility.AsyncSaveRepeat));
             }
         }
 
