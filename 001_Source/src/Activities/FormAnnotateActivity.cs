@@ -120,7 +120,7 @@ namespace TALVAVAN.Activities
             RelativeLayout.LayoutParams img_lp = new RelativeLayout.LayoutParams(new ViewGroup.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent));
             img_lp.AddRule(LayoutRules.CenterHorizontal);
             img_line_layout.SetPadding(1, 1, 0, 0);
-            img_line_layout.SetBackgroundResource(17301521);
+            img_line_layout.SetBackgroundResource(Android.Resource.Drawable.DialogFrame);
             img_line_layout.LayoutParameters = img_lp;
             img_line_layout.Id = Utility.NextInt(3000, 10000);
 

@@ -86,9 +86,14 @@ namespace Android.Views
 
 namespace Android
 {
-	/// <summary>Android's own resources that the app uses: the list-row layouts and their text view.</summary>
+	/// <summary>Android's own resources that the app uses: the list-row layouts and their text view, a drawable.</summary>
 	public static class Resource
 	{
+		public static class Drawable
+		{
+			public const int DialogFrame = 0x01080011;
+		}
+
 		public static class Id
 		{
 			public const int Text1 = 0x01020014;
