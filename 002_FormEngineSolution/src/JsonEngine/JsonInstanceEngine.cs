@@ -24,11 +24,7 @@ namespace JsonEngine
 				throw new ArgumentException ("The JSON data object cannot be null");
 			}
 			
-			string json_string = string.Empty;
-			
-			json_string = GetJsonDataObjectString (json_data_object, false);
-			
-			return json_string;
+			return GetJsonDataObjectString (json_data_object, false);
         }
 
 		public JsonInstanceObject Deserialize(JsonSchemaObject json_schema_object, string json_instance)
